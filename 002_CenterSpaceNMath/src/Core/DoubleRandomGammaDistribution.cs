@@ -1,0 +1,183 @@
+using System;
+
+namespace CenterSpace.NMath.Core
+{
+  /// <summary>
+  /// Gamma distribution on the interval [<c>displacement</c>, <c>displacement + scale</c>].
+  /// </summary>
+  /// <remarks>
+  /// <para>
+  /// The Gamma distribution allows the shape of the returned distribution to be fully
+  /// specified by the parameters <b>Shape</b>, <b>Scale</b>, and <b>Displacement</b>.
+  /// It is helpful to view the unscaled/not displaced Gamma distribution on
+  /// the interval [0, &lt;<img src="Images/Infinity.JPG" />) for various values of the 
+  /// shape parameter:
+  /// </para>
+  /// <img src="Images/GammaDist.JPG" />
+  /// <para>The displaced/scaled Gamma distribution uses the parameters Displacement and Scale to 
+  /// translate the region of integration to [<c>displacement</c>, 
+  /// <c>displacement + scale</c>], where <c>displacement</c> <img src="Images/GeEq.JPG" /> 0 and 
+  /// <c>scale</c> &gt; 0, and is given by:
+  /// </para>
+  /// <img src="Images/ScaledGammaDist.JPG" />
+  /// <para>The library supports two generation methods for the gamma distribution, which you specify 
+  /// using the argument <c>method</c> in the constructor 
+  /// <see cref="DoubleRandomGammaDistribution(double,double,double,GenerationMethod)"/>.
+  /// If method is <b>Fast</b>, a fast generation method is called. Under strict 
+  /// IEEE754 rules, the fast method may not meet all the tests of the NMathStats Library. If 
+  /// IEEE754 rules are relaxed (-fpcontract=fast for g++), then the fast method will 
+  /// pass all tests. The accurate method provides good results for all sets of inputs.
+  /// </para>
+  /// </remarks>
+  public class DoubleRandomGammaDistribution : IRandomNumberDistribution<double>, ICloneable
+  {
+    /// <summary>
+    /// Type identifier for the gamma distribution generator.
+    /// </summary>
+    public enum GenerationMethod
+    {
+      /// <summary>
+      /// Passed to the kernel as an int, so these enum values are part of the native interface.
+      /// </summary>
+      Fast     = 0,  // Default
+      /// <summary>
+      /// Bit 30 is a flag; it is set for Accurate and left clear for Fast.
+      /// </summary>
+      Accurate = 1 << 30,
+    }
+
+    /// <summary>
+    /// Constructs a new gamma distribution.
+    /// </summary>
+    /// <param name="shape">Shape parameter &gt; 0.0</param>
+    /// <param name="displacement">The displacement parameter for the distribution.</param>
+    /// <param name="scale">Scale parameter &gt; 0.0</param>
+    /// <param name="method">Method used to generate gamma (optional)</param>
+    public DoubleRandomGammaDistribution( double shape, double displacement, double scale, 
+      GenerationMethod method)
+    {
+      // The shape and the scale must both be strictly positive; the displacement is not checked
+      // here.
+      if ( shape <= 0 )
+        throw new InvalidArgumentException( NMathResources.GammaShapeException() );
+
+      if ( scale <= 0 )
+        throw new InvalidArgumentException( NMathResources.PositiveScaleException() );
+
+      Shape = shape;
+      Displacement = displacement;
+      Scale = scale;
+      Method = method;
+    }
+
+    /// <summary>
+    /// Constructs a new gamma distribution.
+    /// <note>
+    /// When <b>Accurate</b> is not set, a fast generation method is called. Under strict 
+    /// IEEE754 rules, the fast method may not meet all the tests of the NMathStats Library, 
+    /// as it may be optimized to run faster. However, if IEEE754 rules are relaxed
+    /// (-fpcontract=fast for g++) then the fast method will pass all tests.
+    /// </note>
+    /// </summary>
+    /// <param name="shape">Shape parameter &gt; 0.0</param>
+    /// <param name="displacement">The displacement parameter for the distribution.</param>
+    /// <param name="scale">Scale parameter &gt; 0.0</param>
+    public DoubleRandomGammaDistribution( double shape, double displacement, double scale )
+      : this( shape, displacement, scale, GenerationMethod.Fast )
+    {
+    }
+
+    /// <summary>
+    /// Constructs a new gamma distribution.
+    /// </summary>
+    public DoubleRandomGammaDistribution()
+      : this( 1.0, 0.0, 1.0, GenerationMethod.Fast )
+    {
+    }
+
+    /// <summary>
+    /// Gets the shape parameter for the distribution.
+    /// </summary>
+    /// <value>The shape parameter for the distribution.</value>
+    public double Shape { get; internal set; }
+
+    /// <summary>
+    /// Gets the displacement parameter for the distribution.
+    /// </summary>
+    /// <value>The displacement parameter for the distribution.</value>
+    public double Displacement { get; internal set; }
+
+    /// <summary>
+    /// Gets the scale parameter for the distribution.
+    /// </summary>
+    /// <value>The scale parameter for the distribution.</value>
+    public double Scale { get; internal set; }
+
+    /// <summary>
+    /// Holds the generation method, which is passed to the kernel as an int; Accurate sets bit 30.
+    /// </summary>
+    public GenerationMethod Method { get; internal set; }
+
+    /// <summary>
+    /// Fills the given array with values from the distribution defined by this object.
+    /// </summary>
+    /// <remarks>
+    /// Generates and writes a random sequence to the supplied vector. The
+    /// samples are taken from the distribution object specified by the argument
+    /// <paramref name="v"/>.
+    /// </remarks>
+    /// <param name="stream">The pseudorandom number stream to use for generation.</param>
+    /// <param name="v">The array to fill with pseudorandom numbers.</param>
+    /// <param name="start">Specifies the starting position to fill with pseudorandom numbers</param>
+    /// <param name="n">Specifies the number of pseudorandom numbers to generate</param>
+    public void Fill( RandomNumberStream stream, double[] v, int start, int n )
+    {
+      // The range start to start + n must lie inside v, so 5 values starting at index 8 need a
+      // length of at least 13.
+      if ( n + start > v.Length )
+      {
+        throw new InvalidArgumentException(
+          NMathResources.VectorLargerAfterReStrideException() );
+      }
+
+      // The Method value is passed through as an int so the kernel can read the Accurate flag bit.
+      int state = NMathKernel.RandGenKernel.DoubleGamma( ( int )Method, stream.NativeStream,
+        n, start, v, Shape, Displacement, Scale );
+    }
+
+    /// <summary>
+    /// Fills a double precision vector with values from this distribution.
+    /// </summary>
+    /// <remarks>
+    /// Generates and writes a random sequence to the supplied vector. The
+    /// samples are taken from the distribution object specified by the argument
+    /// <paramref name="v"/>.
+    /// </remarks>
+    /// <param name="stream">The pseudorandom number stream to use for generation.</param>
+    /// <param name="v">The vector to fill with pseudorandom numbers.</param>
+    /// <param name="start">Specifies the starting position to fill with pseudorandom numbers.</param>
+    /// <param name="n">Specifies the number of pseudorandom numbers to generate.</param>
+    public void Fill( RandomNumberStream stream, DoubleVector v, int start, int n )
+    {
+      // The kernel writes consecutive elements, so only a vector with stride 1 can be filled in
+      // place.
+      if ( v.Stride != 1 )
+        throw new InvalidArgumentException(
+          NMathResources.VecVYMustBeCompactException() );
+
+      // Adds the vector's offset into its shared data block, so a vector view is filled at its own
+      // position.
+      Fill( stream, v.DataBlock.Data, v.DataBlock.Offset + start, n );
+    }
+
+    /// <summary>
+    /// Returns a copy of this distribution object.
+    /// </summary>
+    /// <returns>A copy of this distribution object.</returns>
+    public object Clone()
+    {
+      // Copies the Method too, so a clone uses the same generation method as the original.
+      return new DoubleRandomGammaDistribution( Shape, Displacement, Scale, Method );
+    }
+  }
+}
