@@ -136,7 +136,7 @@ namespace CenterSpace.NMath.Analysis
         /// <param name="tolerance">IsSatisfied tolerance.</param>
         public bool IsSatisfied(DoubleVector x, double tolerance)
         {
-            if (constraintType_ == ConstraintType.EqualityConstraint)
+            if (constraintType_ == ConstraintType.EqualTo)
             {
                 // Equality uses a strict |g(x)| < tol, so a value of exactly tol fails. Inequality
                 // accepts g(x) >= -tol, so, for example, with tol 1e-12 a value of -5e-13 still

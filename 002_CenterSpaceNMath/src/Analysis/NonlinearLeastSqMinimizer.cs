@@ -17,7 +17,11 @@ namespace CenterSpace.NMath.Analysis
         /// <summary>
         /// An equality constraint.
         /// </summary>
-        EqualTo
+        EqualTo,
+        /// <summary>
+        /// An inequality constraint, less than or equal to.
+        /// </summary>
+        LessThanOrEqualTo
     }
 
     /// <summary>

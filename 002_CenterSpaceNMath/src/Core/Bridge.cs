@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Management;
 using ArnoldiSupport;
-using NMathKernel;
 
 namespace CenterSpace.NMath.Core
 {

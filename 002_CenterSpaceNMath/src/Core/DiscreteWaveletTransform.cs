@@ -1,6 +1,6 @@
 #region Using Directives
 using System;
-using CenterSpace.NMath.Core.NMathKernel;
+using static CenterSpace.NMath.Core.NMathKernel;
 #endregion
 namespace CenterSpace.NMath.Core
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using CenterSpace.NMath.Core.NMathKernel;
+using static CenterSpace.NMath.Core.NMathKernel;
 
 namespace CenterSpace.NMath.Core
 {

@@ -2,7 +2,7 @@
 
 using System;
 using System.Collections.Generic;
-using CenterSpace.NMath.Core.NMathKernel;
+using static CenterSpace.NMath.Core.NMathKernel;
 using ArnoldiSupport;
 
 #endregion

@@ -1,5 +1,4 @@
 using System;
-using CenterSpace.NMath.Core.Resources;
 
 namespace CenterSpace.NMath.Core
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using CenterSpace.NMath.Core.NMathKernel;
+using static CenterSpace.NMath.Core.NMathKernel;
 
 namespace CenterSpace.NMath.Core
 {

@@ -3,7 +3,7 @@
 using System;
 using System.Runtime.Serialization;
 
-using CenterSpace.NMath.Core.NMathKernel;
+using static CenterSpace.NMath.Core.NMathKernel;
 
 #endregion
 

@@ -1,6 +1,5 @@
 using System;
 
-using CenterSpace.NMath.Core.Resources;
 
 namespace CenterSpace.NMath.Core
 {

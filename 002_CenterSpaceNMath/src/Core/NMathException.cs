@@ -1,0 +1,36 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace CenterSpace.NMath.Core
+{
+  /// <summary>
+  /// The base class of every exception the library throws.
+  /// </summary>
+  [Serializable]
+  public class NMathException : ApplicationException
+  {
+    public NMathException() { }
+    public NMathException( string s ) : base( s ) { }
+    public NMathException( string s, Exception e ) : base( s, e ) { }
+    protected NMathException( SerializationInfo info, StreamingContext context ) : base( info, context ) { }
+  }
+
+  /// <summary>Thrown when an index lies outside a vector or matrix.</summary>
+  [Serializable]
+  public class IndexOutOfRangeException : NMathException
+  {
+    public IndexOutOfRangeException() { }
+    public IndexOutOfRangeException( string s ) : base( s ) { }
+    public IndexOutOfRangeException( string s, Exception e ) : base( s, e ) { }
+  }
+
+  /// <summary>Thrown when an element that a structured matrix fixes (such as a zero outside its
+  /// band or triangle) is set.</summary>
+  [Serializable]
+  public class NonModifiableElementException : NMathException
+  {
+    public NonModifiableElementException() { }
+    public NonModifiableElementException( string s ) : base( s ) { }
+    public NonModifiableElementException( string s, Exception e ) : base( s, e ) { }
+  }
+}
