@@ -142,7 +142,7 @@ public class ActiveSetQPSolver : IActiveSetQPSolver {
         get {
             if (double.IsNaN(_objFuncValue)) {
                 DoubleMatrix H = _problem.H;
-                DoubleVector c = _problem.LinearTerm;
+                DoubleVector c = _problem.c;
                 // The quadratic term is halved here, so the value is 0.5 x^T H x + c^T x; for H =
                 // [[2,-2],[-2,4]], c = 0 and x = (1,1) this gives 0.5 * 2 = 1.
                 _objFuncValue = (0.5 * NMathFunctions.Dot(_xk, H * _xk)) +
@@ -460,7 +460,7 @@ public class ActiveSetQPSolver : IActiveSetQPSolver {
       eqProb.HessianMatrix = _problem.H;
       // The subproblem is posed in the step: its gradient is Hx + c at the current point and its
       // right-hand side is zero, so the step stays on the active constraints.
-      var c = _problem.H * x + _problem.LinearTerm;
+      var c = _problem.H * x + _problem.c;
       eqProb.LinearTerm = c;
       eqProb.ConstraintVector = new DoubleVector(_activeSet.Count);
       var solution = _kktSolver.SolveKkt(eqProb, x);
@@ -584,7 +584,7 @@ public class ActiveSetQPSolver : IActiveSetQPSolver {
           return null;
       }
 
-      if (solver.Result != PrimalSimplexSolverResult.Optimal) {
+      if (solver.Result != ConstrainedOptimizer.SolveResult.Optimal) {
           return null;
       }
       slice.Set(0, startPoint.Length, 1);
@@ -610,7 +610,7 @@ public class ActiveSetQPSolver : IActiveSetQPSolver {
       }
       var prob       = new EqualityConstrainedQPProblem();
       prob.HessianMatrix     = _problem.H;
-      prob.LinearTerm        = _problem.LinearTerm;
+      prob.LinearTerm        = _problem.c;
       prob.ConstraintMatrix  = A;
       prob.ConstraintVector  = b;
       DoubleVector result;

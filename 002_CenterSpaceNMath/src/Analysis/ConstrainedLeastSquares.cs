@@ -133,7 +133,7 @@ namespace CenterSpace.NMath.Analysis
             }
 
             // Check if problem is solved
-            if (ConstrainedOptimizer.SolveResult.OptimalWithinTolerance == solver.Result ||
+            if (ConstrainedOptimizer.SolveResult.Optimal == solver.Result ||
                 solver.Result == ConstrainedOptimizer.SolveResult.LocalOptimal)
             {
                 X = solver.OptimalX;

@@ -51,7 +51,7 @@ namespace CenterSpace.NMath.Analysis
         public void Solve(QuadraticProgrammingProblem problem, InteriorPointQPSolverParams solverParams)
         {
             DoubleMatrix H = problem.H;
-            DoubleVector c = problem.LinearTerm;
+            DoubleVector c = problem.c;
             int n = c.Length;
 
             solver = new InteriorPointSolver();
@@ -111,7 +111,7 @@ namespace CenterSpace.NMath.Analysis
 
             // An interrupted or non-optimal result still has a usable point, so values are read
             // for those statuses too.
-            if (result_ == SolveResult.SolutionFound ||
+            if (result_ == SolveResult.Optimal ||
                 result_ == SolveResult.SolutionFeasibleButNotOptimal ||
                 result_ == SolveResult.SolverInterrupted)
             {

@@ -11,6 +11,10 @@ namespace CenterSpace.NMath.Core
   [Serializable]
     public class Bridge
   {
+    // File names, in the log location, of the bridge log and of the saved crossover thresholds.
+    public const string LOG_FILE = "NMathBridge.log.txt";
+    public const string THRESHOLDS_FILE = "NMathThresholds.bin";
+
     #region Constructors and dispose
     
     /// <summary>

@@ -1,0 +1,17 @@
+using CenterSpace.NMath.Core;
+
+namespace ArnoldiSupport
+{
+  /// <summary>
+  /// The operations a shift-invert Arnoldi solver needs of the problem: y = M v for the mass matrix,
+  /// and the solution w of (A - sigma M) w = v.
+  /// </summary>
+  internal interface IArnoldiShiftInvertOperations
+  {
+    int ProblemSize { get; }
+
+    void MatrixVectorProduct( DoubleVector v, DoubleVector y );
+
+    void SolveShiftedSystem( DoubleVector v, DoubleVector w );
+  }
+}
