@@ -380,7 +380,9 @@ namespace Microsoft.SolverFoundation.Solvers
       var z = V.Dense( mi, 1.0 );
       double tol = parameters.SolveTolerance > 0 ? parameters.SolveTolerance : 1e-8;
       LinearResult result = LinearResult.Interrupted;
-      for( IterationCount = 0; IterationCount < parameters.MaxIterationCount; IterationCount++ )
+      // A limit of zero or less means automatic.
+      int maxIterations = parameters.MaxIterationCount > 0 ? parameters.MaxIterationCount : 200;
+      for( IterationCount = 0; IterationCount < maxIterations; IterationCount++ )
       {
         var rd = Q * x + c + A.TransposeThisAndMultiply( yv ) + G.TransposeThisAndMultiply( z );
         var re = A * x - b;

@@ -153,7 +153,7 @@ namespace CenterSpace.NMath.Analysis
                 }
                 else
                 {
-                    xold = g;
+                    xold = (DoubleVector)g.Clone();
                 }
                 for( int i = 0; i < x.Length; i++ )
                 {
@@ -196,9 +196,10 @@ namespace CenterSpace.NMath.Analysis
                     // this iteration.
                     if( sumdg * sumdg > Double.Epsilon * fac2 * sum )
                     {
-                        sumdg = 1.0 / sumdg;
-                        double sumxi = 1.0 / fae;
-                        xold = sumdg * p - sumdg * dg;
+                        double sumxi = 1.0 / sumdg;
+                        sumdg = 1.0 / fae;
+                        fae = 1.0 / sumxi;
+                        xold = sumdg * p - sumxi * dg;
                         for( int i = 0; i < p.Length; i++ )
                         {
                             for( int j = 0; j < p.Length; j++ )

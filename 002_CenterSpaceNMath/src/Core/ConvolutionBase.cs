@@ -51,7 +51,7 @@ namespace CenterSpace.NMath.Core
       {
         if ( xtaskManager_ != null )
         {
-          NMathKernel.ConvolutionKernel.DeleteConvTask( 
+          NMathKernel.ConvolutionKernel.ConvDeleteTask( 
             xtaskManager_ );
         }
         if ( disposing )

@@ -52,9 +52,38 @@ namespace CenterSpace.NMath.Core
 
     protected struct Level<T>
     {
-      public int LevelIndex;
+      public int L;
       public T[] decomposition;
       public int PreviousLevelLength;  // Length of results of a[l-1]
+    }
+
+    /// <summary>
+    /// Threshold for the given detail coefficients of level N. Universal is sqrt(2 ln n), for
+    /// noise of variance one; UniversalMAD scales it by the noise estimated from the median
+    /// absolute deviation; Sure takes the |d| that minimises Stein's unbiased risk estimate; Hybrid
+    /// takes Sure, capped at Universal, unless the details are too sparse for it.
+    /// </summary>
+    protected double ComputeThreshold( DoubleVector details, ThresholdMethod method, int N )
+    {
+      int n = details.Length;
+      double universal = Math.Sqrt( 2.0 * Math.Log( n ) );
+      if( method == ThresholdMethod.Universal ) return universal;
+      if( method == ThresholdMethod.UniversalMAD ) return universalThreshold( details.ToArray() ) * universal;
+      if( method == ThresholdMethod.Hybrid &&
+        sureThreshold( details, 0.0 ) - 1.0 <= Math.Pow( Math.Log( n, 2 ), 1.5 ) / Math.Sqrt( n ) )
+        return universal;
+      double best = 0.0, bestRisk = double.MaxValue;
+      for( int i = 0; i < n; i++ )
+      {
+        double t = Math.Abs( details[i] ), risk = n;
+        for( int j = 0; j < n; j++ )
+        {
+          double d = Math.Abs( details[j] );
+          risk += d <= t ? d * d - 2.0 : t * t;
+        }
+        if( risk < bestRisk ) { bestRisk = risk; best = t; }
+      }
+      return method == ThresholdMethod.Hybrid ? Math.Min( best, universal ) : best;
     }
 
     // Universal threshold estimator (Donoho & Johnstone (1994))

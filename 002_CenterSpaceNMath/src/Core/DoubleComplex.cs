@@ -26,6 +26,11 @@ namespace CenterSpace.NMath.Core
       Imag = imag;
     }
 
+    public DoubleComplex( DoubleComplex c )
+      : this( c.Real, c.Imag )
+    {
+    }
+
     public DoubleComplex( string s )
     {
       this = Parse( s );

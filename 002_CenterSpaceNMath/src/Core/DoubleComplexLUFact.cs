@@ -195,10 +195,10 @@ namespace CenterSpace.NMath.Core
 					P_ = new DoubleComplexMatrix( LU_.Rows, LU_.Rows );
 					P_.Diagonal().Set((DoubleComplex)1);
 					DoubleComplexVector temp = new DoubleComplexVector( P_.Cols );
-					// The pivots are applied as 0-based row swaps in order, so swap i must run
-					// before swap i+1. For example, pivots {2, 2, 2} on a 3x3 matrix swap row 0
-					// with row 2, then row 1 with row 2. The last entry is skipped.
-					for ( int i = 0; i < ipvt_.Length - 1; i++ )
+					// The pivots are 0-based row swaps with L U = S(k)...S(0) A, so P = S(0)...S(k)
+					// and the swaps are applied to the identity last one first. The last entry is
+					// skipped.
+					for ( int i = ipvt_.Length - 2; i >= 0; i-- )
 					{
 						temp[Slice.All] = P_.Row(i);
 						P_.Row(i)[Slice.All] = P_.Row(ipvt_[i]);
@@ -244,6 +244,24 @@ namespace CenterSpace.NMath.Core
 		#endregion
 
 		#region Public Instance Methods
+
+		// <summary>
+		// Computes the determinant of the factored matrix: the sign of the row permutation times
+		// the product of U's diagonal, or 0 if the matrix is singular.
+		// </summary>
+		//
+		public DoubleComplex Determinant()
+		{
+			if ( LU_.Cols != LU_.Rows )
+				throw new MatrixNotSquareException( "Determinant only defined for square matrices.",
+					LU_.Rows, LU_.Cols );
+			if ( IsSingular )
+				return 0;
+			int sign = 1;
+			for ( int i = 0; i < ipvt_.Length; i++ )
+				if ( i != ipvt_[i] ) sign = -sign;
+			return sign * NMathFunctions.Product( LU_.Diagonal() );
+		}
 
 		// <overloads>
 		// <summary>

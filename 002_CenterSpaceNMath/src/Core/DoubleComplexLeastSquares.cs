@@ -52,10 +52,10 @@ namespace CenterSpace.NMath.Core {
 
         decomp_.Col( 0 ).Set( new Range( 0, Position.End ), 1.0 );
 
-        decomp_[Slice.All, new Range( 1, Position.End )] = NMathFunctions.Copy( A );
+        decomp_[Slice.All, new Range( 1, Position.End )] = NMathFunctions.CopyNonNaNDoubleComplex( A );
       }
       else {
-        decomp_ = NMathFunctions.Copy( A );
+        decomp_ = NMathFunctions.CopyNonNaNDoubleComplex( A );
       }
 
       pivots_ = new int[decomp_.Cols];

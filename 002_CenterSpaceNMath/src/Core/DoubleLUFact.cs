@@ -201,9 +201,9 @@ namespace CenterSpace.NMath.Core
 
           // Row permute the identity matrix
           DoubleVector temp = new DoubleVector( P_.Cols );
-          // Pivots are applied as successive row swaps of the identity, with row i exchanged with
-          // row ipvt_[i] in order. Reordering the swaps would produce a different permutation.
-          for( int i = 0; i < ipvt_.Length-1; i++ )
+          // The factors satisfy L U = S(k)...S(0) A for the row swaps S(i) of row i with row
+          // ipvt_[i], so P = S(0)...S(k): the swaps are applied to the identity last one first.
+          for( int i = ipvt_.Length-2; i >= 0; i-- )
           {
             temp[Slice.All] = P_.Row( i );
             P_.Row( i )[Slice.All] = P_.Row( ipvt_[i] );

@@ -142,11 +142,11 @@ namespace CenterSpace.NMath.Core
         // Column 0 is set to all ones so that its coefficient acts as a constant offset in every
         // fitted value.
         decomp_.Col( 0 ).Set( Slice.All, 1.0 );
-        decomp_[ Slice.All, new Range(1, Position.End) ] = NMathFunctions.QRDecomposition( A );
+        decomp_[ Slice.All, new Range(1, Position.End) ] = NMathFunctions.CopyNonNaNDouble( A );
       }
       else
       {
-        decomp_ = NMathFunctions.QRDecomposition( A );
+        decomp_ = NMathFunctions.CopyNonNaNDouble( A );
       }
 
       // The pivot array needs one entry per column of the matrix actually solved, so it is sized

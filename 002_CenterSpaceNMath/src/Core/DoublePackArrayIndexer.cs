@@ -23,7 +23,7 @@ namespace CenterSpace.NMath.Core
 	///
 	/// # | Complex value | Index covers
 	/// 0 | real -> a[0], imaginary = 0 | k == 0
-	/// 1 | real -> a[N/2], imaginary = 0 | 2k == N
+	/// 1 | real -> a[N - 1], imaginary = 0 | 2k == N
 	/// 2 | real -> a[2k - 1], imaginary -> a[2k] | 0 &lt; 2k &lt; N
 	/// 3 | real -> a[2N - 1 - 2k], imaginary -> -1*a[2N - 2k] | 2k &gt; N
 	///
@@ -53,11 +53,11 @@ namespace CenterSpace.NMath.Core
 				return new DoubleComplex( v[row, 0], 0.0 );
 			}
 
-			// For even lengths the Nyquist term is real and stored at packed index N/2; for length
-			// 8 that is index 4.
+			// For even lengths the Nyquist term is real and stored at the last packed index, N-1;
+			// for length 8 that is index 7.
 			if ( 2 * index == length_ )
 			{
-				return new DoubleComplex( v[row, index], 0.0 );
+				return new DoubleComplex( v[row, length_ - 1], 0.0 );
 			}
 
 			if ( 2 * index > length_ )

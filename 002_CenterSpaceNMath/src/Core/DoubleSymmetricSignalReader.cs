@@ -158,5 +158,6 @@ namespace CenterSpace.NMath.Core
 		}
 		#endregion Unpacking and array creation methods
 
+		private int signallength_;
 	}
 }

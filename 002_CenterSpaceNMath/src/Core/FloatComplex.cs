@@ -26,8 +26,8 @@ namespace CenterSpace.NMath.Core
       Imag = imag;
     }
 
-    public FloatComplex( double real )
-      : this( (float) real )
+    public FloatComplex( double real, double imag = 0 )
+      : this( (float) real, (float) imag )
     {
     }
 

@@ -136,13 +136,13 @@ namespace CenterSpace.NMath.Core {
     /// </remarks>
     public FloatComplexMatrix P {
       get {
-        // Built lazily from the identity by swapping row i with row ipvt_[i], in ascending i
-        // order. The order matters, because later swaps act on rows already moved.
+        // Built lazily from the identity by swapping row i with row ipvt_[i], in descending i
+        // order, since L U = S(k)...S(0) A makes P = S(0)...S(k).
         if ( P_ == null ) {
           P_ = new FloatComplexMatrix( LU_.Rows, LU_.Rows );
           P_.Diagonal().Set( 1.0f );
           FloatComplexVector temp = new FloatComplexVector( P_.Cols );
-          for ( int i = 0; i < ipvt_.Length - 1; ++i ) {
+          for ( int i = ipvt_.Length - 2; i >= 0; --i ) {
             temp[Slice.All] = P_.Row( i );
             P_.Row( i )[Slice.All] = P_.Row( ipvt_[i] );
             P_.Row( ipvt_[i] )[Slice.All] = temp;
@@ -177,6 +177,27 @@ namespace CenterSpace.NMath.Core {
       }
     }
     #endregion
+
+    /// <summary>
+    /// Computes the determinant of the factored matrix: the sign of the row permutation times
+    /// the product of U's diagonal, or 0 if the matrix is singular.
+    /// </summary>
+    public FloatComplex Determinant() {
+      if ( LU_.Cols != LU_.Rows ) {
+        throw new MatrixNotSquareException( "Determinant only defined for square matrices.",
+          LU_.Rows, LU_.Cols );
+      }
+      if ( IsSingular ) {
+        return 0;
+      }
+      int sign = 1;
+      for ( int i = 0; i < ipvt_.Length; i++ ) {
+        if ( i != ipvt_[i] ) {
+          sign = -sign;
+        }
+      }
+      return sign * NMathFunctions.Product( LU_.Diagonal() );
+    }
 
     #region ICloneable Members
 

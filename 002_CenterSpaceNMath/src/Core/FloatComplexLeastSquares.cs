@@ -134,9 +134,9 @@ namespace CenterSpace.NMath.Core {
         decomp_.Col( 0 ).Set( new FloatComplex( 1.0f, 0.0f ) );
         // The working matrix is a copy because the factorization overwrites it in place. The
         // caller's A is left unchanged and is reused below to form the fitted values.
-        decomp_[Slice.All, new Range( 1, Position.End )] = NMathFunctions.Clone( A );
+        decomp_[Slice.All, new Range( 1, Position.End )] = NMathFunctions.CopyNonNaNFloatComplex( A );
       } else {
-        decomp_ = NMathFunctions.Clone( A );
+        decomp_ = NMathFunctions.CopyNonNaNFloatComplex( A );
       }
 
       pivots_ = new int[decomp_.Cols];

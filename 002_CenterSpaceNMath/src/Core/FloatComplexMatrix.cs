@@ -734,7 +734,7 @@ namespace CenterSpace.NMath.Core
 
     // Other Methods
 
-    public DoubleComplexMatrix Clear()
+    public FloatComplexMatrix Clear()
     {
       // On compact storage the view is one contiguous run from the block offset, so Array.Clear
       // can zero it directly. Strided views are scaled by zero instead.
@@ -749,7 +749,7 @@ namespace CenterSpace.NMath.Core
     }
 
     /// <include file='documentation.xml' path='CenterSpace.NMath.Overview.Doc/Matrix/MatrixClear/*'/>
-    public DoubleComplexMatrix Clear( int row, Slice colSlice )
+    public FloatComplexMatrix Clear( int row, Slice colSlice )
     {
       // A full column slice delegates to Row, which shares memory, so this clears the row in
       // place.
@@ -773,7 +773,7 @@ namespace CenterSpace.NMath.Core
     }
 
     /// <include file='documentation.xml' path='CenterSpace.NMath.Overview.Doc/Matrix/MatrixClear/*'/>
-    public DoubleComplexMatrix Clear( Slice rowSlice, int col )
+    public FloatComplexMatrix Clear( Slice rowSlice, int col )
     {
       // A full row slice delegates to Col, which shares memory, so this clears the column in
       // place.
@@ -797,7 +797,7 @@ namespace CenterSpace.NMath.Core
     }
 
     /// <include file='documentation.xml' path='CenterSpace.NMath.Overview.Doc/Matrix/MatrixClear/*'/>
-    public DoubleComplexMatrix Clear( Slice rowSlice, Slice colSlice )
+    public FloatComplexMatrix Clear( Slice rowSlice, Slice colSlice )
     {
       if( rowSlice == CenterSpace.NMath.Core.Slice.All && colSlice == CenterSpace.NMath.Core.Slice.All )
         this.Clear();

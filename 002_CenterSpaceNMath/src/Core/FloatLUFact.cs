@@ -128,8 +128,9 @@ namespace CenterSpace.NMath.Core
           P_.Diagonal().Set( Slice.All, 1.0F );
 
           FloatVector tmp = new FloatVector( P_.Cols );
-          // The last pivot entry is not applied.
-          for( int k = 0; k < ipvt_.Length - 1; k++ )
+          // The last pivot entry is not applied. The swaps are applied last one first, since
+          // L U = S(k)...S(0) A makes P = S(0)...S(k).
+          for( int k = ipvt_.Length - 2; k >= 0; k-- )
           {
             tmp[Slice.All] = P_.Row( k );
             P_.Row( k )[Slice.All] = P_.Row( ipvt_[k] );

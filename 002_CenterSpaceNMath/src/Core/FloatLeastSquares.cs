@@ -57,11 +57,11 @@ namespace CenterSpace.NMath.Core
         FloatVector intercepts = decomp_.Col( 0 ).Set( new Range( 0, Position.End ), 1.0f );
 
         // Copy other terms
-        decomp_[Slice.All, new Range( 1, Position.End )] = NMathFunctions.Blas( A );
+        decomp_[Slice.All, new Range( 1, Position.End )] = NMathFunctions.CopyNonNaNFloat( A );
       }
       else
       {
-        decomp_ = NMathFunctions.Blas( A );
+        decomp_ = NMathFunctions.CopyNonNaNFloat( A );
       }
 
       // One pivot slot per column of the design matrix, including the intercept column when

@@ -22,6 +22,8 @@ namespace CenterSpace.NMath.Core
     public IndexOutOfRangeException() { }
     public IndexOutOfRangeException( string s ) : base( s ) { }
     public IndexOutOfRangeException( string s, Exception e ) : base( s, e ) { }
+    public IndexOutOfRangeException( int index ) : base( String.Format( "Index {0} is out of range.", index ) ) { }
+    public IndexOutOfRangeException( int row, int col ) : base( String.Format( "Index ({0}, {1}) is out of range.", row, col ) ) { }
   }
 
   /// <summary>Thrown when an element that a structured matrix fixes (such as a zero outside its

@@ -41,11 +41,12 @@ namespace CenterSpace.NMath.Core
 
     public override FloatComplex UnpackComplex(int index, int rowindex, float[,] data)
     {
-      // Element 0, and for even N element N/2, are purely real, so each takes a single float slot.
+      // Element 0, and for even N element N/2, are purely real, so each takes a single float slot:
+      // the first and the last.
       if( index == 0 )
         return new FloatComplex( data[rowindex, 0], 0);
       else if( 2 * index == length_ )
-        return new FloatComplex( data[rowindex, index], 0);
+        return new FloatComplex( data[rowindex, length_ - 1], 0);
       else if( 2 * index > length_)
       {
         // For indices past N/2 the mirrored element is read and its imaginary part is negated,

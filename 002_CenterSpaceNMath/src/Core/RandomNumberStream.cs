@@ -108,6 +108,8 @@ namespace CenterSpace.NMath.Core
       /// No error.
       /// </summary>
       NoError = 0,
+      /// <summary>Same as NoError; the stream classes test for this name.</summary>
+      Ok = NoError,
       /// <summary>
       /// A memory problem was encountered when creating a
       /// RandomNumberStream object.

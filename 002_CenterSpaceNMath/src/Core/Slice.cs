@@ -105,7 +105,7 @@ namespace CenterSpace.NMath.Core
       {
         return 0;
       }
-      return startPosition_.HasValue ? Resolve( startPosition_.Value, length ) : start_;
+      return startPosition_.HasValue && numElements_ < 0 ? Resolve( startPosition_.Value, length ) : start_;
     }
 
     /// <summary>
@@ -117,7 +117,9 @@ namespace CenterSpace.NMath.Core
       {
         return length;
       }
-      if( !startPosition_.HasValue && !endPosition_.HasValue )
+      // Positions count only while SetPositions' -1 marks the count: Range.Set( int, int, int )
+      // overrides Set and leaves them behind.
+      if( numElements_ >= 0 )
       {
         return numElements_;
       }
@@ -127,7 +129,10 @@ namespace CenterSpace.NMath.Core
       return n < 0 ? 0 : n;
     }
 
-    public virtual void Set( int start, int end, int stride )
+    /// <summary>
+    /// Selects numElements indices from start on, stride apart.
+    /// </summary>
+    public virtual void Set( int start, int numElements, int stride )
     {
       if( stride == 0 )
       {
@@ -136,9 +141,9 @@ namespace CenterSpace.NMath.Core
       startPosition_ = null;
       endPosition_ = null;
       start_ = start;
-      end_ = end;
       stride_ = stride;
-      numElements_ = ( end - start ) / stride + 1;
+      numElements_ = numElements;
+      end_ = start + ( numElements - 1 ) * stride;
     }
 
     public virtual void Set( Position start, int end, int stride )

@@ -14,6 +14,10 @@ namespace CenterSpace.NMath.Core
         protected DoubleVector XValues;
         protected DoubleVector YValues;
 
+        // The splines read and write the table under these names.
+        protected DoubleVector xi_ { get { return XValues; } set { XValues = value; } }
+        protected DoubleVector yi_ { get { return YValues; } set { YValues = value; } }
+
         #endregion
 
         #region Constructors

@@ -211,10 +211,10 @@ namespace CenterSpace.NMath.Matrix
             else if (i > 0 && ipiv_[i] == ipiv_[i - 1] && ipiv_[i] < 0)
             {
                 // Two equal negative pivots in a row mark a 2-by-2 block, which contributes its
-                // determinant. This is computed from the off-diagonal entry times itself, without
-                // conjugation. The first row of the pair adds nothing because it fails both tests;
+                // determinant. This is computed from the off-diagonal entry times its conjugate.
+                // The first row of the pair adds nothing because it fails both tests;
                 // it is handled when the loop reaches the second row.
-                det *= factorization_[i - 1, i - 1] * factorization_[i, i] - factorization_[i - 1, i] * factorization_[i - 1, i];
+                det *= factorization_[i - 1, i - 1] * factorization_[i, i] - factorization_[i - 1, i] * factorization_[i, i - 1];
             }
         }
 

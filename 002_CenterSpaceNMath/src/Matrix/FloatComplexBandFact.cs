@@ -159,6 +159,21 @@ namespace CenterSpace.NMath.Matrix {
         }
 
 
+        public FloatComplex Determinant() {
+            if (IsSingular)
+                return 0;
+
+            // Each pivot that differs from its own row is one interchange, which flips the sign.
+            int sign = 1;
+            for (int i = 0; i < ipvt_.Length; i++)
+                if (i != ipvt_[i])
+                    sign = -sign;
+
+            // Row kl + ku of the band storage holds the diagonal of U.
+            return sign * NMathFunctions.Product(luFact_.Row(lowerBandwidth_ + upperBandwidth_));
+        }
+
+
         /// <summary>
         /// Estimates the 1 norm (maximum column sum) condition number of an LU factored 
         /// square matrix. The factorization must have been created with the additional

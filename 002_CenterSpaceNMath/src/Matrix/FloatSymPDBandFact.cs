@@ -294,7 +294,7 @@ namespace CenterSpace.NMath.Matrix
         FloatVector d = A.Diagonal( k );
         // The k-th diagonal has Cols-k entries, which fill the last Cols-k positions of its
         // storage row.
-        r.Set( A.Cols - d.Length, CenterSpace.NMath.Core.Position.End );
+        r.Set( A.Cols - d.Length, CenterSpace.NMath.Core.Position.End, 1 );
         luFact_.Row( row )[ r ] = d;
         ++row;
         }

@@ -1,0 +1,104 @@
+using System;
+using CenterSpace.NMath.Core;
+using IndexOutOfRangeException = CenterSpace.NMath.Core.IndexOutOfRangeException;
+
+namespace CenterSpace.NMath.Matrix
+{
+  /// <summary>
+  /// Single-precision complex upper triangular matrix in packed storage, laid out like
+  /// <see cref="DoubleUpperTriMatrix"/>: column by column, (0,0), (0,1), (1,1), (0,2), ....
+  /// </summary>
+  [Serializable]
+  public class FloatComplexUpperTriMatrix
+  {
+    #region Construction
+
+    public FloatComplexUpperTriMatrix( FloatComplexVector data )
+    {
+      order_ = GetOrder( data.Length );
+      // A length that is not a triangular number cannot be packed storage for any order.
+      if( order_ == -1 )
+        throw new MatrixNotSquareException( string.Format( NMathStringTable.VectorNotSquare, data.Length, order_ ) );
+      // The vector is kept by reference, so changes made through it show up in this matrix.
+      dataVector_ = data;
+    }
+
+    /// <summary>Constructs a matrix that uses the given data vector without copying it.</summary>
+    internal FloatComplexUpperTriMatrix( FloatComplexVector data, int order, bool dummyArgument )
+    {
+      dataVector_ = data;
+      order_ = order;
+    }
+
+    #endregion
+
+    #region Public Properties
+
+    public int Rows
+    {
+      get { return order_; }
+    }
+
+    public int Cols
+    {
+      get { return order_; }
+    }
+
+    public int Order
+    {
+      get { return order_; }
+    }
+
+    public FloatComplexVector DataVector
+    {
+      get { return dataVector_; }
+    }
+
+    public FloatComplex this[int row, int col]
+    {
+      get
+      {
+        if( row < 0 || col < 0 || row >= order_ || col >= order_ )
+          throw new IndexOutOfRangeException( string.Format( NMathStringTable.IndicesOutOfRange, row, col ) );
+        // Elements below the diagonal have no storage and read as zero.
+        if( row > col )
+          return 0;
+        return dataVector_[GetLinearIndex( row, col )];
+      }
+      set
+      {
+        if( row < 0 || col < 0 || row >= order_ || col >= order_ )
+          throw new IndexOutOfRangeException( string.Format( NMathStringTable.IndicesOutOfRange, row, col ) );
+        if( row > col )
+        {
+          // Writing zero there is a no-op; any other value throws.
+          if( value != 0 )
+            throw new NonModifiableElementException( string.Format( NMathStringTable.ElementIsNonModifiable, row, col ) );
+          return;
+        }
+        dataVector_[GetLinearIndex( row, col )] = value;
+      }
+    }
+
+    #endregion
+
+    #region Private
+
+    private int GetLinearIndex( int i, int j )
+    {
+      return j * ( j + 1 ) / 2 + i;
+    }
+
+    private int GetOrder( int length )
+    {
+      // For a triangular length L, floor(sqrt(2L)) is the order n, since n(n+1) = 2L.
+      int order = (int)Math.Floor( Math.Sqrt( 2 * length ) );
+      return order * ( order + 1 ) == 2 * length ? order : -1;
+    }
+
+    private int order_;
+    private FloatComplexVector dataVector_;
+
+    #endregion
+  }
+}

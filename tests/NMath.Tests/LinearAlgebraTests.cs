@@ -1,0 +1,178 @@
+using System;
+using CenterSpace.NMath.Core;
+using CenterSpace.NMath.Matrix;
+using Xunit;
+
+namespace NMath.Tests
+{
+  public class LinearAlgebraTests
+  {
+    static void Near( DoubleComplex expected, DoubleComplex actual, int digits = 10 )
+    {
+      Assert.Equal( expected.Real, actual.Real, digits );
+      Assert.Equal( expected.Imag, actual.Imag, digits );
+    }
+
+    [Fact]
+    public void LuSolvesInvertsAndDetectsSingularity()
+    {
+      var lu = new DoubleLUFact( new DoubleMatrix( new double[,] { { 2, 1 }, { 1, 3 } } ) );
+      var x = lu.Solve( new DoubleVector( 3.0, 5.0 ) );
+      Assert.Equal( 0.8, x[0], 12 );
+      Assert.Equal( 1.4, x[1], 12 );
+      Assert.Equal( 5, lu.Determinant(), 12 );
+      var inv = lu.Inverse();
+      Assert.Equal( 0.6, inv[0, 0], 12 );
+      Assert.Equal( -0.2, inv[0, 1], 12 );
+      Assert.Equal( 0.4, inv[1, 1], 12 );
+      Assert.Equal( lu.ConditionNumber( NormType.OneNorm, false ), lu.ConditionNumber( NormType.OneNorm, true ), 12 );
+
+      var singular = new DoubleLUFact( new DoubleMatrix( new double[,] { { 1, 2 }, { 2, 4 } } ) );
+      Assert.True( singular.IsSingular );
+      Assert.Equal( 0, singular.Determinant() );
+      Assert.Throws<SingularMatrixException>( () => singular.Inverse() );
+    }
+
+    [Fact]
+    public void ComplexLuSolveNeedsARowSwap()
+    {
+      var i = new DoubleComplex( 0, 1 );
+      var A = new DoubleComplexMatrix( new DoubleComplex[,] { { 0, 1 }, { i, 1 } } );
+      var x = new DoubleComplexLUFact( A ).Solve( new DoubleComplexVector( i, 2 * i ) );
+      Near( 1, x[0] );
+      Near( i, x[1] );
+    }
+
+    [Fact]
+    public void MatrixExponential()
+    {
+      var E = NMathFunctions.Expm( new DoubleMatrix( new double[,] { { 0, 1 }, { 0, 0 } } ) );
+      Assert.Equal( 1, E[0, 0], 10 );
+      Assert.Equal( 1, E[0, 1], 10 );
+      Assert.Equal( 0, E[1, 0], 10 );
+      Assert.Equal( 1, E[1, 1], 10 );
+    }
+
+    [Fact]
+    public void LeastSquaresWithInterceptAndRankDeficiency()
+    {
+      var ls = new DoubleLeastSquares( new DoubleMatrix( new double[,] { { 0 }, { 1 }, { 2 } } ), new DoubleVector( 1.0, 3.0, 5.0 ), true );
+      Assert.Equal( 2, ls.Rank );
+      Assert.Equal( 1, ls.X[0], 10 );
+      Assert.Equal( 2, ls.X[1], 10 );
+      Assert.Equal( 0, ls.ResidualSumOfSquares, 10 );
+
+      // Two equal columns: rank 1 and the minimum-norm solution splits the weight evenly.
+      var deficient = new DoubleLeastSquares( new DoubleMatrix( 3, 2, 1.0 ), new DoubleVector( 2.0, 2.0, 2.0 ), 1e-10 );
+      Assert.Equal( 1, deficient.Rank );
+      Assert.Equal( 1, deficient.X[0], 10 );
+      Assert.Equal( 1, deficient.X[1], 10 );
+    }
+
+    [Fact]
+    public void NonnegativeLeastSquaresClampsAtZero()
+    {
+      var nnls = new DoubleNonnegativeLeastSquares( new DoubleMatrix( new double[,] { { 1, 0 }, { 0, 1 } } ), new DoubleVector( 1.0, -1.0 ) );
+      Assert.Equal( 1, nnls.X[0], 10 );
+      Assert.Equal( 0, nnls.X[1], 10 );
+      Assert.Equal( 1, nnls.ResidualSumOfSquares, 10 );
+    }
+
+    [Fact]
+    public void QrFactorsAndSolvesLeastSquares()
+    {
+      var A = new DoubleComplexMatrix( new DoubleComplex[,] { { 3 }, { 4 } } );
+      var qr = new DoubleComplexQRDecomp( A );
+      Assert.Equal( 5, DoubleComplex.Norm( qr.R[0, 0] ), 12 );
+      var QR = NMathFunctions.Product( qr.Q, qr.R );
+      Near( 3, QR[0, 0] );
+      Near( 4, QR[1, 0] );
+      Near( 1, NMathFunctions.ConjTransposeProduct( qr.Q, qr.Q )[0, 0] );
+
+      var ls = new DoubleComplexQRLeastSq( new DoubleComplexMatrix( 2, 1, new DoubleComplex( 1, 0 ) ) );
+      Near( 2, ls.Solve( new DoubleComplexVector( new DoubleComplex( 1, 0 ), new DoubleComplex( 3, 0 ) ) )[0] );
+      Assert.Equal( 2, ls.ResidualNormSqr( new DoubleComplexVector( new DoubleComplex( 1, 0 ), new DoubleComplex( 3, 0 ) ) ), 10 );
+    }
+
+    [Fact]
+    public void SingularValuesAndPseudoInverse()
+    {
+      var svd = new FloatComplexSVDecomp( new FloatComplexMatrix( new FloatComplex[,] { { 2, 0 }, { 0, 3 } } ) );
+      Assert.Equal( 3, svd.SingularValues[0], 5 );
+      Assert.Equal( 2, svd.SingularValues[1], 5 );
+      Assert.Equal( 2, svd.Rank );
+
+      var pinv = NMathFunctions.PseudoInverse( new DoubleMatrix( 2, 1, 1.0 ) );
+      Assert.Equal( 1, pinv.Rows );
+      Assert.Equal( 0.5, pinv[0, 0], 10 );
+      Assert.Equal( 0.5, pinv[0, 1], 10 );
+    }
+
+    [Fact]
+    public void GeneralEigenvaluesAndVectors()
+    {
+      var eig = new DoubleEigDecomp( new DoubleMatrix( new double[,] { { 2, 1 }, { 1, 2 } } ) );
+      Assert.True( eig.IsGood );
+      var values = new[] { eig.EigenValue( 0 ).Real, eig.EigenValue( 1 ).Real };
+      Array.Sort( values );
+      Assert.Equal( 1, values[0], 10 );
+      Assert.Equal( 3, values[1], 10 );
+      for( int k = 0; k < 2; k++ )
+      {
+        // Unit vectors along (1,-1) for 1 and (1,1) for 3.
+        var v = eig.RightEigenVector( k );
+        double sign = eig.EigenValue( k ).Real < 2 ? -1 : 1;
+        Assert.Equal( 1 / Math.Sqrt( 2 ), Math.Abs( v[0].Real ), 10 );
+        Assert.Equal( sign * v[0].Real, v[1].Real, 10 );
+      }
+
+      var rotation = new DoubleMatrix( new double[,] { { 0, -1 }, { 1, 0 } } );
+      var rot = new DoubleEigDecomp( rotation );
+      Near( new DoubleComplex( 0, 1 ), rot.EigenValue( 0 ) );
+      Near( new DoubleComplex( 0, -1 ), rot.EigenValue( 1 ) );
+      // Left vectors: u^H A = lambda u^H.
+      var u = rot.LeftEigenVector( 0 );
+      var uA = new DoubleComplex( u[1].Real, -u[1].Imag );
+      Near( new DoubleComplex( 0, 1 ) * new DoubleComplex( u[0].Real, -u[0].Imag ), uA );
+
+      var server = new DoubleComplexEigDecompServer();
+      var z = server.Factor( new DoubleComplexMatrix( rotation, new DoubleMatrix( 2, 2 ) ) );
+      Near( 0, z.EigenValues[0] + z.EigenValues[1] );
+      Near( 1, z.EigenValues[0] * z.EigenValues[1] );
+    }
+
+    [Fact]
+    public void SymmetricAndHermitianEigenvalues()
+    {
+      var sym = new DoubleSymEigDecomp( new DoubleMatrix( new double[,] { { 2, 1 }, { 1, 2 } } ) );
+      Assert.Equal( 1, sym.EigenValue( 0 ), 10 );
+      Assert.Equal( 3, sym.EigenValue( 1 ), 10 );
+      Assert.Equal( 1 / Math.Sqrt( 2 ), Math.Abs( sym.EigenVectors[0, 1] ), 10 );
+      Assert.Equal( sym.EigenVectors[0, 1], sym.EigenVectors[1, 1], 10 );
+
+      var i = new DoubleComplex( 0, 1 );
+      var herm = new DoubleHermitianEigDecomp( new DoubleComplexMatrix( new DoubleComplex[,] { { 2, i }, { -1 * i, 2 } } ) );
+      Assert.Equal( 1, herm.EigenValue( 0 ), 10 );
+      Assert.Equal( 3, herm.EigenValue( 1 ), 10 );
+    }
+
+    [Fact]
+    public void WeightedLeastSquaresAndRobustWeights()
+    {
+      var A = new DoubleMatrix( new double[,] { { 0 }, { 1 }, { 2 }, { 3 }, { 4 } } );
+      var y = new DoubleVector( 1.1, 2.9, 5.2, 6.8, 9.1 );
+      var plain = new DoubleLeastSquares( A, y, true );
+      var weighted = new DoubleCOWeightedLeastSq( A, new DoubleVector( 5, 1.0 ), true );
+      var x = weighted.Solve( y );
+      Assert.Equal( plain.X[0], x[0], 10 );
+      Assert.Equal( plain.X[1], x[1], 10 );
+
+      var withIntercept = new DoubleMatrix( new double[,] { { 1, 0 }, { 1, 1 }, { 1, 2 }, { 1, 3 }, { 1, 4 }, { 1, 5 } } );
+      var fair = new DoubleFairWeightingFunction( withIntercept );
+      DoubleVector weights = null;
+      fair.GetWeights( new DoubleVector( 0.1, -0.2, 0.1, -0.1, 0.2, 5 ), ref weights );
+      for( int k = 0; k < 5; k++ )
+        Assert.True( weights[5] < weights[k] / 2 );
+    }
+  }
+}

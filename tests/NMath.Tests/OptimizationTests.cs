@@ -1,0 +1,124 @@
+using System;
+using CenterSpace.NMath.Core;
+using CenterSpace.NMath.Analysis;
+using Xunit;
+
+namespace NMath.Tests
+{
+  public class OptimizationTests
+  {
+    // max x + y  s.t.  x + 2y <= 4,  3x + y <= 6,  x, y >= 0
+    static MixedIntegerLinearProgrammingProblem Lp()
+    {
+      var p = new MixedIntegerLinearProgrammingProblem( new DoubleVector( 1.0, 1.0 ) );
+      p.AddUpperBoundConstraint( new DoubleVector( 1.0, 2.0 ), 4 );
+      p.AddUpperBoundConstraint( new DoubleVector( 3.0, 1.0 ), 6 );
+      p.AddLowerBound( 0, 0 );
+      p.AddLowerBound( 1, 0 );
+      return p;
+    }
+
+    [Fact]
+    public void SimplexSolversMaximizeALinearProgram()
+    {
+      var primal = new PrimalSimplexSolver();
+      primal.Solve( (LinearProgrammingProblem)Lp() );
+      var dual = new DualSimplexSolver();
+      dual.Solve( Lp(), new DualSimplexSolverParams() );
+      foreach( SimplexSolverBase s in new SimplexSolverBase[] { primal, dual } )
+      {
+        Assert.Equal( ConstrainedOptimizer.SolveResult.Optimal, s.Result );
+        Assert.Equal( 1.6, s.OptimalX[0], 6 );
+        Assert.Equal( 1.2, s.OptimalX[1], 6 );
+        Assert.Equal( 2.8, s.OptimalObjectiveFunctionValue, 6 );
+      }
+      var managed = new SimplexLPSolver();
+      var A = new DoubleMatrix( new double[,] { { 1, 2 }, { 3, 1 } } );
+      DoubleVector x = managed.Solve( new DoubleVector( 1.0, 1.0 ), A, new DoubleVector( 4.0, 6.0 ), 2, 0, 0 );
+      Assert.True( managed.IsGood );
+      Assert.Equal( 2.8, managed.OptimalValue, 6 );
+      Assert.Equal( 1.6, x[0], 6 );
+    }
+
+    [Fact]
+    public void IntegerAndInfeasibleLinearPrograms()
+    {
+      var p = Lp();
+      p.AddIntegralConstraint( 0, 1 );
+      var s = new PrimalSimplexSolver();
+      s.Solve( p );
+      Assert.Equal( ConstrainedOptimizer.SolveResult.Optimal, s.Result );
+      Assert.Equal( 2.0, s.OptimalObjectiveFunctionValue, 6 );
+
+      var q = new LinearProgrammingProblem( new DoubleVector( 1.0 ) );
+      q.AddUpperBoundConstraint( new DoubleVector( 1.0 ), 1 );
+      q.AddLowerBoundConstraint( new DoubleVector( 1.0 ), 2 );
+      s.Solve( q );
+      Assert.Equal( ConstrainedOptimizer.SolveResult.Infeasible, s.Result );
+    }
+
+    [Fact]
+    public void QuadraticProgramsByActiveSetAndInteriorPoint()
+    {
+      Func<bool, QuadraticProgrammingProblem> qp = bounded =>
+      {
+        var p = new QuadraticProgrammingProblem( new DoubleMatrix( new double[,] { { 2, 0 }, { 0, 2 } } ), new DoubleVector( 0.0, 0.0 ) );
+        p.AddEqualityConstraint( new DoubleVector( 1.0, 1.0 ), 1 );
+        if( bounded )
+          p.AddUpperBoundConstraint( new DoubleVector( 1.0, 0.0 ), 0.2 );
+        return p;
+      };
+      foreach( bool bounded in new[] { false, true } )
+      {
+        double x0 = bounded ? 0.2 : 0.5;
+        var active = new ActiveSetQPSolver();
+        Assert.True( active.Solve( qp( bounded ) ) );
+        Assert.Equal( x0, active.OptimalX[0], 6 );
+        Assert.Equal( 1 - x0, active.OptimalX[1], 6 );
+        var ip = new InteriorPointQPSolver();
+        ip.Solve( qp( bounded ), new InteriorPointQPSolverParams() );
+        Assert.Equal( x0, ip.OptimalX[0], 4 );
+        Assert.Equal( 1 - x0, ip.OptimalX[1], 4 );
+      }
+    }
+
+    [Fact]
+    public void ConstrainedLeastSquaresKeepsTheConstraint()
+    {
+      var p = new ConstrainedLeastSquaresProblem( new DoubleMatrix( new double[,] { { 1, 0 }, { 0, 1 } } ), new DoubleVector( 2.0, 2.0 ) );
+      p.AddUpperBoundConstraint( new DoubleVector( 1.0, 1.0 ), 2 );
+      var cls = new ConstrainedLeastSquares();
+      Assert.True( cls.Solve( p ) );
+      Assert.Equal( 1.0, cls.X[0], 6 );
+      Assert.Equal( 1.0, cls.X[1], 6 );
+    }
+
+    [Fact]
+    public void DampedBfgsKeepsTheHessianPositiveDefinite()
+    {
+      // f = x0^2 + x1^4 with no constraints; steps where s'y is small still give a PD update.
+      var problem = new NonlinearProgrammingProblem( 2, x => x[0] * x[0] + Math.Pow( x[1], 4 ) );
+      var L = new LagrangianFunction( problem );
+      var updater = new DampedBFGSHessianUpdater();
+      var lambda = new DoubleVector( 0 );
+      DoubleMatrix B = updater.LagrangianHessian( new DoubleVector( 1.0, 1.0 ), lambda, L,
+        new DoubleMatrix( new double[,] { { 1, 0 }, { 0, 1 } } ) );
+      B = updater.LagrangianHessian( new DoubleVector( 0.5, 0.1 ), lambda, L, B );
+      B = updater.LagrangianHessian( new DoubleVector( 0.4, 0.05 ), lambda, L, B );
+      Assert.True( B[0, 0] > 0 && B[0, 0] * B[1, 1] - B[0, 1] * B[1, 0] > 0 );
+    }
+
+    [Fact]
+    public void NonlinearProblemStoresConstraintsAsNonnegativeFunctions()
+    {
+      var problem = new NonlinearProgrammingProblem( 2, x => x[0] + x[1] );
+      problem.AddUpperBoundConstraint( 2, x => x[0] * x[0] + x[1] * x[1], 2 );
+      Assert.Single( problem.Constraints );
+      Constraint c = problem.Constraints[0];
+      Assert.Equal( ConstraintType.GreaterThanOrEqualTo, c.Type );
+      Assert.Equal( 1.0, c.EvaluateConstraintFunction( new DoubleVector( 1.0, 0.0 ) ), 9 );
+      Assert.True( problem.IsFeasiblePoint( new DoubleVector( -1.0, -1.0 ) ) );
+      Assert.False( problem.IsFeasiblePoint( new DoubleVector( 2.0, 0.0 ) ) );
+    }
+  }
+}
