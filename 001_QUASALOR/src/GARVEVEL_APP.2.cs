@@ -452,6 +452,11 @@ namespace QUASALOR
                     saveFileDialog1.Filter = "TXT Files (*.txt*)|*.txt";
                     if ((saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK))
                         My.MyProject.Computer.FileSystem.WriteAllText(saveFileDialog1.FileName, SaveString, false);
+                    else
+                    {
+                        RadioButton1.Checked = true;
+                        return;
+                    }
                     if ((Interaction.MsgBox("FILE SAVED", MsgBoxStyle.Exclamation, "MESSAGE") == MsgBoxResult.Ok))
                     {
                         RadioButton1.Checked = true;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using CenterSpace.NMath.Core;
 namespace QUASALOR
@@ -285,19 +286,22 @@ namespace QUASALOR
                 // of the N bins has its own magnitude.
                 DoubleSymmetricSignalReader signal_reader = FFT.GetSignalReader(output);
                 DoubleComplex[] full_fft = signal_reader.UnpackFullToArray();
+                // The bins come 0 Hz first, with the negative frequencies in the upper half; they are
+                // rotated so that the spectrum runs from the lowest frequency up.
+                full_fft = full_fft.Skip(full_fft.Length - full_fft.Length / 2).Concat(full_fft.Take(full_fft.Length - full_fft.Length / 2)).ToArray();
 
                 // This is the same step as the time axis, read again from the source table.
                 time_stamp = double.Parse(Convert.ToString(dt_cha.Rows[start_address + 1][0])) - double.Parse(Convert.ToString(dt_cha.Rows[start_address][0])); ;
                 frequency = (1 / time_stamp);
-                // The FFT x axis runs from -fs/2 up to +fs/2 in N-1 equal steps. For example, with
-                // a 0.001 s step, fs = 1000 Hz. With N = 101 rows, each step is 10 Hz, and x goes
-                // from -500 to +500.
-                frq_stamp = frequency / (dt_cha_temp.Rows.Count - 1);
+                // The bins were rotated above so that 0 Hz sits at row N/2, and the x axis steps by
+                // fs/N, each bin at its own frequency. For example, with a 0.001 s step, fs = 1000
+                // Hz. With N = 100 rows, each step is 10 Hz, and x goes from -500 to +490.
+                frq_stamp = frequency / dt_cha_temp.Rows.Count;
                 frequency = 0;
 
                 frequency_global = 1 / (double.Parse(Convert.ToString(dt_cha.Rows[start_address + 1][0])) - double.Parse(Convert.ToString(dt_cha.Rows[start_address][0])));
                 // Half the sample rate is the offset that centres the spectrum on zero.
-                frequency_global = frequency_global / 2; 
+                frequency_global = frequency_global * (dt_cha_temp.Rows.Count / 2) / dt_cha_temp.Rows.Count;
 
                 for (i = 0; i <= (dt_cha_temp.Rows.Count - 1); i++)
                 {
@@ -345,14 +349,15 @@ namespace QUASALOR
                 FFT.FFT(input, ref output);
                 DoubleSymmetricSignalReader signal_reader = FFT.GetSignalReader(output);
                 DoubleComplex[] full_fft = signal_reader.UnpackFullToArray();
+                full_fft = full_fft.Skip(full_fft.Length - full_fft.Length / 2).Concat(full_fft.Take(full_fft.Length - full_fft.Length / 2)).ToArray();
 
                 time_stamp = double.Parse(Convert.ToString(dt_chb.Rows[start_address + 1][0])) - double.Parse(Convert.ToString(dt_chb.Rows[start_address][0])); ;
                 frequency = (1 / time_stamp);
-                frq_stamp = frequency / (dt_chb_temp.Rows.Count - 1);
+                frq_stamp = frequency / dt_chb_temp.Rows.Count;
                 frequency = 0;
 
                 frequency_global = 1 / (double.Parse(Convert.ToString(dt_chb.Rows[start_address + 1][0])) - double.Parse(Convert.ToString(dt_chb.Rows[start_address][0])));
-                frequency_global = frequency_global / 2;
+                frequency_global = frequency_global * (dt_chb_temp.Rows.Count / 2) / dt_chb_temp.Rows.Count;
 
                 for (i = 0; i <= (dt_chb_temp.Rows.Count - 1); i++)
                 {
@@ -393,14 +398,15 @@ namespace QUASALOR
                 FFT.FFT(input, ref output);
                 DoubleSymmetricSignalReader signal_reader = FFT.GetSignalReader(output);
                 DoubleComplex[] full_fft = signal_reader.UnpackFullToArray();
+                full_fft = full_fft.Skip(full_fft.Length - full_fft.Length / 2).Concat(full_fft.Take(full_fft.Length - full_fft.Length / 2)).ToArray();
 
                 time_stamp = double.Parse(Convert.ToString(dt_chc.Rows[start_address + 1][0])) - double.Parse(Convert.ToString(dt_chc.Rows[start_address][0])); ;
                 frequency = (1 / time_stamp);
-                frq_stamp = frequency / (dt_chc_temp.Rows.Count - 1);
+                frq_stamp = frequency / dt_chc_temp.Rows.Count;
                 frequency = 0;
 
                 frequency_global = 1 / (double.Parse(Convert.ToString(dt_chc.Rows[start_address + 1][0])) - double.Parse(Convert.ToString(dt_chc.Rows[start_address][0])));
-                frequency_global = frequency_global / 2;
+                frequency_global = frequency_global * (dt_chc_temp.Rows.Count / 2) / dt_chc_temp.Rows.Count;
 
                 for (i = 0; i <= (dt_chc_temp.Rows.Count - 1); i++)
                 {

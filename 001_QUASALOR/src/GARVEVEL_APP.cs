@@ -10,12 +10,10 @@ using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.VisualBasic.PowerPacks;
-using Microsoft.VisualBasic.PowerPacks.Printing.Compatibility.VB6;
 using System.Windows.Forms.DataVisualization.Charting;
 
 namespace QUASALOR
 {
-    [DesignerGenerated()]
     public partial class GARVEVEL_APP : Form
     {
         private System.ComponentModel.IContainer components;

@@ -170,6 +170,11 @@ namespace NMath.Tests
       for( int i = 0; i < 3; i++ ) for( int j = i; j <= Math.Min( 2, i + 1 ); j++ ) H[i, j] = M[i, j];
       DoubleComplexVector xb = new DoubleHermitianPDBandFact( H ).Solve( b );
       for( int i = 0; i < 3; i++ ) Assert.True( DoubleComplex.Norm( xb[i] - x[i] ) < 1e-12 );
+
+      // An indefinite Hermitian matrix takes a 2x2 Bunch-Kaufman block; its determinant 0*1 - |1+i|^2 is real.
+      DoubleComplexMatrix I2 = new DoubleComplexMatrix( 2, 2 );
+      I2[0, 1] = o; I2[1, 0] = o.Conj(); I2[1, 1] = 1;
+      Assert.True( DoubleComplex.Norm( new DoubleHermitianFact( new DoubleHermitianMatrix( I2 ) ).Determinant() + 2 ) < 1e-12 );
     }
   }
 }
