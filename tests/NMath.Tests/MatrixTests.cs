@@ -8,41 +8,41 @@ namespace NMath.Tests
     [Fact]
     public void VectorNormsAndSlices()
     {
-      var v = new DoubleVector( 3, 4 );
+      var v = new DoubleVector( 3.0, 4.0 );
       Assert.Equal( 5, v.TwoNorm(), 12 );
       Assert.Equal( 7, v.OneNorm(), 12 );
       Assert.Equal( 4, v.InfinityNorm(), 12 );
-      Assert.Equal( new DoubleVector( 6, 8 ), v + v );
-      Assert.Equal( new DoubleVector( 4 ), v[ new Range( 1, 1 ) ] );
+      Assert.Equal( new DoubleVector( 6.0, 8.0 ), v + v );
+      Assert.Equal( new DoubleVector( 4.0 ), v[ new Range( 1, 1 ) ] );
     }
 
     [Fact]
     public void DoubleVectorParsesItsText()
     {
       var v = DoubleVector.Parse( "[1 2 3]" );
-      Assert.Equal( new DoubleVector( 1, 2, 3 ), v );
+      Assert.Equal( new DoubleVector( 1.0, 2.0, 3.0 ), v );
       Assert.Equal( v, DoubleVector.Parse( v.ToString() ) );
     }
 
     [Fact]
     public void DescriptiveStatistics()
     {
-      var v = new DoubleVector( 3, 1, 2 );
+      var v = new DoubleVector( 3.0, 1.0, 2.0 );
       Assert.Equal( 2, NMathFunctions.Mean( v ), 12 );
       Assert.Equal( 2, NMathFunctions.Median( v ), 12 );
-      Assert.Equal( new DoubleVector( 3, 4, 6 ), NMathFunctions.CumulativeSum( v ) );
-      Assert.Equal( new DoubleVector( 1, 2, 3 ), NMathFunctions.Sort( v ) );
-      Assert.Equal( 5.0 / 3.0, NMathFunctions.Variance( new DoubleVector( 1, 2, 3, 4 ) ), 12 );
+      Assert.Equal( new DoubleVector( 3.0, 4.0, 6.0 ), NMathFunctions.CumulativeSum( v ) );
+      Assert.Equal( new DoubleVector( 1.0, 2.0, 3.0 ), NMathFunctions.Sort( v ) );
+      Assert.Equal( 5.0 / 3.0, NMathFunctions.Variance( new DoubleVector( 1.0, 2.0, 3.0, 4.0 ) ), 12 );
     }
 
     [Fact]
     public void MatrixVectorAndVectorProducts()
     {
       var A = new DoubleMatrix( new double[ , ] { { 1, 2 }, { 3, 4 } } );
-      Assert.Equal( new DoubleVector( 3, 7 ), NMathFunctions.Product( A, new DoubleVector( 1, 1 ) ) );
-      Assert.Equal( 32, NMathFunctions.Dot( new DoubleVector( 1, 2, 3 ), new DoubleVector( 4, 5, 6 ) ), 12 );
+      Assert.Equal( new DoubleVector( 3.0, 7.0 ), NMathFunctions.Product( A, new DoubleVector( 1.0, 1.0 ) ) );
+      Assert.Equal( 32, NMathFunctions.Dot( new DoubleVector( 1.0, 2.0, 3.0 ), new DoubleVector( 4.0, 5.0, 6.0 ) ), 12 );
       Assert.Equal( new DoubleMatrix( new double[ , ] { { 3, 4 }, { 6, 8 } } ),
-        NMathFunctions.OuterProduct( new DoubleVector( 1, 2 ), new DoubleVector( 3, 4 ) ) );
+        NMathFunctions.OuterProduct( new DoubleVector( 1.0, 2.0 ), new DoubleVector( 3.0, 4.0 ) ) );
     }
 
     [Fact]
@@ -63,7 +63,7 @@ namespace NMath.Tests
     public void MismatchedSizesThrow()
     {
       Assert.Throws<MismatchedSizeException>( () => new DoubleMatrix( 2, 2 ) + new DoubleMatrix( 2, 3 ) );
-      Assert.Throws<MismatchedSizeException>( () => new DoubleVector( 1, 2 ) + new DoubleVector( 1, 2, 3 ) );
+      Assert.Throws<MismatchedSizeException>( () => new DoubleVector( 1.0, 2.0 ) + new DoubleVector( 1.0, 2.0, 3.0 ) );
     }
   }
 }

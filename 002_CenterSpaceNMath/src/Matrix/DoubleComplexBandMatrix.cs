@@ -116,24 +116,6 @@ namespace CenterSpace.NMath.Matrix
       return dataVector_[new Slice( start, len, ldab )];
     }
 
-    public DoubleComplexVector Diagonal()
-    {
-      return Diagonal( 0 );
-    }
-
-    public DoubleComplexBandMatrix Transpose()
-    {
-      // Diagonal k of this matrix becomes diagonal -k of the transpose, so the widths swap.
-      DoubleComplexBandMatrix transpose = new DoubleComplexBandMatrix( cols_, rows_, upperBandwidth_, lowerBandwidth_ );
-      Slice all = Slice.All;
-      for( int k = -lowerBandwidth_; k <= upperBandwidth_; k++ )
-      {
-        if( k <= cols_ - 1 && -k <= rows_ - 1 )
-          transpose.Diagonal( -k )[all] = Diagonal( k );
-      }
-      return transpose;
-    }
-
     #endregion
 
     #region Private

@@ -27,10 +27,6 @@ namespace CenterSpace.NMath.Matrix
 
     #region Properties
 
-    public int Rows
-    {
-      get { return order_; }
-    }
 
     public int Cols
     {

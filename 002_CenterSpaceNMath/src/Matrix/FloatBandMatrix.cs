@@ -116,11 +116,6 @@ namespace CenterSpace.NMath.Matrix
       return dataVector_[new Slice( start, len, ldab )];
     }
 
-    public FloatVector Diagonal()
-    {
-      return Diagonal( 0 );
-    }
-
     public FloatBandMatrix Transpose()
     {
       // Diagonal k of this matrix becomes diagonal -k of the transpose, so the widths swap.

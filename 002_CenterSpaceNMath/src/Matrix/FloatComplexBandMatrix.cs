@@ -116,11 +116,6 @@ namespace CenterSpace.NMath.Matrix
       return dataVector_[new Slice( start, len, ldab )];
     }
 
-    public FloatComplexVector Diagonal()
-    {
-      return Diagonal( 0 );
-    }
-
     public FloatComplexBandMatrix Transpose()
     {
       // Diagonal k of this matrix becomes diagonal -k of the transpose, so the widths swap.
