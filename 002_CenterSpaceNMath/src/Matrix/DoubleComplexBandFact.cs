@@ -20,8 +20,8 @@ namespace CenterSpace.NMath.Matrix {
         /// </summary>
         /// <param name="A">Band matrix to factor.</param>
         /// <param name="estimateConditionNumber">If true, compute the information necessary to
-        /// provide an estimate of the condition number of the original matrix, using either
-        /// <see cref="ConditionNumber()"/> or <see cref="ConditionNumber(NormType)"/>.</param>
+        /// provide an estimate of the condition number of the original matrix, using
+        /// <see cref="ConditionNumber(NormType)"/>.</param>
 		public DoubleComplexBandFact(DoubleComplexBandMatrix A, bool estimateConditionNumber) {
 			// When estimateConditionNumber is false, ConditionNumber later throws
 			// NotImplementedException.
@@ -50,20 +50,6 @@ namespace CenterSpace.NMath.Matrix {
         public int Cols { get { return luFact_.Cols; } }
 
         /// <summary>
-        /// Gets the lower bandwidth of the factored matrix. The lower bandwidth
-        /// is the number of non-zero subdiagonals, so a matrix with bandwidth 1
-        /// is tridiagonal.
-        /// </summary>
-        public int LowerBandwidth { get { return lowerBandwidth_; } }
-
-        /// <summary>
-        /// Gets the upper bandwidth of the factored matrix. The upper bandwidth
-        /// is the number of non-zero superdiagonals, so a matrix with bandwidth 1
-        /// is tridiagonal.
-        /// </summary>
-        public int UpperBandwidth { get { return upperBandwidth_; } }
-
-        /// <summary>
         /// Gets whether the factored matrix is singular.
         /// </summary>
         public bool IsSingular {
@@ -74,15 +60,6 @@ namespace CenterSpace.NMath.Matrix {
                     return true;
                 else
                     return false;
-            }
-        }
-
-        /// <summary>
-        /// Gets whether the LU factorization is complete and correct.
-        /// </summary>
-        public bool IsGood {
-            get {
-                return !IsSingular;
             }
         }
 
@@ -171,18 +148,6 @@ namespace CenterSpace.NMath.Matrix {
 
             // Row kl + ku of the band storage holds the diagonal of U.
             return sign * NMathFunctions.Product(luFact_.Row(lowerBandwidth_ + upperBandwidth_));
-        }
-
-
-        /// <summary>
-        /// Estimates the 1 norm (maximum column sum) condition number of an LU factored 
-        /// square matrix. The factorization must have been created with the additional
-        /// information necessary for condition number calculation. 
-        /// </summary>
-        /// <returns>The estimated condition number.</returns>
-        /// <seealso cref="DoubleComplexBandFact.DoubleComplexBandFact(DoubleComplexBandMatrix,bool)"/>
-        public double ConditionNumber() {
-            return ConditionNumber(NormType.OneNorm);
         }
 
 

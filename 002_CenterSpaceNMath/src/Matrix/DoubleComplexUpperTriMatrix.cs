@@ -39,16 +39,6 @@ namespace CenterSpace.NMath.Matrix
       get { return order_; }
     }
 
-    public int Cols
-    {
-      get { return order_; }
-    }
-
-    public int Order
-    {
-      get { return order_; }
-    }
-
     public DoubleComplexVector DataVector
     {
       get { return dataVector_; }

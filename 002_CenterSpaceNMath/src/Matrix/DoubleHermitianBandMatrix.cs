@@ -5,9 +5,9 @@ using IndexOutOfRangeException = CenterSpace.NMath.Core.IndexOutOfRangeException
 namespace CenterSpace.NMath.Matrix
 {
   /// <summary>
-  /// Double-precision Hermitian band matrix. Only the upper band is stored, HalfBandwidth + 1 slots per column
-  /// (LAPACK upper band layout): element (i,j), i &lt;= j, is at
-  /// HalfBandwidth + i - j + j * (HalfBandwidth + 1); element (j,i) reads the conjugate of that slot.
+  /// Double-precision Hermitian band matrix. Only the upper band is stored,
+  /// HalfBandwidth + 1 slots per column (LAPACK upper band layout): element (i,j), i &lt;= j,
+  /// is at HalfBandwidth + i - j + j * (HalfBandwidth + 1); element (j,i) reads the conjugate of that slot.
   /// </summary>
   [Serializable]
   public class DoubleHermitianBandMatrix
@@ -16,8 +16,6 @@ namespace CenterSpace.NMath.Matrix
 
     public DoubleHermitianBandMatrix( int order, int halfBandwidth )
     {
-      if( halfBandwidth < 0 )
-        throw new InvalidArgumentException( "Half bandwidth must be non-negative." );
       order_ = order;
       halfBandwidth_ = halfBandwidth;
       dataVector_ = new DoubleComplexVector( ( halfBandwidth + 1 ) * order );
@@ -27,6 +25,10 @@ namespace CenterSpace.NMath.Matrix
 
     #region Properties
 
+    public int Rows
+    {
+      get { return order_; }
+    }
 
     public int Cols
     {
@@ -36,11 +38,6 @@ namespace CenterSpace.NMath.Matrix
     public int HalfBandwidth
     {
       get { return halfBandwidth_; }
-    }
-
-    public DoubleComplexVector DataVector
-    {
-      get { return dataVector_; }
     }
 
     public DoubleComplex this[int row, int col]

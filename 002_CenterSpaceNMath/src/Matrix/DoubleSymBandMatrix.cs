@@ -5,9 +5,9 @@ using IndexOutOfRangeException = CenterSpace.NMath.Core.IndexOutOfRangeException
 namespace CenterSpace.NMath.Matrix
 {
   /// <summary>
-  /// Double-precision symmetric band matrix. Only the upper band is stored, HalfBandwidth + 1 slots per column
-  /// (LAPACK upper band layout): element (i,j), i &lt;= j, is at
-  /// HalfBandwidth + i - j + j * (HalfBandwidth + 1); element (j,i) reads the same slot.
+  /// Double-precision symmetric band matrix. Only the upper band is stored,
+  /// HalfBandwidth + 1 slots per column (LAPACK upper band layout): element (i,j), i &lt;= j,
+  /// is at HalfBandwidth + i - j + j * (HalfBandwidth + 1); element (j,i) reads the same slot.
   /// </summary>
   [Serializable]
   public class DoubleSymBandMatrix
@@ -16,8 +16,6 @@ namespace CenterSpace.NMath.Matrix
 
     public DoubleSymBandMatrix( int order, int halfBandwidth )
     {
-      if( halfBandwidth < 0 )
-        throw new InvalidArgumentException( "Half bandwidth must be non-negative." );
       order_ = order;
       halfBandwidth_ = halfBandwidth;
       dataVector_ = new DoubleVector( ( halfBandwidth + 1 ) * order );
@@ -40,11 +38,6 @@ namespace CenterSpace.NMath.Matrix
     public int HalfBandwidth
     {
       get { return halfBandwidth_; }
-    }
-
-    public DoubleVector DataVector
-    {
-      get { return dataVector_; }
     }
 
     public double this[int row, int col]

@@ -25,22 +25,6 @@ namespace CenterSpace.NMath.Matrix
       dataVector_ = new DoubleVector( cols_ * 3 );
     }
 
-    public DoubleTriDiagMatrix( DoubleVector data, int rows, int cols )
-    {
-      if( rows < 3 )
-        throw new InvalidArgumentException(
-          "Number of rows must be greater than 2." );
-
-      // The vector is used as given and not copied, so the caller and this matrix share storage.
-      if( data.Length < cols * 3 )
-        throw new InvalidArgumentException(
-          "Data vector length must be at least: Cols * 3." );
-
-      rows_ = rows;
-      cols_ = cols;
-      dataVector_ = data;
-    }
-
     #endregion
 
     #region Properties

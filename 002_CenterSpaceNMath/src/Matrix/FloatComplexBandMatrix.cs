@@ -22,8 +22,6 @@ namespace CenterSpace.NMath.Matrix
 
     public FloatComplexBandMatrix( FloatComplexVector data, int rows, int cols, int lowerBandwidth, int upperBandwidth )
     {
-      if( lowerBandwidth < 0 || upperBandwidth < 0 )
-        throw new InvalidArgumentException( "Bandwidths must be non-negative." );
       // The vector is used as given, not copied, so the caller and this matrix share storage.
       if( data.Length < ( lowerBandwidth + upperBandwidth + 1 ) * cols )
         throw new InvalidArgumentException(

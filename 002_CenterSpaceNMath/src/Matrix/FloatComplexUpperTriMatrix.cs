@@ -23,28 +23,11 @@ namespace CenterSpace.NMath.Matrix
       dataVector_ = data;
     }
 
-    /// <summary>Constructs a matrix that uses the given data vector without copying it.</summary>
-    internal FloatComplexUpperTriMatrix( FloatComplexVector data, int order, bool dummyArgument )
-    {
-      dataVector_ = data;
-      order_ = order;
-    }
-
     #endregion
 
     #region Public Properties
 
     public int Rows
-    {
-      get { return order_; }
-    }
-
-    public int Cols
-    {
-      get { return order_; }
-    }
-
-    public int Order
     {
       get { return order_; }
     }

@@ -5,9 +5,9 @@ using IndexOutOfRangeException = CenterSpace.NMath.Core.IndexOutOfRangeException
 namespace CenterSpace.NMath.Matrix
 {
   /// <summary>
-  /// Single-precision symmetric band matrix. Only the upper band is stored, HalfBandwidth + 1 slots per column
-  /// (LAPACK upper band layout): element (i,j), i &lt;= j, is at
-  /// HalfBandwidth + i - j + j * (HalfBandwidth + 1); element (j,i) reads the same slot.
+  /// Single-precision symmetric band matrix. Only the upper band is stored,
+  /// HalfBandwidth + 1 slots per column (LAPACK upper band layout): element (i,j), i &lt;= j,
+  /// is at HalfBandwidth + i - j + j * (HalfBandwidth + 1); element (j,i) reads the same slot.
   /// </summary>
   [Serializable]
   public class FloatSymBandMatrix
@@ -16,8 +16,6 @@ namespace CenterSpace.NMath.Matrix
 
     public FloatSymBandMatrix( int order, int halfBandwidth )
     {
-      if( halfBandwidth < 0 )
-        throw new InvalidArgumentException( "Half bandwidth must be non-negative." );
       order_ = order;
       halfBandwidth_ = halfBandwidth;
       dataVector_ = new FloatVector( ( halfBandwidth + 1 ) * order );
@@ -40,11 +38,6 @@ namespace CenterSpace.NMath.Matrix
     public int HalfBandwidth
     {
       get { return halfBandwidth_; }
-    }
-
-    public FloatVector DataVector
-    {
-      get { return dataVector_; }
     }
 
     public float this[int row, int col]

@@ -18,129 +18,430 @@ namespace CenterSpace.NMath.Core
     {
       #region Packed positive definite (pptrf, pptrs, pptri, ppcon)
 
-      public static int SymPDFact( int n, FloatDataBlock AP ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Pptrf( n, a ); Lapack.Put( a, AP ); return info; }
-      public static int SymPDFact( int n, DoubleDataBlock AP ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Pptrf( n, a ); Lapack.Put( a, AP ); return info; }
-      public static int SymPDFact( int n, FloatComplexDataBlock AP ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Pptrf( n, a ); Lapack.Put( a, AP ); return info; }
-      public static int SymPDFact( int n, DoubleComplexDataBlock AP ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Pptrf( n, a ); Lapack.Put( a, AP ); return info; }
+      public static int SymPDFact( int n, FloatDataBlock AP )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Pptrf( n, a );
+        Lapack.Put( a, AP );
+        return info;
+      }
+
+      public static int SymPDFact( int n, DoubleDataBlock AP )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Pptrf( n, a );
+        Lapack.Put( a, AP );
+        return info;
+      }
+
+      public static int SymPDFact( int n, FloatComplexDataBlock AP )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Pptrf( n, a );
+        Lapack.Put( a, AP );
+        return info;
+      }
+
+      public static int SymPDFact( int n, DoubleComplexDataBlock AP )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Pptrf( n, a );
+        Lapack.Put( a, AP );
+        return info;
+      }
 
       public static int SolveSymPDFromFact( int n, int nrhs, FloatDataBlock AP, FloatDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Pptrs( n, nrhs, Lapack.Get( AP, StructuredLapack.Packed( n ) ), b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveSymPDFromFact( int n, int nrhs, DoubleDataBlock AP, DoubleDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Pptrs( n, nrhs, Lapack.Get( AP, StructuredLapack.Packed( n ) ), b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveSymPDFromFact( int n, int nrhs, FloatComplexDataBlock AP, FloatComplexDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Pptrs( n, nrhs, Lapack.Get( AP, StructuredLapack.Packed( n ) ), b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveSymPDFromFact( int n, int nrhs, DoubleComplexDataBlock AP, DoubleComplexDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Pptrs( n, nrhs, Lapack.Get( AP, StructuredLapack.Packed( n ) ), b, ldb ); Lapack.Put( b, B ); return 0; }
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Pptrs( n, nrhs, Lapack.Get( AP, StructuredLapack.Packed( n ) ), b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
 
-      public static int InverseFromSymPDFact( int n, FloatDataBlock AP ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Pptri( n, a ); Lapack.Put( a, AP ); return info; }
-      public static int InverseFromSymPDFact( int n, DoubleDataBlock AP ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Pptri( n, a ); Lapack.Put( a, AP ); return info; }
-      public static int InverseFromSymPDFact( int n, FloatComplexDataBlock AP ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Pptri( n, a ); Lapack.Put( a, AP ); return info; }
-      public static int InverseFromSymPDFact( int n, DoubleComplexDataBlock AP ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Pptri( n, a ); Lapack.Put( a, AP ); return info; }
+      public static int SolveSymPDFromFact( int n, int nrhs, DoubleDataBlock AP, DoubleDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Pptrs( n, nrhs, Lapack.Get( AP, StructuredLapack.Packed( n ) ), b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int SolveSymPDFromFact( int n, int nrhs, FloatComplexDataBlock AP,
+        FloatComplexDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Pptrs( n, nrhs, Lapack.Get( AP, StructuredLapack.Packed( n ) ), b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int SolveSymPDFromFact( int n, int nrhs, DoubleComplexDataBlock AP,
+        DoubleComplexDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Pptrs( n, nrhs, Lapack.Get( AP, StructuredLapack.Packed( n ) ), b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int InverseFromSymPDFact( int n, FloatDataBlock AP )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Pptri( n, a );
+        Lapack.Put( a, AP );
+        return info;
+      }
+
+      public static int InverseFromSymPDFact( int n, DoubleDataBlock AP )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Pptri( n, a );
+        Lapack.Put( a, AP );
+        return info;
+      }
+
+      public static int InverseFromSymPDFact( int n, FloatComplexDataBlock AP )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Pptri( n, a );
+        Lapack.Put( a, AP );
+        return info;
+      }
+
+      public static int InverseFromSymPDFact( int n, DoubleComplexDataBlock AP )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Pptri( n, a );
+        Lapack.Put( a, AP );
+        return info;
+      }
 
       public static float CondNumberFromSymPDFact( int n, FloatDataBlock AP, float anorm )
-      { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); return (float)StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pptrs( n, n, a, x, n ) ); }
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        return (float)StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pptrs( n, n, a, x, n ) );
+      }
+
       public static double CondNumberFromSymPDFact( int n, DoubleDataBlock AP, double anorm )
-      { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pptrs( n, n, a, x, n ) ); }
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pptrs( n, n, a, x, n ) );
+      }
+
       public static float CondNumberFromSymPDFact( int n, FloatComplexDataBlock AP, float anorm )
-      { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); return (float)StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pptrs( n, n, a, x, n ) ); }
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        return (float)StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pptrs( n, n, a, x, n ) );
+      }
+
       public static double CondNumberFromSymPDFact( int n, DoubleComplexDataBlock AP, double anorm )
-      { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pptrs( n, n, a, x, n ) ); }
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pptrs( n, n, a, x, n ) );
+      }
 
       #endregion
 
       #region Packed indefinite, Bunch-Kaufman (dsptrf / zhptrf and their solve, inverse, condition)
 
-      public static int SymFact( int n, DoubleDataBlock AP, int[] ipiv ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Sptrf( n, a, ipiv ); Lapack.Put( a, AP ); return info; }
-      public static int SymFact( int n, DoubleComplexDataBlock AP, int[] ipiv ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Sptrf( n, a, ipiv ); Lapack.Put( a, AP ); return info; }
+      public static int SymFact( int n, DoubleDataBlock AP, int[] ipiv )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Sptrf( n, a, ipiv );
+        Lapack.Put( a, AP );
+        return info;
+      }
 
-      public static int SolveSymFromFact( int n, int nrhs, DoubleDataBlock AP, int[] ipiv, DoubleDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Sptrs( n, nrhs, StructuredLapack.Unpack( n, Lapack.Get( AP, StructuredLapack.Packed( n ) ) ), ipiv, b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveSymFromFact( int n, int nrhs, DoubleComplexDataBlock AP, int[] ipiv, DoubleComplexDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Sptrs( n, nrhs, StructuredLapack.Unpack( n, Lapack.Get( AP, StructuredLapack.Packed( n ) ) ), ipiv, b, ldb ); Lapack.Put( b, B ); return 0; }
+      public static int SymFact( int n, DoubleComplexDataBlock AP, int[] ipiv )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Sptrf( n, a, ipiv );
+        Lapack.Put( a, AP );
+        return info;
+      }
 
-      public static int InverseFromSymFact( int n, DoubleDataBlock AP, int[] ipiv ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Sptri( n, a, ipiv ); Lapack.Put( a, AP ); return info; }
-      public static int InverseFromSymFact( int n, DoubleComplexDataBlock AP, int[] ipiv ) { Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) ); int info = StructuredLapack.Sptri( n, a, ipiv ); Lapack.Put( a, AP ); return info; }
+      public static int SolveSymFromFact( int n, int nrhs, DoubleDataBlock AP, int[] ipiv,
+        DoubleDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Sptrs( n, nrhs, StructuredLapack.Unpack( n, Lapack.Get( AP,
+          StructuredLapack.Packed( n ) ) ), ipiv, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int SolveSymFromFact( int n, int nrhs, DoubleComplexDataBlock AP, int[] ipiv,
+        DoubleComplexDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Sptrs( n, nrhs, StructuredLapack.Unpack( n, Lapack.Get( AP,
+          StructuredLapack.Packed( n ) ) ), ipiv, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int InverseFromSymFact( int n, DoubleDataBlock AP, int[] ipiv )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Sptri( n, a, ipiv );
+        Lapack.Put( a, AP );
+        return info;
+      }
+
+      public static int InverseFromSymFact( int n, DoubleComplexDataBlock AP, int[] ipiv )
+      {
+        Complex[] a = Lapack.Get( AP, StructuredLapack.Packed( n ) );
+        int info = StructuredLapack.Sptri( n, a, ipiv );
+        Lapack.Put( a, AP );
+        return info;
+      }
 
       public static double CondNumberFromSymFact( int n, DoubleDataBlock AP, int[] ipiv, double anorm )
-      { Complex[] a = StructuredLapack.Unpack( n, Lapack.Get( AP, StructuredLapack.Packed( n ) ) ); return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Sptrs( n, n, a, ipiv, x, n ) ); }
+      {
+        Complex[] a = StructuredLapack.Unpack( n, Lapack.Get( AP, StructuredLapack.Packed( n ) ) );
+        return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Sptrs( n, n, a, ipiv, x, n ) );
+      }
+
       public static double CondNumberFromSymFact( int n, DoubleComplexDataBlock AP, int[] ipiv, double anorm )
-      { Complex[] a = StructuredLapack.Unpack( n, Lapack.Get( AP, StructuredLapack.Packed( n ) ) ); return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Sptrs( n, n, a, ipiv, x, n ) ); }
+      {
+        Complex[] a = StructuredLapack.Unpack( n, Lapack.Get( AP, StructuredLapack.Packed( n ) ) );
+        return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Sptrs( n, n, a, ipiv, x, n ) );
+      }
 
       #endregion
 
       #region Positive definite band (pbtrf, pbtrs, pbcon)
 
-      public static int SymPDBandFact( int n, int kd, FloatDataBlock AB, int ldab ) { Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ); int info = StructuredLapack.Pbtrf( n, kd, a, ldab ); Lapack.Put( a, AB ); return info; }
-      public static int SymPDBandFact( int n, int kd, DoubleDataBlock AB, int ldab ) { Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ); int info = StructuredLapack.Pbtrf( n, kd, a, ldab ); Lapack.Put( a, AB ); return info; }
-      public static int SymPDBandFact( int n, int kd, FloatComplexDataBlock AB, int ldab ) { Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ); int info = StructuredLapack.Pbtrf( n, kd, a, ldab ); Lapack.Put( a, AB ); return info; }
-      public static int SymPDBandFact( int n, int kd, DoubleComplexDataBlock AB, int ldab ) { Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ); int info = StructuredLapack.Pbtrf( n, kd, a, ldab ); Lapack.Put( a, AB ); return info; }
+      public static int SymPDBandFact( int n, int kd, FloatDataBlock AB, int ldab )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) );
+        int info = StructuredLapack.Pbtrf( n, kd, a, ldab );
+        Lapack.Put( a, AB );
+        return info;
+      }
 
-      public static int SolveFromSymPDBandFact( int n, int kd, int nrhs, FloatDataBlock AB, int ldab, FloatDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Pbtrs( n, kd, nrhs, Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ), ldab, b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveFromSymPDBandFact( int n, int kd, int nrhs, DoubleDataBlock AB, int ldab, DoubleDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Pbtrs( n, kd, nrhs, Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ), ldab, b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveFromSymPDBandFact( int n, int kd, int nrhs, FloatComplexDataBlock AB, int ldab, FloatComplexDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Pbtrs( n, kd, nrhs, Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ), ldab, b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveFromSymPDBandFact( int n, int kd, int nrhs, DoubleComplexDataBlock AB, int ldab, DoubleComplexDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Pbtrs( n, kd, nrhs, Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ), ldab, b, ldb ); Lapack.Put( b, B ); return 0; }
+      public static int SymPDBandFact( int n, int kd, DoubleDataBlock AB, int ldab )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) );
+        int info = StructuredLapack.Pbtrf( n, kd, a, ldab );
+        Lapack.Put( a, AB );
+        return info;
+      }
+
+      public static int SymPDBandFact( int n, int kd, FloatComplexDataBlock AB, int ldab )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) );
+        int info = StructuredLapack.Pbtrf( n, kd, a, ldab );
+        Lapack.Put( a, AB );
+        return info;
+      }
+
+      public static int SymPDBandFact( int n, int kd, DoubleComplexDataBlock AB, int ldab )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) );
+        int info = StructuredLapack.Pbtrf( n, kd, a, ldab );
+        Lapack.Put( a, AB );
+        return info;
+      }
+
+      public static int SolveFromSymPDBandFact( int n, int kd, int nrhs, FloatDataBlock AB, int ldab,
+        FloatDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Pbtrs( n, kd, nrhs, Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ), ldab, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int SolveFromSymPDBandFact( int n, int kd, int nrhs, DoubleDataBlock AB, int ldab,
+        DoubleDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Pbtrs( n, kd, nrhs, Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ), ldab, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int SolveFromSymPDBandFact( int n, int kd, int nrhs, FloatComplexDataBlock AB,
+        int ldab, FloatComplexDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Pbtrs( n, kd, nrhs, Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ), ldab, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int SolveFromSymPDBandFact( int n, int kd, int nrhs, DoubleComplexDataBlock AB,
+        int ldab, DoubleComplexDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Pbtrs( n, kd, nrhs, Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ), ldab, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
 
       public static float CondNumberFromSymPDBandFact( int n, int kd, FloatDataBlock AB, int ldab, float anorm )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ); return (float)StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pbtrs( n, kd, n, a, ldab, x, n ) ); }
-      public static double CondNumberFromSymPDBandFact( int n, int kd, DoubleDataBlock AB, int ldab, double anorm )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ); return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pbtrs( n, kd, n, a, ldab, x, n ) ); }
-      public static float CondNumberFromSymPDBandFact( int n, int kd, FloatComplexDataBlock AB, int ldab, float anorm )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ); return (float)StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pbtrs( n, kd, n, a, ldab, x, n ) ); }
-      public static double CondNumberFromSymPDBandFact( int n, int kd, DoubleComplexDataBlock AB, int ldab, double anorm )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) ); return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pbtrs( n, kd, n, a, ldab, x, n ) ); }
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) );
+        return (float)StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pbtrs( n, kd, n, a,
+          ldab, x, n ) );
+      }
+
+      public static double CondNumberFromSymPDBandFact( int n, int kd, DoubleDataBlock AB, int ldab,
+        double anorm )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) );
+        return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pbtrs( n, kd, n, a, ldab, x, n ) );
+      }
+
+      public static float CondNumberFromSymPDBandFact( int n, int kd, FloatComplexDataBlock AB, int ldab,
+        float anorm )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) );
+        return (float)StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pbtrs( n, kd, n, a,
+          ldab, x, n ) );
+      }
+
+      public static double CondNumberFromSymPDBandFact( int n, int kd, DoubleComplexDataBlock AB, int ldab,
+        double anorm )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( kd + 1, n, ldab ) );
+        return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pbtrs( n, kd, n, a, ldab, x, n ) );
+      }
 
       #endregion
 
       #region General band (gbtrf, gbtrs, gbcon, gbmv)
 
       public static int BandedFact( int m, int n, int kl, int ku, FloatDataBlock AB, int ldab, int[] ipiv )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ); int info = StructuredLapack.Gbtrf( m, n, kl, ku, a, ldab, ipiv ); Lapack.Put( a, AB ); return info; }
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) );
+        int info = StructuredLapack.Gbtrf( m, n, kl, ku, a, ldab, ipiv );
+        Lapack.Put( a, AB );
+        return info;
+      }
+
       public static int BandedFact( int m, int n, int kl, int ku, DoubleDataBlock AB, int ldab, int[] ipiv )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ); int info = StructuredLapack.Gbtrf( m, n, kl, ku, a, ldab, ipiv ); Lapack.Put( a, AB ); return info; }
-      public static int BandedFact( int m, int n, int kl, int ku, FloatComplexDataBlock AB, int ldab, int[] ipiv )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ); int info = StructuredLapack.Gbtrf( m, n, kl, ku, a, ldab, ipiv ); Lapack.Put( a, AB ); return info; }
-      public static int BandedFact( int m, int n, int kl, int ku, DoubleComplexDataBlock AB, int ldab, int[] ipiv )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ); int info = StructuredLapack.Gbtrf( m, n, kl, ku, a, ldab, ipiv ); Lapack.Put( a, AB ); return info; }
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) );
+        int info = StructuredLapack.Gbtrf( m, n, kl, ku, a, ldab, ipiv );
+        Lapack.Put( a, AB );
+        return info;
+      }
 
-      public static int SolveFromBandFact( char trans, int n, int kl, int ku, int nrhs, FloatDataBlock AB, int ldab, int[] ipiv, FloatDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Gbtrs( trans, n, kl, ku, nrhs, Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ), ldab, ipiv, b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveFromBandFact( char trans, int n, int kl, int ku, int nrhs, DoubleDataBlock AB, int ldab, int[] ipiv, DoubleDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Gbtrs( trans, n, kl, ku, nrhs, Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ), ldab, ipiv, b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveFromBandFact( char trans, int n, int kl, int ku, int nrhs, FloatComplexDataBlock AB, int ldab, int[] ipiv, FloatComplexDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Gbtrs( trans, n, kl, ku, nrhs, Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ), ldab, ipiv, b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveFromBandFact( char trans, int n, int kl, int ku, int nrhs, DoubleComplexDataBlock AB, int ldab, int[] ipiv, DoubleComplexDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Gbtrs( trans, n, kl, ku, nrhs, Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ), ldab, ipiv, b, ldb ); Lapack.Put( b, B ); return 0; }
+      public static int BandedFact( int m, int n, int kl, int ku, FloatComplexDataBlock AB, int ldab,
+        int[] ipiv )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) );
+        int info = StructuredLapack.Gbtrf( m, n, kl, ku, a, ldab, ipiv );
+        Lapack.Put( a, AB );
+        return info;
+      }
 
-      public static float CondNumberFromBandFact( char norm, int n, int kl, int ku, FloatDataBlock AB, int ldab, int[] ipiv, float anorm )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ); return (float)StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gbtrs( 'N', n, kl, ku, n, a, ldab, ipiv, x, n ) ); }
-      public static double CondNumberFromBandFact( char norm, int n, int kl, int ku, DoubleDataBlock AB, int ldab, int[] ipiv, double anorm )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ); return StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gbtrs( 'N', n, kl, ku, n, a, ldab, ipiv, x, n ) ); }
-      public static float CondNumberFromBandFact( char norm, int n, int kl, int ku, FloatComplexDataBlock AB, int ldab, int[] ipiv, float anorm )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ); return (float)StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gbtrs( 'N', n, kl, ku, n, a, ldab, ipiv, x, n ) ); }
-      public static double CondNumberFromBandFact( char norm, int n, int kl, int ku, DoubleComplexDataBlock AB, int ldab, int[] ipiv, double anorm )
-      { Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ); return StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gbtrs( 'N', n, kl, ku, n, a, ldab, ipiv, x, n ) ); }
+      public static int BandedFact( int m, int n, int kl, int ku, DoubleComplexDataBlock AB, int ldab,
+        int[] ipiv )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) );
+        int info = StructuredLapack.Gbtrf( m, n, kl, ku, a, ldab, ipiv );
+        Lapack.Put( a, AB );
+        return info;
+      }
+
+      public static int SolveFromBandFact( char trans, int n, int kl, int ku, int nrhs, FloatDataBlock AB,
+        int ldab, int[] ipiv, FloatDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Gbtrs( trans, n, kl, ku, nrhs, Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ),
+          ldab, ipiv, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int SolveFromBandFact( char trans, int n, int kl, int ku, int nrhs, DoubleDataBlock AB,
+        int ldab, int[] ipiv, DoubleDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Gbtrs( trans, n, kl, ku, nrhs, Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ),
+          ldab, ipiv, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int SolveFromBandFact( char trans, int n, int kl, int ku, int nrhs,
+        FloatComplexDataBlock AB, int ldab, int[] ipiv, FloatComplexDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Gbtrs( trans, n, kl, ku, nrhs, Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ),
+          ldab, ipiv, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int SolveFromBandFact( char trans, int n, int kl, int ku, int nrhs,
+        DoubleComplexDataBlock AB, int ldab, int[] ipiv, DoubleComplexDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Gbtrs( trans, n, kl, ku, nrhs, Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) ),
+          ldab, ipiv, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static float CondNumberFromBandFact( char norm, int n, int kl, int ku, FloatDataBlock AB,
+        int ldab, int[] ipiv, float anorm )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) );
+        return (float)StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gbtrs( 'N', n, kl, ku,
+          n, a, ldab, ipiv, x, n ) );
+      }
+
+      public static double CondNumberFromBandFact( char norm, int n, int kl, int ku, DoubleDataBlock AB,
+        int ldab, int[] ipiv, double anorm )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) );
+        return StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gbtrs( 'N', n, kl, ku, n, a,
+          ldab, ipiv, x, n ) );
+      }
+
+      public static float CondNumberFromBandFact( char norm, int n, int kl, int ku,
+        FloatComplexDataBlock AB, int ldab, int[] ipiv, float anorm )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) );
+        return (float)StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gbtrs( 'N', n, kl, ku,
+          n, a, ldab, ipiv, x, n ) );
+      }
+
+      public static double CondNumberFromBandFact( char norm, int n, int kl, int ku,
+        DoubleComplexDataBlock AB, int ldab, int[] ipiv, double anorm )
+      {
+        Complex[] a = Lapack.Get( AB, Lapack.Len( ldab, n, ldab ) );
+        return StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gbtrs( 'N', n, kl, ku, n, a,
+          ldab, ipiv, x, n ) );
+      }
 
       // y = op(A)*x for a band matrix stored with ldab = kl + ku + 1 (gbmv with alpha 1, beta 0).
-      public static void BandedProduct( char trans, int m, int n, int kl, int ku, FloatDataBlock band, FloatDataBlock x, int incx, FloatDataBlock y, int incy )
+      public static void BandedProduct( char trans, int m, int n, int kl, int ku, FloatDataBlock band,
+        FloatDataBlock x, int incx, FloatDataBlock y, int incy )
       {
         bool t = trans != 'N' && trans != 'n';
-        Complex[] r = StructuredLapack.Gbmv( trans, m, n, kl, ku, Lapack.Get( band, Lapack.Len( kl + ku + 1, n, kl + ku + 1 ) ), StructuredLapack.Get( x, t ? m : n, incx ) );
+        Complex[] r = StructuredLapack.Gbmv( trans, m, n, kl, ku, Lapack.Get( band,
+          Lapack.Len( kl + ku + 1, n, kl + ku + 1 ) ), StructuredLapack.Get( x, t ? m : n, incx ) );
         for( int i = 0; i < r.Length; i++ ) y.Data[y.Offset + i * incy] = (float)r[i].Real;
       }
-      public static void BandedProduct( char trans, int m, int n, int kl, int ku, DoubleDataBlock band, DoubleDataBlock x, int incx, DoubleDataBlock y, int incy )
+      public static void BandedProduct( char trans, int m, int n, int kl, int ku, DoubleDataBlock band,
+        DoubleDataBlock x, int incx, DoubleDataBlock y, int incy )
       {
         bool t = trans != 'N' && trans != 'n';
-        Complex[] r = StructuredLapack.Gbmv( trans, m, n, kl, ku, Lapack.Get( band, Lapack.Len( kl + ku + 1, n, kl + ku + 1 ) ), StructuredLapack.Get( x, t ? m : n, incx ) );
+        Complex[] r = StructuredLapack.Gbmv( trans, m, n, kl, ku, Lapack.Get( band,
+          Lapack.Len( kl + ku + 1, n, kl + ku + 1 ) ), StructuredLapack.Get( x, t ? m : n, incx ) );
         for( int i = 0; i < r.Length; i++ ) y.Data[y.Offset + i * incy] = r[i].Real;
       }
-      public static void BandedProduct( char trans, int m, int n, int kl, int ku, FloatComplexDataBlock band, FloatComplexDataBlock x, int incx, FloatComplexDataBlock y, int incy )
+      public static void BandedProduct( char trans, int m, int n, int kl, int ku,
+        FloatComplexDataBlock band, FloatComplexDataBlock x, int incx, FloatComplexDataBlock y, int incy )
       {
         bool t = trans != 'N' && trans != 'n';
-        Complex[] r = StructuredLapack.Gbmv( trans, m, n, kl, ku, Lapack.Get( band, Lapack.Len( kl + ku + 1, n, kl + ku + 1 ) ), StructuredLapack.Get( x, t ? m : n, incx ) );
+        Complex[] r = StructuredLapack.Gbmv( trans, m, n, kl, ku, Lapack.Get( band,
+          Lapack.Len( kl + ku + 1, n, kl + ku + 1 ) ), StructuredLapack.Get( x, t ? m : n, incx ) );
         for( int i = 0; i < r.Length; i++ ) y.Data[y.Offset + i * incy] = new FloatComplex( (float)r[i].Real, (float)r[i].Imaginary );
       }
 
@@ -148,61 +449,100 @@ namespace CenterSpace.NMath.Core
 
       #region Tridiagonal LU (gttrf, gttrs, gtcon)
 
-      public static int TriDiagLUFact( int n, DoubleDataBlock dl, DoubleDataBlock d, DoubleDataBlock du, DoubleDataBlock du2, int[] ipiv )
+      public static int TriDiagLUFact( int n, DoubleDataBlock dl, DoubleDataBlock d, DoubleDataBlock du,
+        DoubleDataBlock du2, int[] ipiv )
       {
-        Complex[][] t = { Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ), Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ) };
+        Complex[][] t = StructuredLapack.Get( n, dl, d, du, du2 );
         int info = StructuredLapack.Gttrf( n, t[0], t[1], t[2], t[3], ipiv );
-        Lapack.Put( t[0], dl ); Lapack.Put( t[1], d ); Lapack.Put( t[2], du ); Lapack.Put( t[3], du2 );
-        return info;
-      }
-      public static int TriDiagLUFact( int n, FloatComplexDataBlock dl, FloatComplexDataBlock d, FloatComplexDataBlock du, FloatComplexDataBlock du2, int[] ipiv )
-      {
-        Complex[][] t = { Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ), Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ) };
-        int info = StructuredLapack.Gttrf( n, t[0], t[1], t[2], t[3], ipiv );
-        Lapack.Put( t[0], dl ); Lapack.Put( t[1], d ); Lapack.Put( t[2], du ); Lapack.Put( t[3], du2 );
-        return info;
-      }
-      public static int TriDiagLUFact( int n, DoubleComplexDataBlock dl, DoubleComplexDataBlock d, DoubleComplexDataBlock du, DoubleComplexDataBlock du2, int[] ipiv )
-      {
-        Complex[][] t = { Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ), Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ) };
-        int info = StructuredLapack.Gttrf( n, t[0], t[1], t[2], t[3], ipiv );
-        Lapack.Put( t[0], dl ); Lapack.Put( t[1], d ); Lapack.Put( t[2], du ); Lapack.Put( t[3], du2 );
+        Lapack.Put( t[0], dl );
+        Lapack.Put( t[1], d );
+        Lapack.Put( t[2], du );
+        Lapack.Put( t[3], du2 );
         return info;
       }
 
-      public static int SolveTriDiagFromLUFact( int n, int nrhs, DoubleDataBlock dl, DoubleDataBlock d, DoubleDataBlock du, DoubleDataBlock du2, int[] ipiv, DoubleDataBlock B, int ldb )
+      public static int TriDiagLUFact( int n, FloatComplexDataBlock dl, FloatComplexDataBlock d,
+        FloatComplexDataBlock du, FloatComplexDataBlock du2, int[] ipiv )
       {
-        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
-        StructuredLapack.Gttrs( n, nrhs, Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ), Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ), ipiv, b, ldb );
-        Lapack.Put( b, B ); return 0;
-      }
-      public static int SolveTriDiagFromLUFact( int n, int nrhs, FloatComplexDataBlock dl, FloatComplexDataBlock d, FloatComplexDataBlock du, FloatComplexDataBlock du2, int[] ipiv, FloatComplexDataBlock B, int ldb )
-      {
-        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
-        StructuredLapack.Gttrs( n, nrhs, Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ), Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ), ipiv, b, ldb );
-        Lapack.Put( b, B ); return 0;
-      }
-      public static int SolveTriDiagFromLUFact( int n, int nrhs, DoubleComplexDataBlock dl, DoubleComplexDataBlock d, DoubleComplexDataBlock du, DoubleComplexDataBlock du2, int[] ipiv, DoubleComplexDataBlock B, int ldb )
-      {
-        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
-        StructuredLapack.Gttrs( n, nrhs, Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ), Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ), ipiv, b, ldb );
-        Lapack.Put( b, B ); return 0;
+        Complex[][] t = StructuredLapack.Get( n, dl, d, du, du2 );
+        int info = StructuredLapack.Gttrf( n, t[0], t[1], t[2], t[3], ipiv );
+        Lapack.Put( t[0], dl );
+        Lapack.Put( t[1], d );
+        Lapack.Put( t[2], du );
+        Lapack.Put( t[3], du2 );
+        return info;
       }
 
-      public static double CondNumberFromTriDiagLU( char norm, int n, DoubleDataBlock dl, DoubleDataBlock d, DoubleDataBlock du, DoubleDataBlock du2, int[] ipiv, double anorm )
+      public static int TriDiagLUFact( int n, DoubleComplexDataBlock dl, DoubleComplexDataBlock d,
+        DoubleComplexDataBlock du, DoubleComplexDataBlock du2, int[] ipiv )
       {
-        Complex[][] t = { Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ), Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ) };
-        return StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gttrs( n, n, t[0], t[1], t[2], t[3], ipiv, x, n ) );
+        Complex[][] t = StructuredLapack.Get( n, dl, d, du, du2 );
+        int info = StructuredLapack.Gttrf( n, t[0], t[1], t[2], t[3], ipiv );
+        Lapack.Put( t[0], dl );
+        Lapack.Put( t[1], d );
+        Lapack.Put( t[2], du );
+        Lapack.Put( t[3], du2 );
+        return info;
       }
-      public static float CondNumberFromTriDiagLU( char norm, int n, FloatComplexDataBlock dl, FloatComplexDataBlock d, FloatComplexDataBlock du, FloatComplexDataBlock du2, int[] ipiv, float anorm )
+
+      public static int SolveTriDiagFromLUFact( int n, int nrhs, DoubleDataBlock dl, DoubleDataBlock d,
+        DoubleDataBlock du, DoubleDataBlock du2,
+        int[] ipiv, DoubleDataBlock B, int ldb )
       {
-        Complex[][] t = { Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ), Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ) };
-        return (float)StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gttrs( n, n, t[0], t[1], t[2], t[3], ipiv, x, n ) );
+        Complex[][] t = StructuredLapack.Get( n, dl, d, du, du2 );
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Gttrs( n, nrhs, t[0], t[1], t[2], t[3], ipiv, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
       }
-      public static double CondNumberFromTriDiagLU( char norm, int n, DoubleComplexDataBlock dl, DoubleComplexDataBlock d, DoubleComplexDataBlock du, DoubleComplexDataBlock du2, int[] ipiv, double anorm )
+
+      public static int SolveTriDiagFromLUFact( int n, int nrhs, FloatComplexDataBlock dl,
+        FloatComplexDataBlock d, FloatComplexDataBlock du, FloatComplexDataBlock du2,
+        int[] ipiv, FloatComplexDataBlock B, int ldb )
       {
-        Complex[][] t = { Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ), Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ) };
-        return StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gttrs( n, n, t[0], t[1], t[2], t[3], ipiv, x, n ) );
+        Complex[][] t = StructuredLapack.Get( n, dl, d, du, du2 );
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Gttrs( n, nrhs, t[0], t[1], t[2], t[3], ipiv, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static int SolveTriDiagFromLUFact( int n, int nrhs, DoubleComplexDataBlock dl,
+        DoubleComplexDataBlock d, DoubleComplexDataBlock du, DoubleComplexDataBlock du2,
+        int[] ipiv, DoubleComplexDataBlock B, int ldb )
+      {
+        Complex[][] t = StructuredLapack.Get( n, dl, d, du, du2 );
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Gttrs( n, nrhs, t[0], t[1], t[2], t[3], ipiv, b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static double CondNumberFromTriDiagLU( char norm, int n, DoubleDataBlock dl,
+        DoubleDataBlock d, DoubleDataBlock du, DoubleDataBlock du2,
+        int[] ipiv, double anorm )
+      {
+        Complex[][] t = StructuredLapack.Get( n, dl, d, du, du2 );
+        return StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gttrs( n, n, t[0], t[1], t[2],
+          t[3], ipiv, x, n ) );
+      }
+
+      public static float CondNumberFromTriDiagLU( char norm, int n, FloatComplexDataBlock dl,
+        FloatComplexDataBlock d, FloatComplexDataBlock du, FloatComplexDataBlock du2,
+        int[] ipiv, float anorm )
+      {
+        Complex[][] t = StructuredLapack.Get( n, dl, d, du, du2 );
+        return (float)StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gttrs( n, n, t[0],
+          t[1], t[2], t[3], ipiv, x, n ) );
+      }
+
+      public static double CondNumberFromTriDiagLU( char norm, int n, DoubleComplexDataBlock dl,
+        DoubleComplexDataBlock d, DoubleComplexDataBlock du, DoubleComplexDataBlock du2,
+        int[] ipiv, double anorm )
+      {
+        Complex[][] t = StructuredLapack.Get( n, dl, d, du, du2 );
+        return StructuredLapack.RCond( norm, n, anorm, x => StructuredLapack.Gttrs( n, n, t[0], t[1], t[2],
+          t[3], ipiv, x, n ) );
       }
 
       #endregion
@@ -210,19 +550,54 @@ namespace CenterSpace.NMath.Core
       #region Positive definite tridiagonal, A = L*D*L' with e the sub-diagonal (pttrf, pttrs, ptcon)
 
       public static int SymPDTriDiagFact( int n, DoubleDataBlock d, DoubleDataBlock e )
-      { Complex[] dd = Lapack.Get( d, n ), ee = Lapack.Get( e, Math.Max( n - 1, 0 ) ); int info = StructuredLapack.Pttrf( n, dd, ee ); Lapack.Put( dd, d ); Lapack.Put( ee, e ); return info; }
+      {
+        Complex[] dd = Lapack.Get( d, n ), ee = Lapack.Get( e, Math.Max( n - 1, 0 ) );
+        int info = StructuredLapack.Pttrf( n, dd, ee );
+        Lapack.Put( dd, d );
+        Lapack.Put( ee, e );
+        return info;
+      }
+
       public static int SymPDTriDiagFact( int n, DoubleDataBlock d, DoubleComplexDataBlock e )
-      { Complex[] dd = Lapack.Get( d, n ), ee = Lapack.Get( e, Math.Max( n - 1, 0 ) ); int info = StructuredLapack.Pttrf( n, dd, ee ); Lapack.Put( dd, d ); Lapack.Put( ee, e ); return info; }
+      {
+        Complex[] dd = Lapack.Get( d, n ), ee = Lapack.Get( e, Math.Max( n - 1, 0 ) );
+        int info = StructuredLapack.Pttrf( n, dd, ee );
+        Lapack.Put( dd, d );
+        Lapack.Put( ee, e );
+        return info;
+      }
 
-      public static int SolveSymPDTriDiagFromFact( int n, int nrhs, DoubleDataBlock d, DoubleDataBlock e, DoubleDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Pttrs( n, nrhs, Lapack.Get( d, n ), Lapack.Get( e, Math.Max( n - 1, 0 ) ), b, ldb ); Lapack.Put( b, B ); return 0; }
-      public static int SolveSymPDTriDiagFromFact( int n, int nrhs, DoubleDataBlock d, DoubleComplexDataBlock e, DoubleComplexDataBlock B, int ldb )
-      { Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) ); StructuredLapack.Pttrs( n, nrhs, Lapack.Get( d, n ), Lapack.Get( e, Math.Max( n - 1, 0 ) ), b, ldb ); Lapack.Put( b, B ); return 0; }
+      public static int SolveSymPDTriDiagFromFact( int n, int nrhs, DoubleDataBlock d, DoubleDataBlock e,
+        DoubleDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Pttrs( n, nrhs, Lapack.Get( d, n ), Lapack.Get( e, Math.Max( n - 1, 0 ) ), b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
 
-      public static double CondNumberFromSymPDTriDiagFact( int n, DoubleDataBlock d, DoubleDataBlock e, double anorm )
-      { Complex[] dd = Lapack.Get( d, n ), ee = Lapack.Get( e, Math.Max( n - 1, 0 ) ); return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pttrs( n, n, dd, ee, x, n ) ); }
-      public static double CondNumberFromSymPDTriDiagFact( int n, DoubleDataBlock d, DoubleComplexDataBlock e, double anorm )
-      { Complex[] dd = Lapack.Get( d, n ), ee = Lapack.Get( e, Math.Max( n - 1, 0 ) ); return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pttrs( n, n, dd, ee, x, n ) ); }
+      public static int SolveSymPDTriDiagFromFact( int n, int nrhs, DoubleDataBlock d,
+        DoubleComplexDataBlock e, DoubleComplexDataBlock B, int ldb )
+      {
+        Complex[] b = Lapack.Get( B, Lapack.Len( n, nrhs, ldb ) );
+        StructuredLapack.Pttrs( n, nrhs, Lapack.Get( d, n ), Lapack.Get( e, Math.Max( n - 1, 0 ) ), b, ldb );
+        Lapack.Put( b, B );
+        return 0;
+      }
+
+      public static double CondNumberFromSymPDTriDiagFact( int n, DoubleDataBlock d, DoubleDataBlock e,
+        double anorm )
+      {
+        Complex[] dd = Lapack.Get( d, n ), ee = Lapack.Get( e, Math.Max( n - 1, 0 ) );
+        return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pttrs( n, n, dd, ee, x, n ) );
+      }
+
+      public static double CondNumberFromSymPDTriDiagFact( int n, DoubleDataBlock d,
+        DoubleComplexDataBlock e, double anorm )
+      {
+        Complex[] dd = Lapack.Get( d, n ), ee = Lapack.Get( e, Math.Max( n - 1, 0 ) );
+        return StructuredLapack.RCond( '1', n, anorm, x => StructuredLapack.Pttrs( n, n, dd, ee, x, n ) );
+      }
 
       #endregion
 
@@ -253,7 +628,8 @@ namespace CenterSpace.NMath.Core
       {
         for( int i = 0; i < length; i++ ) B.Data[B.Offset + i] = AP.Data[AP.Offset + i * stride].Conj();
       }
-      public static void Transpose( int length, DoubleComplexDataBlock AP, int stride, DoubleComplexDataBlock B )
+      public static void Transpose( int length, DoubleComplexDataBlock AP, int stride,
+        DoubleComplexDataBlock B )
       {
         for( int i = 0; i < length; i++ ) B.Data[B.Offset + i] = AP.Data[AP.Offset + i * stride].Conj();
       }
@@ -268,14 +644,51 @@ namespace CenterSpace.NMath.Core
       {
         internal static int Packed( int n ) { return n * ( n + 1 ) / 2; }
 
-        internal static Complex[] Get( FloatDataBlock b, int n, int inc ) { Complex[] r = new Complex[n]; for( int i = 0; i < n; i++ ) r[i] = b.Data[b.Offset + Idx( i, n, inc )]; return r; }
-        internal static Complex[] Get( DoubleDataBlock b, int n, int inc ) { Complex[] r = new Complex[n]; for( int i = 0; i < n; i++ ) r[i] = b.Data[b.Offset + Idx( i, n, inc )]; return r; }
+        internal static Complex[] Get( FloatDataBlock b, int n, int inc )
+        {
+          Complex[] r = new Complex[n];
+          for( int i = 0; i < n; i++ ) r[i] = b.Data[b.Offset + Idx( i, n, inc )];
+          return r;
+        }
+
+        internal static Complex[] Get( DoubleDataBlock b, int n, int inc )
+        {
+          Complex[] r = new Complex[n];
+          for( int i = 0; i < n; i++ ) r[i] = b.Data[b.Offset + Idx( i, n, inc )];
+          return r;
+        }
+
         internal static Complex[] Get( FloatComplexDataBlock b, int n, int inc )
         {
           Complex[] r = new Complex[n];
-          for( int i = 0; i < n; i++ ) { FloatComplex c = b.Data[b.Offset + Idx( i, n, inc )]; r[i] = new Complex( c.Real, c.Imag ); }
+          for( int i = 0; i < n; i++ ) r[i] = new Complex( b.Data[b.Offset + Idx( i, n, inc )].Real, b.Data[b.Offset + Idx( i, n, inc )].Imag );
           return r;
         }
+
+        // The four diagonals of a tridiagonal LU: dl, d, du (n - 1, n, n - 1) and du2 (n - 2).
+        internal static Complex[][] Get( int n, DoubleDataBlock dl, DoubleDataBlock d, DoubleDataBlock du,
+          DoubleDataBlock du2 )
+        {
+          return new Complex[][] { Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ),
+            Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ) };
+        }
+
+        // The four diagonals of a tridiagonal LU: dl, d, du (n - 1, n, n - 1) and du2 (n - 2).
+        internal static Complex[][] Get( int n, FloatComplexDataBlock dl, FloatComplexDataBlock d,
+          FloatComplexDataBlock du, FloatComplexDataBlock du2 )
+        {
+          return new Complex[][] { Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ),
+            Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ) };
+        }
+
+        // The four diagonals of a tridiagonal LU: dl, d, du (n - 1, n, n - 1) and du2 (n - 2).
+        internal static Complex[][] Get( int n, DoubleComplexDataBlock dl, DoubleComplexDataBlock d,
+          DoubleComplexDataBlock du, DoubleComplexDataBlock du2 )
+        {
+          return new Complex[][] { Lapack.Get( dl, Math.Max( n - 1, 0 ) ), Lapack.Get( d, n ),
+            Lapack.Get( du, Math.Max( n - 1, 0 ) ), Lapack.Get( du2, Math.Max( n - 2, 0 ) ) };
+        }
+
         // BLAS order: with a negative increment the vector starts at the far end.
         private static int Idx( int i, int n, int inc ) { return inc >= 0 ? i * inc : ( n - 1 - i ) * -inc; }
 
@@ -526,12 +939,14 @@ namespace CenterSpace.NMath.Core
         {
           int kv = ku + kl, info = 0, ju = 0;
           Func<int, int, int> at = ( i, j ) => kv + i - j + j * ldab;
-          for( int j = ku + 1; j < Math.Min( kv, n ); j++ ) for( int i = kv - j; i < kl; i++ ) ab[i + j * ldab] = 0;
+          for( int j = ku + 1; j < Math.Min( kv,
+            n ); j++ ) for( int i = kv - j; i < kl; i++ ) ab[i + j * ldab] = 0;
           for( int j = 0; j < Math.Min( m, n ); j++ )
           {
             if( j + kv < n ) for( int i = 0; i < kl; i++ ) ab[i + ( j + kv ) * ldab] = 0;
             int km = Math.Min( kl, m - 1 - j ), jp = 0;
-            for( int p = 1; p <= km; p++ ) if( Cabs1( ab[at( j + p, j )] ) > Cabs1( ab[at( j + jp, j )] ) ) jp = p;
+            for( int p = 1; p <= km; p++ ) if( Cabs1( ab[at( j + p, j )] ) > Cabs1( ab[at( j + jp,
+              j )] ) ) jp = p;
             ipiv[j] = j + jp;
             if( ab[at( j + jp, j )] != Complex.Zero )
             {
@@ -547,11 +962,13 @@ namespace CenterSpace.NMath.Core
           return info;
         }
 
-        internal static void Gbtrs( char trans, int n, int kl, int ku, int nrhs, Complex[] ab, int ldab, int[] ipiv, Complex[] b, int ldb )
+        internal static void Gbtrs( char trans, int n, int kl, int ku, int nrhs, Complex[] ab, int ldab,
+          int[] ipiv, Complex[] b, int ldb )
         {
           int kv = ku + kl;
           bool conj = trans == 'C' || trans == 'c';
-          Func<int, int, Complex> A = ( i, j ) => conj ? Complex.Conjugate( ab[kv + i - j + j * ldab] ) : ab[kv + i - j + j * ldab];
+          Func<int, int, Complex> A = ( i,
+            j ) => conj ? Complex.Conjugate( ab[kv + i - j + j * ldab] ) : ab[kv + i - j + j * ldab];
           for( int c = 0; c < nrhs; c++ )
           {
             int o = c * ldb;
@@ -676,7 +1093,8 @@ namespace CenterSpace.NMath.Core
           return 0;
         }
 
-        internal static void Gttrs( int n, int nrhs, Complex[] dl, Complex[] d, Complex[] du, Complex[] du2, int[] ipiv, Complex[] b, int ldb )
+        internal static void Gttrs( int n, int nrhs, Complex[] dl, Complex[] d, Complex[] du,
+          Complex[] du2, int[] ipiv, Complex[] b, int ldb )
         {
           for( int c = 0; c < nrhs && n > 0; c++ )
           {
