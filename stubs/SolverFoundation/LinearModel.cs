@@ -181,7 +181,7 @@ namespace Microsoft.SolverFoundation.Services
         values_[r.Key] += r.Value.Sum( e => e.Value * values_[e.Key.Item1] * values_[e.Key.Item2] );
     }
 
-    protected class Problem
+    protected internal class Problem
     {
       public int[] Vars, Rows;
       public int GoalRow;

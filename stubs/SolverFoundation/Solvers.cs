@@ -112,6 +112,14 @@ namespace Microsoft.SolverFoundation.Solvers
       return s;
     }
 
+    /// <summary>Whether the rows and variable bounds of the model leave any point.</summary>
+    internal static bool IsFeasible( Problem p )
+    {
+      var q = new Problem { C = new double[p.C.Length], A = p.A, RowLower = p.RowLower, RowUpper = p.RowUpper };
+      double[] x;
+      return new SimplexSolver { maxPivots_ = int.MaxValue }.SolveLp( q, p.VarLower, p.VarUpper, out x ) != LinearResult.InfeasiblePrimal;
+    }
+
     // Minimizes C x over the rows and the given variable bounds.
     private LinearResult SolveLp( Problem p, double[] xl, double[] xu, out double[] x )
     {
@@ -423,6 +431,9 @@ namespace Microsoft.SolverFoundation.Solvers
         s += alpha * ds;
         z += alpha * dz;
       }
+      // Without convergence, a simplex phase one tells an infeasible model from a slow one.
+      if( result != LinearResult.Optimal && !SimplexSolver.IsFeasible( p ) )
+        result = LinearResult.InfeasiblePrimal;
       Store( p, x.ToArray(), result );
       return this;
     }

@@ -36,9 +36,12 @@ namespace NMath.Tests
       Assert.Equal( 1, new LinearSpline( new DoubleVector( 0.0, 1.0 ), new DoubleVector( 0.0, 2.0 ) ).Evaluate( 0.5 ), 12 );
       var x = new DoubleVector( 0.0, 1.0, 2.0 );
       Assert.Equal( 1.5, new NaturalCubicSpline( x, x ).Evaluate( 1.5 ), 12 );
-      // p = 0 smooths all the way to the least-squares line y = -1/7 + 8x/7.
-      var smooth = new SmoothCubicSpline( new DoubleVector( 0.0, 1, 2, 3, 4, 5 ), new DoubleVector( 0.0, 1.5, 1, 3.5, 3, 6 ), 0 );
-      Assert.Equal( -1.0 / 7, smooth.Evaluate( 0 ), 8 );
+      // p = 0 smooths all the way to the least-squares line y = -1/7 + 37x/35, also when every
+      // point has the same standard deviation.
+      var sx = new DoubleVector( 0.0, 1, 2, 3, 4, 5 );
+      var sy = new DoubleVector( 0.0, 1.5, 1, 3.5, 3, 6 );
+      Assert.Equal( -1.0 / 7, new SmoothCubicSpline( sx, sy, 0 ).Evaluate( 0 ), 8 );
+      Assert.Equal( 36.0 / 7, new SmoothCubicSpline( sx, sy, 0, new DoubleVector( 6, 2.0 ) ).Evaluate( 5 ), 8 );
       Assert.Throws<InvalidArgumentException>( () => new LinearSpline( new DoubleVector( 1.0, 0.0 ), new DoubleVector( 0.0, 1.0 ) ) );
     }
 
@@ -48,6 +51,7 @@ namespace NMath.Tests
       var p = new Polynomial( new DoubleVector( 1.0, 6.0, 3.0 ) );
       Assert.Equal( 4.75, p.Evaluate( 0.5 ), 12 );
       Assert.Equal( new DoubleVector( 6.0, 6.0 ), p.Derivative().Coeff );
+      Assert.Equal( new DoubleVector( 0.0, -6.0, -3.0 ), ( 1 - p ).Coeff );
       var fit = new PolynomialLeastSquares( 1, new DoubleVector( 0.0, 1.0, 2.0 ), new DoubleVector( 1.0, 3.0, 5.0 ) );
       Assert.Equal( 1, fit.Coefficients[0], 10 );
       Assert.Equal( 2, fit.Coefficients[1], 10 );

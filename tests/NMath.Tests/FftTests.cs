@@ -19,6 +19,21 @@ namespace NMath.Tests
     }
 
     [Fact]
+    public void GeneralFFTHonoursTheConfiguredStrideAndOffset()
+    {
+      // Elements 1, 3, 5, 7 are (1, 0, 0, 0), whose transform is flat; a negative stride starts
+      // at the far end, reading 7, 5, 3, 1 = (0, 0, 0, 1).
+      DoubleComplex[] data = { 9, 1, 9, 0, 9, 0, 9, 0 };
+      FFTConfiguration config = new FFTConfiguration( FFTDirection.FORWARD, FFTPrecision.DOUBLE, FFTDomain.COMPLEX, 1, 4 );
+      config.DataStride = 2;
+      config.DataOffset = 1;
+      foreach( DoubleComplex c in new DoubleGeneral1DFFT( config ).FFT( data ) ) Near( 1, c );
+      config.DataStride = -2;
+      DoubleComplex[] x = new DoubleGeneral1DFFT( config ).FFT( data );
+      Near( 1, x[0] ); Near( new DoubleComplex( 0, 1 ), x[1] ); Near( -1, x[2] );
+    }
+
+    [Fact]
     public void RealFFTUnpacksToTheFullSpectrumAndBackwardRestoresTheSignal()
     {
       // The program's path: FFT(vector, ref vector), then the reader over the packed result.
@@ -82,8 +97,12 @@ namespace NMath.Tests
     {
       DoubleVector q = new DoubleVector( 10 );
       for( int i = 0; i < 10; i++ ) q[i] = i * i - 3 * i + 2;
-      DoubleVector smooth = new SavitzkyGolayFilter( 2, 2, 2 ).Filter( q );
-      for( int i = 2; i < 8; i++ ) Assert.Equal( q[i], smooth[i], 9 );
+      // A window of 3 points left and 1 right must stay aligned with its point as well.
+      foreach( int left in new[] { 2, 3 } )
+      {
+        DoubleVector smooth = new SavitzkyGolayFilter( left, 4 - left, 2 ).Filter( q );
+        for( int i = left; i < 6 + left; i++ ) Assert.Equal( q[i], smooth[i], 9 );
+      }
     }
 
     [Fact]
@@ -129,6 +148,27 @@ namespace NMath.Tests
       Assert.Equal( x, levels.Reconstruct(), new Tolerance() );
       levels.ThresholdLevel( DiscreteWaveletTransform.ThresholdPolicy.Hard, 1.0, 1 );
       Assert.Equal( 0, levels.WaveletCoefficients( DiscreteWaveletTransform.WaveletCoefficientType.Details, 1 )[1] );
+    }
+
+    [Fact]
+    public void WaveletsThresholdDetailsAndReconstructOddAndShortSignals()
+    {
+      float h = (float)( 1 / Math.Sqrt( 2 ) );
+      FloatDWT f = new FloatDWT( new float[] { 4, 1, 3, 4, 0, 8, 2 }, new FloatWavelet( new[] { h, h }, new[] { -h, h } ) );
+      f.Decompose( 2 );
+      float[] back = f.Reconstruct();
+      Assert.Equal( 7, back.Length );
+      Assert.Equal( 2, back[6], 5 );
+      f.ThresholdLevel( DiscreteWaveletTransform.ThresholdPolicy.Hard, 1.0, 1 );
+      Assert.Equal( 0, f.WaveletCoefficients( DiscreteWaveletTransform.WaveletCoefficientType.Details, 1 )[1] );
+
+      // Daubechies 4-tap filters on a signal of four samples.
+      double r = Math.Sqrt( 3 ), k = 4 * Math.Sqrt( 2 );
+      double[] lo = { ( 1 - r ) / k, ( 3 - r ) / k, ( 3 + r ) / k, ( 1 + r ) / k };
+      DoubleDWT db2 = new DoubleDWT( new DoubleWavelet( lo, new[] { -lo[3], lo[2], -lo[1], lo[0] } ) );
+      double[] approx, details;
+      db2.DWT( new double[] { 1, 2, 3, 4 }, out approx, out details );
+      Assert.Equal( new double[] { 1, 2, 3, 4 }, db2.IDWT( approx, details ), new Tolerance() );
     }
 
     class Tolerance : System.Collections.Generic.IEqualityComparer<double>

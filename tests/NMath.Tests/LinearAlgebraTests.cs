@@ -76,6 +76,12 @@ namespace NMath.Tests
       Assert.Equal( 1, nnls.X[0], 10 );
       Assert.Equal( 0, nnls.X[1], 10 );
       Assert.Equal( 1, nnls.ResidualSumOfSquares, 10 );
+
+      // The fit on columns 1 and 2 drives column 1 negative, so the solver steps back to column 2 alone.
+      var stepBack = new DoubleNonnegativeLeastSquares( new DoubleMatrix( new double[,] { { 0, 3, 1 }, { 0, 2, 2 }, { 3, 2, 0 } } ), new DoubleVector( 3.0, -1.0, -3.0 ) );
+      Assert.Equal( 0, stepBack.X[1], 10 );
+      Assert.Equal( 0.2, stepBack.X[2], 10 );
+      Assert.Equal( 18.8, stepBack.ResidualSumOfSquares, 10 );
     }
 
     [Fact]
@@ -134,6 +140,10 @@ namespace NMath.Tests
       var u = rot.LeftEigenVector( 0 );
       var uA = new DoubleComplex( u[1].Real, -u[1].Imag );
       Near( new DoubleComplex( 0, 1 ) * new DoubleComplex( u[0].Real, -u[0].Imag ), uA );
+      // A Jordan block has one left eigenvector, e3, though its right eigenvector matrix is singular.
+      var jordan = new DoubleEigDecomp( new DoubleMatrix( new double[,] { { 2, 1, 0 }, { 0, 2, 1 }, { 0, 0, 2 } } ) );
+      for( int k = 0; k < 3; k++ )
+        Assert.Equal( 1, Math.Abs( jordan.LeftEigenVector( k )[2].Real ), 6 );
 
       var server = new DoubleComplexEigDecompServer();
       var z = server.Factor( new DoubleComplexMatrix( rotation, new DoubleMatrix( 2, 2 ) ) );

@@ -14,6 +14,8 @@ namespace NMath.Tests
       Assert.Equal( 4, v.InfinityNorm(), 12 );
       Assert.Equal( new DoubleVector( 6.0, 8.0 ), v + v );
       Assert.Equal( new DoubleVector( 4.0 ), v[ new Range( 1, 1 ) ] );
+      // A range given by positions keeps them when cloned.
+      Assert.Equal( new DoubleVector( 4.0, 3.0 ), v[ (Range)new Range( Position.End, Position.Start ).Clone() ] );
     }
 
     [Fact]

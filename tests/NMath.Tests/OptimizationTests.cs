@@ -34,9 +34,9 @@ namespace NMath.Tests
       }
       var managed = new SimplexLPSolver();
       var A = new DoubleMatrix( new double[,] { { 1, 2 }, { 3, 1 } } );
-      DoubleVector x = managed.Solve( new DoubleVector( 1.0, 1.0 ), A, new DoubleVector( 4.0, 6.0 ), 2, 0, 0 );
+      DoubleVector x = managed.Solve( new DoubleVector( -1.0, -1.0 ), A, new DoubleVector( 4.0, 6.0 ), 2, 0, 0 );
       Assert.True( managed.IsGood );
-      Assert.Equal( 2.8, managed.OptimalValue, 6 );
+      Assert.Equal( -2.8, managed.OptimalValue, 6 );
       Assert.Equal( 1.6, x[0], 6 );
     }
 
@@ -80,6 +80,39 @@ namespace NMath.Tests
         Assert.Equal( x0, ip.OptimalX[0], 4 );
         Assert.Equal( 1 - x0, ip.OptimalX[1], 4 );
       }
+    }
+
+    [Fact]
+    public void QPSolversMoveAlongInequalitiesKeepEqualitiesAndRefuseInfeasibleProblems()
+    {
+      var H = new DoubleMatrix( new double[,] { { 2, 0 }, { 0, 2 } } );
+      // min (x-1)^2 + (y-2.5)^2 under three inequalities and x, y >= 0: (1.4, 1.7).
+      var p = new QuadraticProgrammingProblem( H, new DoubleVector( -2.0, -5.0 ) );
+      p.AddLowerBoundConstraint( new DoubleVector( 1.0, -2.0 ), -2 );
+      p.AddUpperBoundConstraint( new DoubleVector( 1.0, 2.0 ), 6 );
+      p.AddUpperBoundConstraint( new DoubleVector( 1.0, -2.0 ), 2 );
+      p.AddLowerBound( 0, 0 );
+      p.AddLowerBound( 1, 0 );
+      var s = new ActiveSetQPSolver();
+      Assert.True( s.Solve( p ) );
+      Assert.Equal( 1.4, s.OptimalX[0], 9 );
+      Assert.Equal( 1.7, s.OptimalX[1], 9 );
+      // min x^2 - 2x + y^2 with x + y = -1 and x, y >= -2, from the infeasible origin: (0, -1).
+      var q = new QuadraticProgrammingProblem( H, new DoubleVector( -2.0, 0.0 ) );
+      q.AddEqualityConstraint( new DoubleVector( 1.0, 1.0 ), -1 );
+      q.AddLowerBound( 0, -2 );
+      q.AddLowerBound( 1, -2 );
+      Assert.True( s.Solve( q ) );
+      Assert.Equal( 0, s.OptimalX[0], 9 );
+      Assert.Equal( -1, s.OptimalX[1], 9 );
+      var r = new QuadraticProgrammingProblem( H, new DoubleVector( 0.0, 0.0 ) );
+      r.AddLowerBound( 0, 1 );
+      r.AddUpperBoundConstraint( new DoubleVector( 1.0, 0.0 ), 0 );
+      Assert.False( s.Solve( r ) );
+      Assert.Equal( IActiveSetQPSolver.AlgorithmStatus.FailedToFindFeasibleStartPoint, s.Status );
+      var ip = new InteriorPointQPSolver();
+      ip.Solve( r );
+      Assert.Equal( ConstrainedOptimizer.SolveResult.Infeasible, ip.Result );
     }
 
     [Fact]

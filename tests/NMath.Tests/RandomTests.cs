@@ -18,6 +18,8 @@ namespace NMath.Tests
       Assert.Equal( first, new RandomNumberStream( 42, RandomNumberStream.BasicRandGenType.MersenneTwister ).Next( Unit, 5 ) );
       a.Reset( 42 );
       Assert.Equal( first, a.Next( Unit, 5 ) );
+      // MCG31 begins with x1 = a x0 mod (2^31 - 1), a = 1132489760, not with the seed itself.
+      Assert.Equal( 1132489760 / 2147483647.0, new RandomNumberStream( 1, RandomNumberStream.BasicRandGenType.MultiplicativeCongruent31 ).Next( Unit, 1 )[0], 12 );
 
       // A clone and a stream loaded from a saved state continue where the original stands.
       string file = Path.GetTempFileName();
@@ -37,6 +39,8 @@ namespace NMath.Tests
       Assert.All( stream.Next( new IntRandomBernoulliDistribution( 1 ), 100 ), x => Assert.Equal( 1, x ) );
       Assert.All( stream.Next( new DoubleRandomUniformDistribution( 2, 3 ), 1000 ), x => Assert.True( x >= 2 && x < 3 ) );
       Assert.InRange( stream.Next( new DoubleRandomGaussianDistribution( 0, 1 ), 100000 ).Average(), -0.02, 0.02 );
+      // Prob{X = k} is proportional to p^r (1-p)^k, with mean r (1-p) / p = 7.5.
+      Assert.InRange( stream.Next( new IntRandomNegativeBinomialDistribution( 5, 0.4 ), 20000 ).Average(), 7.3, 7.7 );
       var buffered = new RandomNumbers<double, DoubleRandomGaussianDistribution>( 7, new DoubleRandomGaussianDistribution( 5, 1 ), 10 );
       Assert.InRange( Enumerable.Range( 0, 10000 ).Select( i => buffered.Next() ).Average(), 4.95, 5.05 );
     }

@@ -105,6 +105,9 @@ namespace NMath.Tests
         for( int i = 0; i < 3; i++ ) Assert.Equal( b[i], a[i, 0] * x[0] + a[i, 1] * x[1] + a[i, 2] * x[2], 12 );
         Assert.Equal( dets[c], F.Determinant(), 12 );
       }
+      // Two adjacent 2x2 blocks that both carry the pivot value -1 (the first swaps rows 2 and 0).
+      double[,] two = { { 0, 0, 0, 2 }, { 0, 0, 3, 0 }, { 0, 3, 0, 0 }, { 2, 0, 0, 0 } };
+      Assert.Equal( 36, new DoubleSymFact( new DoubleSymmetricMatrix( Dense( two ) ) ).Determinant(), 12 );
     }
 
     [Fact]
@@ -175,6 +178,10 @@ namespace NMath.Tests
       DoubleComplexMatrix I2 = new DoubleComplexMatrix( 2, 2 );
       I2[0, 1] = o; I2[1, 0] = o.Conj(); I2[1, 1] = 1;
       Assert.True( DoubleComplex.Norm( new DoubleHermitianFact( new DoubleHermitianMatrix( I2 ) ).Determinant() + 2 ) < 1e-12 );
+      // Two adjacent 2x2 blocks with the same pivot value: det = |2i|^2 * 3^2.
+      DoubleComplexMatrix I4 = new DoubleComplexMatrix( 4, 4 );
+      I4[0, 3] = new DoubleComplex( 0, 2 ); I4[3, 0] = new DoubleComplex( 0, -2 ); I4[1, 2] = 3; I4[2, 1] = 3;
+      Assert.True( DoubleComplex.Norm( new DoubleHermitianFact( new DoubleHermitianMatrix( I4 ) ).Determinant() - 36 ) < 1e-12 );
     }
   }
 }

@@ -476,13 +476,13 @@ public class ActiveSetQPSolver : IActiveSetQPSolver {
         LinearConstraint c = constraints[i];
         if (!double.IsInfinity(c.RightHandSide)) {
           var vec = NMathFunctions.Dot(c.Coefficients, x);
-          // A constraint counts as active when its residual is within that constraint's own
-          // tolerance.
-          if (Math.Abs(vec - c.RightHandSide) <= c.Tolerance) {
+          // An equality is always active; an inequality counts as active when its residual is
+          // within that constraint's own tolerance.
+          if (c.Type == ConstraintType.EqualTo || Math.Abs(vec - c.RightHandSide) <= c.Tolerance) {
             _activeSet.Add(i);
           }
-          // Every constraint that is not less-than-or-equal is filed as an equality.
-          if (c.Type == ConstraintType.LessThanOrEqualTo) {
+          // Every constraint that is not greater-than-or-equal is filed as an equality.
+          if (c.Type == ConstraintType.GreaterThanOrEqualTo) {
             _inequalityConstraints.Add(i);
             continue;
           }
@@ -555,7 +555,7 @@ public class ActiveSetQPSolver : IActiveSetQPSolver {
           // can absorb that residual.
           coef = -Math.Sign(NMathFunctions.Dot(c.Coefficients, startPoint) - c.RightHandSide);
         }
-        else if (c.Type == ConstraintType.LessThanOrEqualTo) {
+        else if (c.Type == ConstraintType.GreaterThanOrEqualTo) {
           coef = 1;
         }
         else {

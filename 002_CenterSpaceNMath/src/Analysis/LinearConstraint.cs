@@ -4,9 +4,8 @@ using CenterSpace.NMath.Core;
 namespace CenterSpace.NMath.Analysis
 {
     /// <summary>
-    /// A linear constraint on x: coefficients*x &gt;= rhs, = rhs or &lt;= rhs, as its type says.
-    /// The constraint function is coefficients*x - rhs, negated for &lt;=, so that a satisfied
-    /// inequality is nonnegative.
+    /// A linear constraint on x: coefficients*x &gt;= rhs or = rhs, as its type says. The
+    /// constraint function is coefficients*x - rhs, so that a satisfied inequality is nonnegative.
     /// </summary>
     [Serializable]
     public class LinearConstraint : Constraint
@@ -42,21 +41,16 @@ namespace CenterSpace.NMath.Analysis
 
         public double RightHandSide { get; set; }
 
-        private double Sign
-        {
-            get { return constraintType_ == ConstraintType.LessThanOrEqualTo ? -1 : 1; }
-        }
-
         public override double EvaluateConstraintFunction( DoubleVector x )
         {
-            return Sign * ( NMathFunctions.Dot( Coefficients, x ) - RightHandSide );
+            return NMathFunctions.Dot( Coefficients, x ) - RightHandSide;
         }
 
         public override void Gradient( DoubleVector x, DoubleVector grad )
         {
             for( int i = 0; i < grad.Length; i++ )
             {
-                grad[i] = Sign * Coefficients[i];
+                grad[i] = Coefficients[i];
             }
         }
 
@@ -67,8 +61,7 @@ namespace CenterSpace.NMath.Analysis
 
         public override string ToString()
         {
-            string op = constraintType_ == ConstraintType.EqualTo ? "=" :
-                constraintType_ == ConstraintType.LessThanOrEqualTo ? "<=" : ">=";
+            string op = constraintType_ == ConstraintType.EqualTo ? "=" : ">=";
             return Coefficients.ToString() + " * x " + op + " " + RightHandSide;
         }
     }

@@ -17,11 +17,7 @@ namespace CenterSpace.NMath.Analysis
         /// <summary>
         /// An equality constraint.
         /// </summary>
-        EqualTo,
-        /// <summary>
-        /// An inequality constraint, less than or equal to.
-        /// </summary>
-        LessThanOrEqualTo
+        EqualTo
     }
 
     /// <summary>

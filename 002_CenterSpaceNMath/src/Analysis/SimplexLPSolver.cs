@@ -657,9 +657,10 @@ namespace CenterSpace.NMath.Analysis {
       theConstraints[theConstraintsRows, theConstraintsCols] = -constraints;
       theConstraints.Col(0)[theConstraintsRows] = rightHandSides;
 
-      // Objective function goes in the first row of the sub-tableau
+      // Objective function goes in the first row of the sub-tableau, negated: the tableau's
+      // simplex maximizes, so maximizing -c'x finds the minimum of c'x.
       theConstraints[0, 0] = 0.0;
-      theConstraints[0, theConstraintsCols] = objectiveFunction;
+      theConstraints[0, theConstraintsCols] = -objectiveFunction;
 
       return tableau;
     }

@@ -179,6 +179,7 @@ namespace CenterSpace.NMath.Analysis
 
       // Cubic spline fitting
       DoubleMatrix r = null;
+      DoubleMatrix Rsquare = null;
       // Covers every p below 1, including NaN, which always needs R for the trace estimate.
       if (double.IsNaN(p_) || (p_ < 1.0))
       {
@@ -188,15 +189,13 @@ namespace CenterSpace.NMath.Analysis
 
         // We scale the squared second derivative term so it is at the same scale as
         // the penalty term
-        DoubleMatrix Rsquare = null;
-
-        // Optional per-point factors scale the rows of a copy, so r itself stays unweighted for
-        // the later product with g.
+        // Optional standard deviations scale the rows of a copy by their squares, the variances,
+        // which weight both R'R and the correction of the values below.
         if (d2_ != null)
         {
           Rsquare = (DoubleMatrix) r.Clone();
           for (int i = 0; i < Rsquare.Rows; ++i)
-            if (d2_[i] != 1.0) Rsquare.Row(i).Scale(d2_[i]);
+            if (d2_[i] != 1.0) Rsquare.Row(i).Scale(d2_[i] * d2_[i]);
         }
         else
         {
@@ -258,7 +257,7 @@ namespace CenterSpace.NMath.Analysis
       // At p = 1 no residual correction applies and the fitted values equal the data; r is also
       // null in that case.
       if (p_ < 1)                 // Valid for p != 1
-        z = yi_ - 6.0 * (1.0 - p_) * NMathFunctions.Product(r, g);
+        z = yi_ - 6.0 * (1.0 - p_) * NMathFunctions.Product(Rsquare, g);
       else
         z = (DoubleVector) yi_.Clone();
 

@@ -564,14 +564,7 @@ namespace CenterSpace.NMath.Core
         }
       }
       double[] tempIDWT;
-      if (wavelet_.Length > details.Length)
-      {
-        tempIDWT = new double[( wavelet_.Length * 2 ) - tempD.Length];
-      }
-      else
-      {
-        tempIDWT = new double[( details.Length * 2 ) - wavelet_.Length + 2];
-      }
+      tempIDWT = new double[( details.Length * 2 ) - wavelet_.Length + 2];
       // The first wavelet length - 2 samples of the sum are filter delay and are skipped.
       Array.Copy( tempAD, wavelet_.Length - 2,
         tempIDWT, 0, tempIDWT.Length );

@@ -289,9 +289,9 @@ namespace CenterSpace.NMath.Core
         double alpha = 
           calculateAlpha( result_.Solution, xInner, P );
 
-        DoubleVector xWork = result_.Solution.Increment( alpha );
+        DoubleVector xWork = xInner - result_.Solution;
 
-        result_.Solution = result_.Solution * ( xInner - result_.Solution );
+        result_.Solution = result_.Solution + alpha * xWork;
 
         // Calculate indexes where x_j <= 0
         List<int> x0Indexes = new List<int>();

@@ -262,8 +262,8 @@ namespace CenterSpace.NMath.Core
                     ("The theshold cannot be less than zero.");
             #endregion
 
-            // For levels below the deepest, WaveletCoefficients returns a freshly rebuilt array,
-            // so thresholding changes stored coefficients only when N is the deepest level.
+            // The stored detail array itself is returned, so thresholding changes the transform in
+            // place.
             float[] dtl = WaveletCoefficients(WaveletCoefficientType.Details, N);
             Func<float, float> f;
 
@@ -332,7 +332,7 @@ namespace CenterSpace.NMath.Core
                     "Requested decomposition level {0} is larger than the "+
                     "current decomposition level {1}", CurrentDecompLevel(),N));
 
-            if (type == WaveletCoefficientType.Approximation)
+            if (type == WaveletCoefficientType.Details)
             {
                 // Entry N-1 is read as stored, so the returned array is the live coefficient
                 // storage and edits to it persist.
@@ -442,6 +442,10 @@ namespace CenterSpace.NMath.Core
                     signal = IDWT(signal, levels_[i].decomposition, false);
             }
 
+            // The result is trimmed to the length of the original signal, recorded on the first
+            // level.
+            if (signal.Length != levels_[0].PreviousLevelLength)
+                Array.Resize(ref signal, levels_[0].PreviousLevelLength);
             return signal;
         }
 
@@ -608,14 +612,7 @@ namespace CenterSpace.NMath.Core
             float[] signal2;
             // Removes the filter transient: the output starts at offset length-2. Example: 4-tap
             // filter with 10 detail coefficients gives 10*2 - 4 + 2 = 18 samples.
-            if (wavelet_.Length > details.Length)
-            { 
-                signal2=new float[(wavelet_.Length*2) - signal.Length];
-            }
-            else
-            {
-                signal2=new float[(details.Length*2)-wavelet_.Length+2];
-            }
+            signal2=new float[(details.Length*2)-wavelet_.Length+2];
             Array.Copy(signal, wavelet_.Length - 2, signal2, 0, signal2.Length);
 
             return signal2;

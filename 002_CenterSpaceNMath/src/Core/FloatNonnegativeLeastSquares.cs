@@ -296,8 +296,8 @@ namespace CenterSpace.NMath.Core {
         // At this point, some elements of set P are negative
         float alpha = calculateAlpha( result_.Solution, z, P );
 
-        FloatVector Ax = result_.Solution.Increment( alpha );
-        result_.Solution = result_.Solution * ( z - result_.Solution );
+        FloatVector Ax = z - result_.Solution;
+        result_.Solution = result_.Solution + alpha * Ax;
 
         // Find zero values in x and add to Z set
         List<int> P_null = new List<int>();

@@ -255,10 +255,10 @@ namespace CenterSpace.NMath.Core
       switch ( boundaryOption_ )
       {
         case BoundaryOption.PadWithZeros:
-          // Skipping numberLeft_ leading and numberRight_ trailing values of the full correlation
-          // leaves exactly x.Length values. Each output aligns with its input point, and zeros
-          // stand in beyond the ends.
-          r = new Range( numberLeft_, work_.Length - numberRight_ - 1 );
+          // Full correlation value i covers data points i - numberLeft_ - numberRight_ to i, so
+          // skipping numberRight_ leading and numberLeft_ trailing values leaves exactly x.Length
+          // values, each aligned with its input point; zeros stand in beyond the ends.
+          r = new Range( numberRight_, work_.Length - numberLeft_ - 1 );
           filteredData[ Slice.All ] = work_[ r ];
           break;
         case BoundaryOption.DoNotFilterBoundaryPoints:
@@ -276,7 +276,7 @@ namespace CenterSpace.NMath.Core
           filteredData[ new Range( numberLeft_, filteredData.Length - 1 - numberRight_ ) ] = work_[ r ];
           break;
         default:
-          r = new Range( numberLeft_, work_.Length - numberRight_ - 1 );
+          r = new Range( numberRight_, work_.Length - numberLeft_ - 1 );
           filteredData[ Slice.All ] = work_[ r ];
           break;
       }

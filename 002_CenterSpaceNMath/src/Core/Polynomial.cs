@@ -362,8 +362,8 @@ namespace CenterSpace.NMath.Core
     }
 
     public static Polynomial operator - (double s, Polynomial p) {
-      DoubleVector coefs = (DoubleVector) p.Coeff.Clone();
-      coefs[0] = s - coefs[0];
+      DoubleVector coefs = -p.Coeff;
+      coefs[0] += s;
       return new Polynomial(coefs);
     }
 

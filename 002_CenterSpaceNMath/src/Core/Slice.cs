@@ -24,10 +24,10 @@ namespace CenterSpace.NMath.Core
     protected int start_;
     protected int end_;
     protected int stride_ = DEFAULT_STRIDE;
+    // -1 when the slice was given positions: start_ or end_ then holds a position p as
+    // -2 - (int)p, resolved against a length by Begin and Length. Range.Clone copies these four
+    // fields, so the positions travel with them.
     protected int numElements_;
-    // Set when the slice was given positions; resolved against a length by Begin and Length.
-    protected Position? startPosition_;
-    protected Position? endPosition_;
 
     protected Slice()
     {
@@ -83,9 +83,14 @@ namespace CenterSpace.NMath.Core
       get { return (object)this == (object)Range.All; }
     }
 
-    private static int Resolve( Position p, int length )
+    // A start or end index, or the position coded in it while numElements_ is -1.
+    private int Resolve( int index, int length )
     {
-      switch( p )
+      if( numElements_ >= 0 || index >= 0 )
+      {
+        return index;
+      }
+      switch( (Position)( -2 - index ) )
       {
         case Position.Start:
           return 0;
@@ -105,7 +110,7 @@ namespace CenterSpace.NMath.Core
       {
         return 0;
       }
-      return startPosition_.HasValue && numElements_ < 0 ? Resolve( startPosition_.Value, length ) : start_;
+      return Resolve( start_, length );
     }
 
     /// <summary>
@@ -117,14 +122,12 @@ namespace CenterSpace.NMath.Core
       {
         return length;
       }
-      // Positions count only while SetPositions' -1 marks the count: Range.Set( int, int, int )
-      // overrides Set and leaves them behind.
       if( numElements_ >= 0 )
       {
         return numElements_;
       }
       int begin = Begin( length );
-      int end = endPosition_.HasValue ? Resolve( endPosition_.Value, length ) : end_;
+      int end = Resolve( end_, length );
       int n = ( end - begin ) / stride_ + 1;
       return n < 0 ? 0 : n;
     }
@@ -138,8 +141,6 @@ namespace CenterSpace.NMath.Core
       {
         throw new InvalidArgumentException( "Zero stride." );
       }
-      startPosition_ = null;
-      endPosition_ = null;
       start_ = start;
       stride_ = stride;
       numElements_ = numElements;
@@ -148,27 +149,30 @@ namespace CenterSpace.NMath.Core
 
     public virtual void Set( Position start, int end, int stride )
     {
-      SetPositions( start, 0, null, end, stride );
+      SetPositions( Code( start ), end, stride );
     }
 
     public virtual void Set( int start, Position end, int stride )
     {
-      SetPositions( null, start, end, start, stride );
+      SetPositions( start, Code( end ), stride );
     }
 
     public virtual void Set( Position start, Position end, int stride )
     {
-      SetPositions( start, 0, end, 0, stride );
+      SetPositions( Code( start ), Code( end ), stride );
     }
 
-    private void SetPositions( Position? startPosition, int start, Position? endPosition, int end, int stride )
+    private static int Code( Position p )
+    {
+      return -2 - (int)p;
+    }
+
+    private void SetPositions( int start, int end, int stride )
     {
       if( stride == 0 )
       {
         throw new InvalidArgumentException( "Zero stride." );
       }
-      startPosition_ = startPosition;
-      endPosition_ = endPosition;
       start_ = start;
       end_ = end;
       stride_ = stride;
@@ -185,7 +189,7 @@ namespace CenterSpace.NMath.Core
     {
       Slice s = obj as Slice;
       return s != null && s.start_ == start_ && s.end_ == end_ && s.stride_ == stride_ &&
-        s.numElements_ == numElements_ && s.startPosition_ == startPosition_ && s.endPosition_ == endPosition_;
+        s.numElements_ == numElements_;
     }
 
     public override int GetHashCode()

@@ -208,13 +208,13 @@ namespace CenterSpace.NMath.Matrix
             {
                 det *= factorization_[i, i];
             }
-            else if (i > 0 && ipiv_[i] == ipiv_[i - 1] && ipiv_[i] < 0)
+            else
             {
-                // Two equal negative pivots in a row mark a 2-by-2 block, which contributes its
+                // A negative pivot starts a 2-by-2 block on rows i and i+1, which contributes its
                 // determinant. This is computed from the off-diagonal entry times its conjugate.
-                // The first row of the pair adds nothing because it fails both tests;
-                // it is handled when the loop reaches the second row.
-                det *= factorization_[i - 1, i - 1] * factorization_[i, i] - factorization_[i - 1, i] * factorization_[i, i - 1];
+                // The loop then steps past row i+1, since adjacent blocks may share a pivot value.
+                det *= factorization_[i, i] * factorization_[i + 1, i + 1] - factorization_[i, i + 1] * factorization_[i + 1, i];
+                i++;
             }
         }
 

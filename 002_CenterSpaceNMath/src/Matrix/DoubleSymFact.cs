@@ -164,11 +164,13 @@ namespace CenterSpace.NMath.Matrix
         {
           det *= factorization_[i, i];
         }
-        else if ( i > 0 && ipiv_[i] == ipiv_[i - 1] && ipiv_[i] < 0 )
+        else
         {
-          // For 2x2 pivot
-          det *= factorization_[i - 1, i - 1] * factorization_[i, i] -
-                 factorization_[i - 1, i] * factorization_[i - 1, i];
+          // For 2x2 pivot: rows i and i+1 form the block, so the loop steps past row i+1. Two
+          // adjacent blocks may carry the same negative pivot value.
+          det *= factorization_[i, i] * factorization_[i + 1, i + 1] -
+                 factorization_[i, i + 1] * factorization_[i, i + 1];
+          ++i;
         }
       }
       return det;

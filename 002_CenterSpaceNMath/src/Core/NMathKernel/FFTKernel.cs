@@ -201,19 +201,39 @@ namespace CenterSpace.NMath.Core
         }
       }
 
+      /// <summary>
+      /// Runs a transform for a one-dimensional entry point. Element i of the signal is read at
+      /// offset + DataOffset + i * DataStride; in place the result goes back to the same elements
+      /// (for each of SignalCount signals, SignalStride apart), out of place it is written
+      /// compactly from the output offset. Two-dimensional managers use the block as it is.
+      /// </summary>
+      private static void OnSignal<T>( IFFTManager m, T[] x, int xoff, T[] y, int yoff, bool inPlace, Action<T[]> transform )
+      {
+        bool oneD = m.Dimension == 1;
+        int n = Count( m ), stride = oneD ? m.DataStride : 1;
+        T[] a = new T[n];
+        for( int s = 0; s < ( inPlace && oneD ? m.SignalCount : 1 ); s++ )
+        {
+          int o = xoff + ( oneD ? m.DataOffset + s * m.SignalStride : 0 );
+          for( int i = 0; i < n; i++ ) a[i] = x[o + i * stride];
+          transform( a );
+          for( int i = 0; i < n; i++ ) y[inPlace ? o + i * stride : yoff + i] = a[i];
+        }
+      }
+
       #endregion
 
       #region IFFTKernel
 
-      public void Forward1DFFT( IFFTManager manager, double[] xinout, int offset ) { RealFFT( manager, xinout, offset, xinout, offset, true ); }
-      public void Forward1DFFT( IFFTManager manager, float[] xinout, int offset ) { RealFFT( manager, xinout, offset, xinout, offset, true ); }
-      public void Forward1DFFT( IFFTManager manager, DoubleComplex[] xinout, int offset ) { ComplexFFT( manager, xinout, offset, xinout, offset, true ); }
-      public void Forward1DFFT( IFFTManager manager, FloatComplex[] xinout, int offset ) { ComplexFFT( manager, xinout, offset, xinout, offset, true ); }
+      public void Forward1DFFT( IFFTManager manager, double[] xinout, int offset ) { OnSignal( manager, xinout, offset, xinout, offset, true, a => RealFFT( manager, a, 0, a, 0, true ) ); }
+      public void Forward1DFFT( IFFTManager manager, float[] xinout, int offset ) { OnSignal( manager, xinout, offset, xinout, offset, true, a => RealFFT( manager, a, 0, a, 0, true ) ); }
+      public void Forward1DFFT( IFFTManager manager, DoubleComplex[] xinout, int offset ) { OnSignal( manager, xinout, offset, xinout, offset, true, a => ComplexFFT( manager, a, 0, a, 0, true ) ); }
+      public void Forward1DFFT( IFFTManager manager, FloatComplex[] xinout, int offset ) { OnSignal( manager, xinout, offset, xinout, offset, true, a => ComplexFFT( manager, a, 0, a, 0, true ) ); }
 
-      public void Forward1DFFT( IFFTManager manager, double[] xin, int inoffset, double[] xout, int outoffset ) { RealFFT( manager, xin, inoffset, xout, outoffset, true ); }
-      public void Forward1DFFT( IFFTManager manager, float[] xin, int inoffset, float[] xout, int outoffset ) { RealFFT( manager, xin, inoffset, xout, outoffset, true ); }
-      public void Forward1DFFT( IFFTManager manager, DoubleComplex[] xin, int inoffset, DoubleComplex[] xout, int outoffset ) { ComplexFFT( manager, xin, inoffset, xout, outoffset, true ); }
-      public void Forward1DFFT( IFFTManager manager, FloatComplex[] xin, int inoffset, FloatComplex[] xout, int outoffset ) { ComplexFFT( manager, xin, inoffset, xout, outoffset, true ); }
+      public void Forward1DFFT( IFFTManager manager, double[] xin, int inoffset, double[] xout, int outoffset ) { OnSignal( manager, xin, inoffset, xout, outoffset, false, a => RealFFT( manager, a, 0, a, 0, true ) ); }
+      public void Forward1DFFT( IFFTManager manager, float[] xin, int inoffset, float[] xout, int outoffset ) { OnSignal( manager, xin, inoffset, xout, outoffset, false, a => RealFFT( manager, a, 0, a, 0, true ) ); }
+      public void Forward1DFFT( IFFTManager manager, DoubleComplex[] xin, int inoffset, DoubleComplex[] xout, int outoffset ) { OnSignal( manager, xin, inoffset, xout, outoffset, false, a => ComplexFFT( manager, a, 0, a, 0, true ) ); }
+      public void Forward1DFFT( IFFTManager manager, FloatComplex[] xin, int inoffset, FloatComplex[] xout, int outoffset ) { OnSignal( manager, xin, inoffset, xout, outoffset, false, a => ComplexFFT( manager, a, 0, a, 0, true ) ); }
 
       public void Forward2DFFT( IFFTManager manager, double[,] min, double[,] mout ) { On2D( manager, min, mout, f => RealFFT( manager, f, 0, f, 0, true ) ); }
       public void Forward2DFFT( IFFTManager manager, float[,] min, float[,] mout ) { On2D( manager, min, mout, f => RealFFT( manager, f, 0, f, 0, true ) ); }
@@ -230,15 +250,15 @@ namespace CenterSpace.NMath.Core
       public void Forward1DRowArrayFFT( IFFTManager manager, DoubleComplex[,] matrixinout ) { OnRows( manager, matrixinout, f => ComplexFFT( manager, f, 0, f, 0, true ) ); }
       public void Forward1DRowArrayFFT( IFFTManager manager, FloatComplex[,] matrixinout ) { OnRows( manager, matrixinout, f => ComplexFFT( manager, f, 0, f, 0, true ) ); }
 
-      public void Backward1DFFT( IFFTManager manager, double[] xinout, int offset ) { RealFFT( manager, xinout, offset, xinout, offset, false ); }
-      public void Backward1DFFT( IFFTManager manager, float[] xinout, int offset ) { RealFFT( manager, xinout, offset, xinout, offset, false ); }
-      public void Backward1DFFT( IFFTManager manager, DoubleComplex[] xinout, int offset ) { ComplexFFT( manager, xinout, offset, xinout, offset, false ); }
-      public void Backward1DFFT( IFFTManager manager, FloatComplex[] xinout, int offset ) { ComplexFFT( manager, xinout, offset, xinout, offset, false ); }
+      public void Backward1DFFT( IFFTManager manager, double[] xinout, int offset ) { OnSignal( manager, xinout, offset, xinout, offset, true, a => RealFFT( manager, a, 0, a, 0, false ) ); }
+      public void Backward1DFFT( IFFTManager manager, float[] xinout, int offset ) { OnSignal( manager, xinout, offset, xinout, offset, true, a => RealFFT( manager, a, 0, a, 0, false ) ); }
+      public void Backward1DFFT( IFFTManager manager, DoubleComplex[] xinout, int offset ) { OnSignal( manager, xinout, offset, xinout, offset, true, a => ComplexFFT( manager, a, 0, a, 0, false ) ); }
+      public void Backward1DFFT( IFFTManager manager, FloatComplex[] xinout, int offset ) { OnSignal( manager, xinout, offset, xinout, offset, true, a => ComplexFFT( manager, a, 0, a, 0, false ) ); }
 
-      public void Backward1DFFT( IFFTManager manager, double[] xin, int inoffset, double[] xout, int outoffset ) { RealFFT( manager, xin, inoffset, xout, outoffset, false ); }
-      public void Backward1DFFT( IFFTManager manager, float[] xin, int inoffset, float[] xout, int outoffset ) { RealFFT( manager, xin, inoffset, xout, outoffset, false ); }
-      public void Backward1DFFT( IFFTManager manager, DoubleComplex[] xin, int inoffset, DoubleComplex[] xout, int outoffset ) { ComplexFFT( manager, xin, inoffset, xout, outoffset, false ); }
-      public void Backward1DFFT( IFFTManager manager, FloatComplex[] xin, int inoffset, FloatComplex[] xout, int outoffset ) { ComplexFFT( manager, xin, inoffset, xout, outoffset, false ); }
+      public void Backward1DFFT( IFFTManager manager, double[] xin, int inoffset, double[] xout, int outoffset ) { OnSignal( manager, xin, inoffset, xout, outoffset, false, a => RealFFT( manager, a, 0, a, 0, false ) ); }
+      public void Backward1DFFT( IFFTManager manager, float[] xin, int inoffset, float[] xout, int outoffset ) { OnSignal( manager, xin, inoffset, xout, outoffset, false, a => RealFFT( manager, a, 0, a, 0, false ) ); }
+      public void Backward1DFFT( IFFTManager manager, DoubleComplex[] xin, int inoffset, DoubleComplex[] xout, int outoffset ) { OnSignal( manager, xin, inoffset, xout, outoffset, false, a => ComplexFFT( manager, a, 0, a, 0, false ) ); }
+      public void Backward1DFFT( IFFTManager manager, FloatComplex[] xin, int inoffset, FloatComplex[] xout, int outoffset ) { OnSignal( manager, xin, inoffset, xout, outoffset, false, a => ComplexFFT( manager, a, 0, a, 0, false ) ); }
 
       public void Backward1DRowArrayFFT( IFFTManager manager, double[,] matrixinout ) { OnRows( manager, matrixinout, f => RealFFT( manager, f, 0, f, 0, false ) ); }
       public void Backward1DRowArrayFFT( IFFTManager manager, float[,] matrixinout ) { OnRows( manager, matrixinout, f => RealFFT( manager, f, 0, f, 0, false ) ); }

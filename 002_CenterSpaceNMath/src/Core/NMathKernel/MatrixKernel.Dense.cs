@@ -368,53 +368,74 @@ namespace CenterSpace.NMath.Core
       }
 
       // Eigenvalues and (when asked) right and left eigenvectors, as compact complex n x n arrays.
-      // The left ones come from the rows of the inverse of the right eigenvector matrix.
+      // The left ones are the right eigenvectors of A^H (u^H A = w u^H means A^H u = conj(w) u),
+      // each taken for the eigenvalue of A^H nearest conj(w[i]).
       internal static int Geev( int n, Complex[] a, int lda, bool real, char jobvl, char jobvr, out Complex[] w,
         out Complex[] vl, out Complex[] vr )
       {
         vl = vr = null;
         w = new Complex[n];
         if( n == 0 ) return 0;
-        ComplexMatrix V;
+        ComplexMatrix A = ComplexMatrix.Build.Dense( n, n, ( i, j ) => a[i + j * lda] );
         try
         {
-          if( real )
+          ComplexMatrix V = Evd( A, real, out w );
+          if( char.ToUpper( jobvr ) != 'N' ) vr = Normalize( V );
+          if( char.ToUpper( jobvl ) != 'N' )
           {
-            var evd = RealMatrix.Build.Dense( n, n, ( i, j ) => a[i + j * lda].Real ).Evd();
-            w = evd.EigenValues.ToArray();
-            V = ComplexMatrix.Build.Dense( n, n );
-            for( int j = 0; j < n; j++ )
+            Complex[] mu;
+            ComplexMatrix W = Evd( A.ConjugateTranspose(), real, out mu ), U = ComplexMatrix.Build.Dense( n, n );
+            bool[] used = new bool[n];
+            for( int i = 0; i < n; i++ )
             {
-              if( w[j].Imaginary == 0 )
-              {
-                for( int i = 0; i < n; i++ ) V[i, j] = evd.EigenVectors[i, j];
-              }
-              else
-              {
-                // A pair: columns j and j+1 hold the real and imaginary parts of the vector of w[j].
-                for( int i = 0; i < n; i++ )
-                {
-                  V[i, j] = new Complex( evd.EigenVectors[i, j], evd.EigenVectors[i, j + 1] );
-                  V[i, j + 1] = Complex.Conjugate( V[i, j] );
-                }
-                j++;
-              }
+              int best = -1;
+              for( int j = 0; j < n; j++ )
+                if( !used[j] && ( best < 0 || ( mu[j] - Complex.Conjugate( w[i] ) ).Magnitude <
+                  ( mu[best] - Complex.Conjugate( w[i] ) ).Magnitude ) ) best = j;
+              used[best] = true;
+              U.SetColumn( i, W.Column( best ) );
             }
-          }
-          else
-          {
-            var evd = ComplexMatrix.Build.Dense( n, n, ( i, j ) => a[i + j * lda] ).Evd();
-            w = evd.EigenValues.ToArray();
-            V = evd.EigenVectors;
+            vl = Normalize( U );
           }
         }
         catch( MathNet.Numerics.NonConvergenceException )
         {
           return n;
         }
-        if( char.ToUpper( jobvr ) != 'N' ) vr = Normalize( V );
-        if( char.ToUpper( jobvl ) != 'N' ) vl = Normalize( V.Inverse().ConjugateTranspose() );
         return 0;
+      }
+
+      // Eigenvalues w and right eigenvectors (by column) of A, which holds real data when real is set.
+      private static ComplexMatrix Evd( ComplexMatrix A, bool real, out Complex[] w )
+      {
+        int n = A.RowCount;
+        if( !real )
+        {
+          var cevd = A.Evd();
+          w = cevd.EigenValues.ToArray();
+          return cevd.EigenVectors;
+        }
+        var evd = A.Real().Evd();
+        w = evd.EigenValues.ToArray();
+        ComplexMatrix V = ComplexMatrix.Build.Dense( n, n );
+        for( int j = 0; j < n; j++ )
+        {
+          if( w[j].Imaginary == 0 )
+          {
+            for( int i = 0; i < n; i++ ) V[i, j] = evd.EigenVectors[i, j];
+          }
+          else
+          {
+            // A pair: columns j and j+1 hold the real and imaginary parts of the vector of w[j].
+            for( int i = 0; i < n; i++ )
+            {
+              V[i, j] = new Complex( evd.EigenVectors[i, j], evd.EigenVectors[i, j + 1] );
+              V[i, j + 1] = Complex.Conjugate( V[i, j] );
+            }
+            j++;
+          }
+        }
+        return V;
       }
 
       // Each column scaled to unit length and turned so that its largest component is real and

@@ -66,14 +66,15 @@ namespace CenterSpace.NMath.Core
         Func<double> raw;
         switch( type )
         {
+          // The congruential generators give their seed first; the stream starts with a x0 mod m.
           case (int)RandomNumberStream.BasicRandGenType.MultiplicativeCongruent31:
-            raw = new Mcg31m1( seed, false ).NextDouble; break;
+            raw = new Mcg31m1( seed, false ).NextDouble; raw(); break;
           case (int)RandomNumberStream.BasicRandGenType.FeedbackShiftRegister:
             raw = new R250( seed ).Next; break;
           case (int)RandomNumberStream.BasicRandGenType.MultipleRecursive2x3:
             raw = new Mrg32k3a( seed, false ).NextDouble; break;
           case (int)RandomNumberStream.BasicRandGenType.MultipleCongruential59:
-            raw = new Mcg59( seed, false ).NextDouble; break;
+            raw = new Mcg59( seed, false ).NextDouble; raw(); break;
           case (int)RandomNumberStream.BasicRandGenType.WinchannHillCombined:
             raw = new WH2006( seed, false ).NextDouble; break;
           case (int)RandomNumberStream.BasicRandGenType.Sobol:
@@ -411,9 +412,15 @@ namespace CenterSpace.NMath.Core
         return Fill( stream, n, start, r, s => Hypergeometric.Sample( s, l, m, size ) );
       }
 
+      // A Poisson draw whose mean is gamma distributed, failures (1 - p) / p on average.
+      // NegativeBinomial.Sample takes p as the gamma rate, which gives failures / p.
       public static int IntNegbinomial( int method, IntPtr stream, int n, int start, int[] r, int failures, double p )
       {
-        return Fill( stream, n, start, r, s => NegativeBinomial.Sample( s, failures, p ) );
+        return Fill( stream, n, start, r, s =>
+        {
+          double lambda = failures > 0 && p < 1 ? Gamma.Sample( s, failures, p / ( 1 - p ) ) : 0;
+          return lambda > 0 ? Poisson.Sample( s, lambda ) : 0;
+        } );
       }
 
       public static int IntPoisson( int method, IntPtr stream, int n, int start, int[] r, double lambda )
