@@ -165,11 +165,14 @@ namespace Microsoft.SolverFoundation.Services
       return p;
     }
 
-    /// <summary>Stores the variables' values and the rows' values that follow from them.</summary>
+    /// <summary>
+    /// Stores the variables' values and the rows' values that follow from them; an interrupted
+    /// solve that holds a point (the best integer one, or the current interior point) reports it.
+    /// </summary>
     protected void Store( Problem p, double[] x, LinearResult result )
     {
       Result = result;
-      SolvedGoalCount = ( result == LinearResult.Optimal || result == LinearResult.Feasible ) ? goals_.Count : 0;
+      SolvedGoalCount = x == null ? 0 : goals_.Count;
       if( x == null )
         return;
       values_ = new double[isRow_.Count];

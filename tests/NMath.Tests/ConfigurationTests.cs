@@ -67,6 +67,13 @@ namespace NMath.Tests
       DoubleVector yt = MatrixFunctions.MultiplyVector( A, 'T', new[] { 'G' }, new DoubleVector( 1.0, 1.0 ) );
       Assert.Equal( new[] { 1.0, 2.0, 3.0 }, yt.ToArray() );
       Assert.Throws<MismatchedSizeException>( () => MatrixFunctions.MultiplyVector( A, 'N', new[] { 'G' }, new DoubleVector( 2 ) ) );
+      // An empty 2x3 matrix plus 2 B' (B 3x2) is 2 B', and an element outside the shape is refused.
+      var empty = new DoubleCsrSparseMatrix( new Dictionary<IntPair, double>(), 2, 3 );
+      var B = new DoubleCsrSparseMatrix( new Dictionary<IntPair, double> { { new IntPair( 2, 0 ), 1 } }, 3, 2 );
+      DoubleCsrSparseMatrix sum = MatrixFunctions.AddScaled( empty, B, 2.0, 'T' );
+      Assert.Equal( 3, sum.Cols );
+      Assert.Equal( 2.0, sum[0, 2] );
+      Assert.Throws<CenterSpace.NMath.Core.IndexOutOfRangeException>( () => sum[0, 3] = 1 );
     }
 
     [Fact]

@@ -65,6 +65,10 @@ namespace CenterSpace.NMath.Matrix
 
     private int Find( int row, int col )
     {
+      if( row < 0 || row >= Rows || col < 0 || col >= cols_ )
+      {
+        throw new CenterSpace.NMath.Core.IndexOutOfRangeException( "Index (" + row + "," + col + ") is outside the matrix." );
+      }
       for( int k = RowIndex.Indices[row] - 1; k < RowIndex.Indices[row + 1] - 1; k++ )
       {
         if( Columns.Indices[k] - 1 == col )
@@ -79,10 +83,6 @@ namespace CenterSpace.NMath.Matrix
     {
       get
       {
-        if( row < 0 || row >= Rows || col < 0 || col >= cols_ )
-        {
-          throw new CenterSpace.NMath.Core.IndexOutOfRangeException( "Index (" + row + "," + col + ") is outside the matrix." );
-        }
         int k = Find( row, col );
         return k < 0 ? default( T ) : Values[k];
       }
@@ -104,7 +104,7 @@ namespace CenterSpace.NMath.Matrix
           }
         }
         elements[new IntPair( row, col )] = value;
-        InitializeData( elements, Math.Max( Rows, row + 1 ), Math.Max( cols_, col + 1 ) );
+        InitializeData( elements, Rows, cols_ );
       }
     }
 

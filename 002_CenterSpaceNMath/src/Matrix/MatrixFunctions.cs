@@ -186,9 +186,6 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
     if (A.Cols != B.Rows || A.Rows != B.Cols)
       throw new O.MismatchedSizeException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22854), A.Rows, A.Cols, B.Rows, B.Cols));
 
-    if (A.Data.Values.Length == 0)
-      return (TMatrix)(object)new FloatCsrSparseMatrix((CompressedSparseRow<float>)B.Data.Clone());
-
     if (B.Data.Values.Length == 0)
       throw new ArgumentException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (23028), A.Rows, A.Cols, B.Rows, B.Cols));
   }
@@ -269,9 +266,6 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
   {
     if (A.Cols != B.Rows || A.Rows != B.Cols)
       throw new O.MismatchedSizeException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22854), A.Rows, A.Cols, B.Rows, B.Cols));
-
-    if (A.Data.Values.Length == 0)
-      return (TMatrix)(object)new DoubleCsrSparseMatrix((CompressedSparseRow<double>)B.Data.Clone());
 
     if (B.Data.Values.Length == 0)
       throw new ArgumentException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (23028), A.Rows, A.Cols, B.Rows, B.Cols));
