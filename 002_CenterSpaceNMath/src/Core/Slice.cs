@@ -48,14 +48,7 @@ namespace CenterSpace.NMath.Core
       {
         throw new InvalidArgumentException( "Negative number of elements " + numElements.ToString() + "." );
       }
-      if( stride == 0 )
-      {
-        throw new InvalidArgumentException( "Zero stride." );
-      }
-      start_ = start;
-      stride_ = stride;
-      numElements_ = numElements;
-      end_ = start + ( numElements - 1 ) * stride;
+      Set( start, numElements, stride );
     }
 
     public static Slice All
