@@ -12,9 +12,9 @@ using System.Windows.Forms;
 
 namespace System.Windows.Forms.DataVisualization.Charting
 {
-    public enum DateTimeIntervalType { Auto, Number }
-    public enum IntervalAutoMode { FixedCount, VariableCount }
-    public enum ScrollBarButtonStyles { None, All }
+    public enum DateTimeIntervalType { Number }
+    public enum IntervalAutoMode { VariableCount }
+    public enum ScrollBarButtonStyles { All }
     public enum SeriesChartType { FastLine }
 
     public abstract class ChartNamedElement

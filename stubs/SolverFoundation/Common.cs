@@ -49,13 +49,10 @@ namespace Microsoft.SolverFoundation.Services
   /// <summary>A goal of a model: the row whose value is optimized.</summary>
   public interface ILinearGoal
   {
-    int Index { get; }
-    bool Minimize { get; }
   }
 
   /// <summary>The outcome of a solve.</summary>
   public interface ILinearSolution
   {
-    LinearResult Result { get; }
   }
 }

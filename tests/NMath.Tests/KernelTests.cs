@@ -1,5 +1,6 @@
 using CenterSpace.NMath.Core;
 using Xunit;
+using static NMath.Tests.StructuredMatrixTests;
 
 namespace NMath.Tests
 {
@@ -32,9 +33,9 @@ namespace NMath.Tests
     [Fact]
     public void ProductPlusConstKeepsTheConstant()
     {
-      var A = new DoubleMatrix( new double[ , ] { { 1, 2 }, { 3, 4 } } );
-      var I = new DoubleMatrix( new double[ , ] { { 1, 0 }, { 0, 1 } } );
-      Assert.Equal( new DoubleMatrix( new double[ , ] { { 2, 3 }, { 4, 5 } } ), NMathFunctions.ProductPlusConst( A, I, 1 ) );
+      var A = Dense( new double[,] { { 1, 2 }, { 3, 4 } } );
+      var I = Dense( new double[,] { { 1, 0 }, { 0, 1 } } );
+      Assert.Equal( Dense( new double[,] { { 2, 3 }, { 4, 5 } } ), NMathFunctions.ProductPlusConst( A, I, 1 ) );
     }
   }
 }

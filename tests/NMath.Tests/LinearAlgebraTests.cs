@@ -2,6 +2,7 @@ using System;
 using CenterSpace.NMath.Core;
 using CenterSpace.NMath.Matrix;
 using Xunit;
+using static NMath.Tests.StructuredMatrixTests;
 
 namespace NMath.Tests
 {
@@ -16,7 +17,7 @@ namespace NMath.Tests
     [Fact]
     public void LuSolvesInvertsAndDetectsSingularity()
     {
-      var lu = new DoubleLUFact( new DoubleMatrix( new double[,] { { 2, 1 }, { 1, 3 } } ) );
+      var lu = new DoubleLUFact( Dense( new double[,] { { 2, 1 }, { 1, 3 } } ) );
       var x = lu.Solve( new DoubleVector( 3.0, 5.0 ) );
       Assert.Equal( 0.8, x[0], 12 );
       Assert.Equal( 1.4, x[1], 12 );
@@ -27,7 +28,7 @@ namespace NMath.Tests
       Assert.Equal( 0.4, inv[1, 1], 12 );
       Assert.Equal( lu.ConditionNumber( NormType.OneNorm, false ), lu.ConditionNumber( NormType.OneNorm, true ), 12 );
 
-      var singular = new DoubleLUFact( new DoubleMatrix( new double[,] { { 1, 2 }, { 2, 4 } } ) );
+      var singular = new DoubleLUFact( Dense( new double[,] { { 1, 2 }, { 2, 4 } } ) );
       Assert.True( singular.IsSingular );
       Assert.Equal( 0, singular.Determinant() );
       Assert.Throws<SingularMatrixException>( () => singular.Inverse() );
@@ -37,7 +38,7 @@ namespace NMath.Tests
     public void ComplexLuSolveNeedsARowSwap()
     {
       var i = new DoubleComplex( 0, 1 );
-      var A = new DoubleComplexMatrix( new DoubleComplex[,] { { 0, 1 }, { i, 1 } } );
+      var A = new DoubleComplexMatrix( Dense( new double[,] { { 0, 1 }, { 0, 1 } } ), Dense( new double[,] { { 0, 0 }, { 1, 0 } } ) );
       var x = new DoubleComplexLUFact( A ).Solve( new DoubleComplexVector( i, 2 * i ) );
       Near( 1, x[0] );
       Near( i, x[1] );
@@ -46,7 +47,7 @@ namespace NMath.Tests
     [Fact]
     public void MatrixExponential()
     {
-      var E = NMathFunctions.Expm( new DoubleMatrix( new double[,] { { 0, 1 }, { 0, 0 } } ) );
+      var E = NMathFunctions.Expm( Dense( new double[,] { { 0, 1 }, { 0, 0 } } ) );
       Assert.Equal( 1, E[0, 0], 10 );
       Assert.Equal( 1, E[0, 1], 10 );
       Assert.Equal( 0, E[1, 0], 10 );
@@ -56,7 +57,7 @@ namespace NMath.Tests
     [Fact]
     public void LeastSquaresWithInterceptAndRankDeficiency()
     {
-      var ls = new DoubleLeastSquares( new DoubleMatrix( new double[,] { { 0 }, { 1 }, { 2 } } ), new DoubleVector( 1.0, 3.0, 5.0 ), true );
+      var ls = new DoubleLeastSquares( Dense( new double[,] { { 0 }, { 1 }, { 2 } } ), new DoubleVector( 1.0, 3.0, 5.0 ), true );
       Assert.Equal( 2, ls.Rank );
       Assert.Equal( 1, ls.X[0], 10 );
       Assert.Equal( 2, ls.X[1], 10 );
@@ -72,13 +73,13 @@ namespace NMath.Tests
     [Fact]
     public void NonnegativeLeastSquaresClampsAtZero()
     {
-      var nnls = new DoubleNonnegativeLeastSquares( new DoubleMatrix( new double[,] { { 1, 0 }, { 0, 1 } } ), new DoubleVector( 1.0, -1.0 ) );
+      var nnls = new DoubleNonnegativeLeastSquares( Dense( new double[,] { { 1, 0 }, { 0, 1 } } ), new DoubleVector( 1.0, -1.0 ) );
       Assert.Equal( 1, nnls.X[0], 10 );
       Assert.Equal( 0, nnls.X[1], 10 );
       Assert.Equal( 1, nnls.ResidualSumOfSquares, 10 );
 
       // The fit on columns 1 and 2 drives column 1 negative, so the solver steps back to column 2 alone.
-      var stepBack = new DoubleNonnegativeLeastSquares( new DoubleMatrix( new double[,] { { 0, 3, 1 }, { 0, 2, 2 }, { 3, 2, 0 } } ), new DoubleVector( 3.0, -1.0, -3.0 ) );
+      var stepBack = new DoubleNonnegativeLeastSquares( Dense( new double[,] { { 0, 3, 1 }, { 0, 2, 2 }, { 3, 2, 0 } } ), new DoubleVector( 3.0, -1.0, -3.0 ) );
       Assert.Equal( 0, stepBack.X[1], 10 );
       Assert.Equal( 0.2, stepBack.X[2], 10 );
       Assert.Equal( 18.8, stepBack.ResidualSumOfSquares, 10 );
@@ -87,7 +88,7 @@ namespace NMath.Tests
     [Fact]
     public void QrFactorsAndSolvesLeastSquares()
     {
-      var A = new DoubleComplexMatrix( new DoubleComplex[,] { { 3 }, { 4 } } );
+      var A = new DoubleComplexMatrix( Dense( new double[,] { { 3 }, { 4 } } ), new DoubleMatrix( 2, 1 ) );
       var qr = new DoubleComplexQRDecomp( A );
       Assert.Equal( 5, DoubleComplex.Norm( qr.R[0, 0] ), 12 );
       var QR = NMathFunctions.Product( qr.Q, qr.R );
@@ -95,7 +96,7 @@ namespace NMath.Tests
       Near( 4, QR[1, 0] );
       Near( 1, NMathFunctions.ConjTransposeProduct( qr.Q, qr.Q )[0, 0] );
 
-      var ls = new DoubleComplexQRLeastSq( new DoubleComplexMatrix( 2, 1, new DoubleComplex( 1, 0 ) ) );
+      var ls = new DoubleComplexQRLeastSq( new DoubleComplexMatrix( new DoubleMatrix( 2, 1, 1.0 ), new DoubleMatrix( 2, 1 ) ) );
       Near( 2, ls.Solve( new DoubleComplexVector( new DoubleComplex( 1, 0 ), new DoubleComplex( 3, 0 ) ) )[0] );
       Assert.Equal( 2, ls.ResidualNormSqr( new DoubleComplexVector( new DoubleComplex( 1, 0 ), new DoubleComplex( 3, 0 ) ) ), 10 );
     }
@@ -117,7 +118,7 @@ namespace NMath.Tests
     [Fact]
     public void GeneralEigenvaluesAndVectors()
     {
-      var eig = new DoubleEigDecomp( new DoubleMatrix( new double[,] { { 2, 1 }, { 1, 2 } } ) );
+      var eig = new DoubleEigDecomp( Dense( new double[,] { { 2, 1 }, { 1, 2 } } ) );
       Assert.True( eig.IsGood );
       var values = new[] { eig.EigenValue( 0 ).Real, eig.EigenValue( 1 ).Real };
       Array.Sort( values );
@@ -132,7 +133,7 @@ namespace NMath.Tests
         Assert.Equal( sign * v[0].Real, v[1].Real, 10 );
       }
 
-      var rotation = new DoubleMatrix( new double[,] { { 0, -1 }, { 1, 0 } } );
+      var rotation = Dense( new double[,] { { 0, -1 }, { 1, 0 } } );
       var rot = new DoubleEigDecomp( rotation );
       Near( new DoubleComplex( 0, 1 ), rot.EigenValue( 0 ) );
       Near( new DoubleComplex( 0, -1 ), rot.EigenValue( 1 ) );
@@ -141,27 +142,21 @@ namespace NMath.Tests
       var uA = new DoubleComplex( u[1].Real, -u[1].Imag );
       Near( new DoubleComplex( 0, 1 ) * new DoubleComplex( u[0].Real, -u[0].Imag ), uA );
       // A Jordan block has one left eigenvector, e3, though its right eigenvector matrix is singular.
-      var jordan = new DoubleEigDecomp( new DoubleMatrix( new double[,] { { 2, 1, 0 }, { 0, 2, 1 }, { 0, 0, 2 } } ) );
+      var jordan = new DoubleEigDecomp( Dense( new double[,] { { 2, 1, 0 }, { 0, 2, 1 }, { 0, 0, 2 } } ) );
       for( int k = 0; k < 3; k++ )
         Assert.Equal( 1, Math.Abs( jordan.LeftEigenVector( k )[2].Real ), 6 );
-
-      var server = new DoubleComplexEigDecompServer();
-      var z = server.Factor( new DoubleComplexMatrix( rotation, new DoubleMatrix( 2, 2 ) ) );
-      Near( 0, z.EigenValues[0] + z.EigenValues[1] );
-      Near( 1, z.EigenValues[0] * z.EigenValues[1] );
     }
 
     [Fact]
     public void SymmetricAndHermitianEigenvalues()
     {
-      var sym = new DoubleSymEigDecomp( new DoubleMatrix( new double[,] { { 2, 1 }, { 1, 2 } } ) );
+      var sym = new DoubleSymEigDecomp( Dense( new double[,] { { 2, 1 }, { 1, 2 } } ) );
       Assert.Equal( 1, sym.EigenValue( 0 ), 10 );
       Assert.Equal( 3, sym.EigenValue( 1 ), 10 );
       Assert.Equal( 1 / Math.Sqrt( 2 ), Math.Abs( sym.EigenVectors[0, 1] ), 10 );
       Assert.Equal( sym.EigenVectors[0, 1], sym.EigenVectors[1, 1], 10 );
 
-      var i = new DoubleComplex( 0, 1 );
-      var herm = new DoubleHermitianEigDecomp( new DoubleComplexMatrix( new DoubleComplex[,] { { 2, i }, { -1 * i, 2 } } ) );
+      var herm = new DoubleHermitianEigDecomp( new DoubleComplexMatrix( Dense( new double[,] { { 2, 0 }, { 0, 2 } } ), Dense( new double[,] { { 0, 1 }, { -1, 0 } } ) ) );
       Assert.Equal( 1, herm.EigenValue( 0 ), 10 );
       Assert.Equal( 3, herm.EigenValue( 1 ), 10 );
     }
@@ -169,7 +164,7 @@ namespace NMath.Tests
     [Fact]
     public void WeightedLeastSquaresAndRobustWeights()
     {
-      var A = new DoubleMatrix( new double[,] { { 0 }, { 1 }, { 2 }, { 3 }, { 4 } } );
+      var A = Dense( new double[,] { { 0 }, { 1 }, { 2 }, { 3 }, { 4 } } );
       var y = new DoubleVector( 1.1, 2.9, 5.2, 6.8, 9.1 );
       var plain = new DoubleLeastSquares( A, y, true );
       var weighted = new DoubleCOWeightedLeastSq( A, new DoubleVector( 5, 1.0 ), true );
@@ -177,7 +172,7 @@ namespace NMath.Tests
       Assert.Equal( plain.X[0], x[0], 10 );
       Assert.Equal( plain.X[1], x[1], 10 );
 
-      var withIntercept = new DoubleMatrix( new double[,] { { 1, 0 }, { 1, 1 }, { 1, 2 }, { 1, 3 }, { 1, 4 }, { 1, 5 } } );
+      var withIntercept = Dense( new double[,] { { 1, 0 }, { 1, 1 }, { 1, 2 }, { 1, 3 }, { 1, 4 }, { 1, 5 } } );
       var fair = new DoubleFairWeightingFunction( withIntercept );
       DoubleVector weights = null;
       fair.GetWeights( new DoubleVector( 0.1, -0.2, 0.1, -0.1, 0.2, 5 ), ref weights );

@@ -1,5 +1,6 @@
 using CenterSpace.NMath.Core;
 using Xunit;
+using static NMath.Tests.StructuredMatrixTests;
 
 namespace NMath.Tests
 {
@@ -40,10 +41,10 @@ namespace NMath.Tests
     [Fact]
     public void MatrixVectorAndVectorProducts()
     {
-      var A = new DoubleMatrix( new double[ , ] { { 1, 2 }, { 3, 4 } } );
+      var A = Dense( new double[,] { { 1, 2 }, { 3, 4 } } );
       Assert.Equal( new DoubleVector( 3.0, 7.0 ), NMathFunctions.Product( A, new DoubleVector( 1.0, 1.0 ) ) );
       Assert.Equal( 32, NMathFunctions.Dot( new DoubleVector( 1.0, 2.0, 3.0 ), new DoubleVector( 4.0, 5.0, 6.0 ) ), 12 );
-      Assert.Equal( new DoubleMatrix( new double[ , ] { { 3, 4 }, { 6, 8 } } ),
+      Assert.Equal( Dense( new double[,] { { 3, 4 }, { 6, 8 } } ),
         NMathFunctions.OuterProduct( new DoubleVector( 1.0, 2.0 ), new DoubleVector( 3.0, 4.0 ) ) );
     }
 

@@ -2,6 +2,7 @@ using System;
 using CenterSpace.NMath.Core;
 using CenterSpace.NMath.Analysis;
 using Xunit;
+using static NMath.Tests.StructuredMatrixTests;
 
 namespace NMath.Tests
 {
@@ -33,7 +34,7 @@ namespace NMath.Tests
         Assert.Equal( 2.8, s.OptimalObjectiveFunctionValue, 6 );
       }
       var managed = new SimplexLPSolver();
-      var A = new DoubleMatrix( new double[,] { { 1, 2 }, { 3, 1 } } );
+      var A = Dense( new double[,] { { 1, 2 }, { 3, 1 } } );
       DoubleVector x = managed.Solve( new DoubleVector( -1.0, -1.0 ), A, new DoubleVector( 4.0, 6.0 ), 2, 0, 0 );
       Assert.True( managed.IsGood );
       Assert.Equal( -2.8, managed.OptimalValue, 6 );
@@ -62,7 +63,7 @@ namespace NMath.Tests
     {
       Func<bool, QuadraticProgrammingProblem> qp = bounded =>
       {
-        var p = new QuadraticProgrammingProblem( new DoubleMatrix( new double[,] { { 2, 0 }, { 0, 2 } } ), new DoubleVector( 0.0, 0.0 ) );
+        var p = new QuadraticProgrammingProblem( Dense( new double[,] { { 2, 0 }, { 0, 2 } } ), new DoubleVector( 0.0, 0.0 ) );
         p.AddEqualityConstraint( new DoubleVector( 1.0, 1.0 ), 1 );
         if( bounded )
           p.AddUpperBoundConstraint( new DoubleVector( 1.0, 0.0 ), 0.2 );
@@ -85,7 +86,7 @@ namespace NMath.Tests
     [Fact]
     public void QPSolversMoveAlongInequalitiesKeepEqualitiesAndRefuseInfeasibleProblems()
     {
-      var H = new DoubleMatrix( new double[,] { { 2, 0 }, { 0, 2 } } );
+      var H = Dense( new double[,] { { 2, 0 }, { 0, 2 } } );
       // min (x-1)^2 + (y-2.5)^2 under three inequalities and x, y >= 0: (1.4, 1.7).
       var p = new QuadraticProgrammingProblem( H, new DoubleVector( -2.0, -5.0 ) );
       p.AddLowerBoundConstraint( new DoubleVector( 1.0, -2.0 ), -2 );
@@ -118,7 +119,7 @@ namespace NMath.Tests
     [Fact]
     public void ConstrainedLeastSquaresKeepsTheConstraint()
     {
-      var p = new ConstrainedLeastSquaresProblem( new DoubleMatrix( new double[,] { { 1, 0 }, { 0, 1 } } ), new DoubleVector( 2.0, 2.0 ) );
+      var p = new ConstrainedLeastSquaresProblem( Dense( new double[,] { { 1, 0 }, { 0, 1 } } ), new DoubleVector( 2.0, 2.0 ) );
       p.AddUpperBoundConstraint( new DoubleVector( 1.0, 1.0 ), 2 );
       var cls = new ConstrainedLeastSquares();
       Assert.True( cls.Solve( p ) );
@@ -135,7 +136,7 @@ namespace NMath.Tests
       var updater = new DampedBFGSHessianUpdater();
       var lambda = new DoubleVector( 0 );
       DoubleMatrix B = updater.LagrangianHessian( new DoubleVector( 1.0, 1.0 ), lambda, L,
-        new DoubleMatrix( new double[,] { { 1, 0 }, { 0, 1 } } ) );
+        Dense( new double[,] { { 1, 0 }, { 0, 1 } } ) );
       B = updater.LagrangianHessian( new DoubleVector( 0.5, 0.1 ), lambda, L, B );
       B = updater.LagrangianHessian( new DoubleVector( 0.4, 0.05 ), lambda, L, B );
       Assert.True( B[0, 0] > 0 && B[0, 0] * B[1, 1] - B[0, 1] * B[1, 0] > 0 );

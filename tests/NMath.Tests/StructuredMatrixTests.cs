@@ -7,7 +7,7 @@ namespace NMath.Tests
 {
   public class StructuredMatrixTests
   {
-    static DoubleMatrix Dense( double[,] a )
+    internal static DoubleMatrix Dense( double[,] a )
     {
       DoubleMatrix m = new DoubleMatrix( a.GetLength( 0 ), a.GetLength( 1 ) );
       for( int i = 0; i < m.Rows; i++ ) for( int j = 0; j < m.Cols; j++ ) m[i, j] = a[i, j];

@@ -8,10 +8,5 @@ namespace ArnoldiSupport
   /// </summary>
   internal interface IArnoldiShiftInvertOperations
   {
-    int ProblemSize { get; }
-
-    void MatrixVectorProduct( DoubleVector v, DoubleVector y );
-
-    void SolveShiftedSystem( DoubleVector v, DoubleVector w );
   }
 }

@@ -85,6 +85,5 @@ namespace CenterSpace.NMath.Core
   /// <summary>The status of an Arnoldi eigenvalue solve.</summary>
   public enum ArnoldiSolveStatus
   {
-    Unsolved
   }
 }

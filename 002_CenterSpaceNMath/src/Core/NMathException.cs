@@ -12,16 +12,13 @@ namespace CenterSpace.NMath.Core
     public NMathException() { }
     public NMathException( string s ) : base( s ) { }
     public NMathException( string s, Exception e ) : base( s, e ) { }
-    protected NMathException( SerializationInfo info, StreamingContext context ) : base( info, context ) { }
   }
 
   /// <summary>Thrown when an index lies outside a vector or matrix.</summary>
   [Serializable]
   public class IndexOutOfRangeException : NMathException
   {
-    public IndexOutOfRangeException() { }
     public IndexOutOfRangeException( string s ) : base( s ) { }
-    public IndexOutOfRangeException( string s, Exception e ) : base( s, e ) { }
     public IndexOutOfRangeException( int index ) : base( String.Format( "Index {0} is out of range.", index ) ) { }
     public IndexOutOfRangeException( int row, int col ) : base( String.Format( "Index ({0}, {1}) is out of range.", row, col ) ) { }
   }
@@ -31,8 +28,6 @@ namespace CenterSpace.NMath.Core
   [Serializable]
   public class NonModifiableElementException : NMathException
   {
-    public NonModifiableElementException() { }
     public NonModifiableElementException( string s ) : base( s ) { }
-    public NonModifiableElementException( string s, Exception e ) : base( s, e ) { }
   }
 }

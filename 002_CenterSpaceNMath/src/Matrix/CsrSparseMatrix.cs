@@ -26,8 +26,5 @@ namespace CenterSpace.NMath.Matrix
     public FloatCsrSparseMatrix() { }
 
     public FloatCsrSparseMatrix( CompressedSparseRow<float> data ) : base( data ) { }
-
-    public FloatCsrSparseMatrix( IDictionary<IntPair, float> values, int numRows, int numCols )
-      : base( values, numRows, numCols ) { }
   }
 }

@@ -65,7 +65,6 @@ namespace CenterSpace.NMath.Matrix {
 
         #endregion
 
-
         #region Public Methods
         /// <summary>
         /// An in-place LU factorization of a band matrix. The resulting matrix
@@ -107,18 +106,6 @@ namespace CenterSpace.NMath.Matrix {
 
 			return X;
 		}
-
-
-        /// <summary>
-        /// Solves A x = b, where A is a previously LU factored DoubleComplexBandMatrix.
-        /// </summary>
-        /// <param name="b">The right-hand-side.</param>
-		public DoubleComplexVector Solve(DoubleComplexVector b) {
-			// The vector becomes a one-column matrix, and the single column of the result is
-			// returned.
-			DoubleComplexMatrix X = new DoubleComplexMatrix(b);
-			return Solve(X).Col(0);
-        }
 
 
         /// <summary>
@@ -284,19 +271,10 @@ namespace CenterSpace.NMath.Matrix {
 			else if (info_ > 0)
                 luFact_ = null;  // Indicates that this factorization is incomplete.
 		}
+
         #endregion
 
-
         #region Fields
-        // Names for serialization.
-        const string pivotsName_ = "Pivots";
-        const string infoName_ = "Info";
-        const string oneNormName_ = "OneNorm";
-        const string infNormName_ = "InfNorm";
-        const string luFactName_ = "LUFact";
-		const string rowsName_ = "Rows";
-		const string upperBandwidthName_ = "UpperBandwidth";
-		const string lowerBandwidthName_ = "LowerBandwidth";
         DoubleComplexMatrix luFact_;
         int rows_;
         int upperBandwidth_;

@@ -12,13 +12,8 @@ namespace CenterSpace.NMath.Matrix
   [Serializable]
   public class DoubleComplexBandMatrix
   {
-    #region Constructors
 
-    public DoubleComplexBandMatrix( int rows, int cols, int lowerBandwidth, int upperBandwidth )
-      : this( new DoubleComplexVector( ( lowerBandwidth + upperBandwidth + 1 ) * cols ), rows, cols,
-        lowerBandwidth, upperBandwidth )
-    {
-    }
+    #region Constructors
 
     public DoubleComplexBandMatrix( DoubleComplexVector data, int rows, int cols, int lowerBandwidth, int upperBandwidth )
     {

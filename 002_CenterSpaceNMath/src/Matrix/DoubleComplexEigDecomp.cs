@@ -12,11 +12,6 @@ namespace CenterSpace.NMath.Matrix
   {
     public DoubleComplexEigDecomp() { }
 
-    public DoubleComplexEigDecomp( DoubleComplexMatrix A )
-    {
-      Factor( A );
-    }
-
     // Factors A with the balancing chosen by Balance.
     public void Factor( DoubleComplexMatrix A )
     {
@@ -27,28 +22,6 @@ namespace CenterSpace.NMath.Matrix
     public void FactorNoPreconditioning( DoubleComplexMatrix A )
     {
       Factor( A, false );
-    }
-
-    public bool IsGood
-    {
-      get { return isGood_; }
-    }
-
-    public DoubleComplexVector EigenValues
-    {
-      get { return eigenValues_; }
-    }
-
-    // Column i satisfies u^H A = EigenValues[i] u^H; 0 x 0 when Jobvl is 'N'.
-    public DoubleComplexMatrix LeftEigenVectors
-    {
-      get { return leftEigenVectors_; }
-    }
-
-    // Column i satisfies A v = EigenValues[i] v; 0 x 0 when Jobvr is 'N'.
-    public DoubleComplexMatrix RightEigenVectors
-    {
-      get { return rightEigenVectors_; }
     }
 
     internal char Balance

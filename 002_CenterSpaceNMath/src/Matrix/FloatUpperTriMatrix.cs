@@ -1,6 +1,5 @@
 using System;
 using CenterSpace.NMath.Core;
-using IndexOutOfRangeException = CenterSpace.NMath.Core.IndexOutOfRangeException;
 
 namespace CenterSpace.NMath.Matrix
 {
@@ -37,40 +36,9 @@ namespace CenterSpace.NMath.Matrix
       get { return dataVector_; }
     }
 
-    public float this[int row, int col]
-    {
-      get
-      {
-        if( row < 0 || col < 0 || row >= order_ || col >= order_ )
-          throw new IndexOutOfRangeException( string.Format( NMathStringTable.IndicesOutOfRange, row, col ) );
-        // Elements below the diagonal have no storage and read as zero.
-        if( row > col )
-          return 0;
-        return dataVector_[GetLinearIndex( row, col )];
-      }
-      set
-      {
-        if( row < 0 || col < 0 || row >= order_ || col >= order_ )
-          throw new IndexOutOfRangeException( string.Format( NMathStringTable.IndicesOutOfRange, row, col ) );
-        if( row > col )
-        {
-          // Writing zero there is a no-op; any other value throws.
-          if( value != 0 )
-            throw new NonModifiableElementException( string.Format( NMathStringTable.ElementIsNonModifiable, row, col ) );
-          return;
-        }
-        dataVector_[GetLinearIndex( row, col )] = value;
-      }
-    }
-
     #endregion
 
     #region Private
-
-    private int GetLinearIndex( int i, int j )
-    {
-      return j * ( j + 1 ) / 2 + i;
-    }
 
     private int GetOrder( int length )
     {

@@ -9,8 +9,5 @@ namespace CenterSpace.NMath.Matrix
   /// </summary>
   public interface IDoubleLeastSqWeightingFunction : ICloneable
   {
-    void Initialize( DoubleMatrix A );
-
-    void GetWeights( DoubleVector residuals, ref DoubleVector weights );
   }
 }

@@ -131,10 +131,7 @@ namespace CenterSpace.NMath.Core
       public static void Add( int n, DoubleDataBlock x, int incx, DoubleDataBlock y, int incy, DoubleDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a + b ); }
       public static void Add( int n, FloatComplexDataBlock x, int incx, FloatComplexDataBlock y, int incy, FloatComplexDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a + b ); }
       public static void Add( int n, DoubleComplexDataBlock x, int incx, DoubleComplexDataBlock y, int incy, DoubleComplexDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a + b ); }
-      public static void Add( int m, int n, FloatDataBlock a, int ars, int acs, FloatDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, b, brs, bcs, ( p, q ) => p + q ); }
-      public static void Add( int m, int n, DoubleDataBlock a, int ars, int acs, DoubleDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, b, brs, bcs, ( p, q ) => p + q ); }
       public static void Add( int m, int n, FloatComplexDataBlock a, int ars, int acs, FloatComplexDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, b, brs, bcs, ( p, q ) => p + q ); }
-      public static void Add( int m, int n, DoubleComplexDataBlock a, int ars, int acs, DoubleComplexDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, b, brs, bcs, ( p, q ) => p + q ); }
       public static void Add( int m, int n, FloatDataBlock a, int ars, int acs, FloatDataBlock b, int brs, int bcs, FloatDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p + q ); }
       public static void Add( int m, int n, DoubleDataBlock a, int ars, int acs, DoubleDataBlock b, int brs, int bcs, DoubleDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p + q ); }
       public static void Add( int m, int n, FloatComplexDataBlock a, int ars, int acs, FloatComplexDataBlock b, int brs, int bcs, FloatComplexDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p + q ); }
@@ -149,24 +146,17 @@ namespace CenterSpace.NMath.Core
       public static void Subtract( int n, DoubleDataBlock x, int incx, DoubleDataBlock y, int incy, DoubleDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a - b ); }
       public static void Subtract( int n, FloatComplexDataBlock x, int incx, FloatComplexDataBlock y, int incy, FloatComplexDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a - b ); }
       public static void Subtract( int n, DoubleComplexDataBlock x, int incx, DoubleComplexDataBlock y, int incy, DoubleComplexDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a - b ); }
-      public static void Subtract( int m, int n, FloatDataBlock a, int ars, int acs, FloatDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, a, ars, acs, ( p, q ) => p - q ); }
-      public static void Subtract( int m, int n, DoubleDataBlock a, int ars, int acs, DoubleDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, a, ars, acs, ( p, q ) => p - q ); }
       public static void Subtract( int m, int n, FloatComplexDataBlock a, int ars, int acs, FloatComplexDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, a, ars, acs, ( p, q ) => p - q ); }
-      public static void Subtract( int m, int n, DoubleComplexDataBlock a, int ars, int acs, DoubleComplexDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, a, ars, acs, ( p, q ) => p - q ); }
-      public static void Subtract( int m, int n, FloatDataBlock a, int ars, int acs, FloatDataBlock b, int brs, int bcs, FloatDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p - q ); }
       public static void Subtract( int m, int n, DoubleDataBlock a, int ars, int acs, DoubleDataBlock b, int brs, int bcs, DoubleDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p - q ); }
       public static void Subtract( int m, int n, FloatComplexDataBlock a, int ars, int acs, FloatComplexDataBlock b, int brs, int bcs, FloatComplexDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p - q ); }
-      public static void Subtract( int m, int n, DoubleComplexDataBlock a, int ars, int acs, DoubleComplexDataBlock b, int brs, int bcs, DoubleComplexDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p - q ); }
 
       // Multiply: z = x * y element by element, or y = s * x for a scalar s.
       public static void Multiply( int n, FloatDataBlock x, int incx, FloatDataBlock y, int incy, FloatDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a * b ); }
       public static void Multiply( int n, DoubleDataBlock x, int incx, DoubleDataBlock y, int incy, DoubleDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a * b ); }
       public static void Multiply( int n, FloatComplexDataBlock x, int incx, FloatComplexDataBlock y, int incy, FloatComplexDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a * b ); }
       public static void Multiply( int n, DoubleComplexDataBlock x, int incx, DoubleComplexDataBlock y, int incy, DoubleComplexDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a * b ); }
-      public static void Multiply( int m, int n, FloatDataBlock a, int ars, int acs, FloatDataBlock b, int brs, int bcs, FloatDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p * q ); }
       public static void Multiply( int m, int n, DoubleDataBlock a, int ars, int acs, DoubleDataBlock b, int brs, int bcs, DoubleDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p * q ); }
       public static void Multiply( int m, int n, FloatComplexDataBlock a, int ars, int acs, FloatComplexDataBlock b, int brs, int bcs, FloatComplexDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p * q ); }
-      public static void Multiply( int m, int n, DoubleComplexDataBlock a, int ars, int acs, DoubleComplexDataBlock b, int brs, int bcs, DoubleComplexDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p * q ); }
       public static void Multiply( int n, float s, FloatDataBlock x, int incx, FloatDataBlock y, int incy ) { Map1( n, x.Data, x.Offset, incx, y.Data, y.Offset, incy, a => s * a ); }
       public static void Multiply( int n, double s, DoubleDataBlock x, int incx, DoubleDataBlock y, int incy ) { Map1( n, x.Data, x.Offset, incx, y.Data, y.Offset, incy, a => s * a ); }
       public static void Multiply( int n, FloatComplex s, FloatComplexDataBlock x, int incx, FloatComplexDataBlock y, int incy ) { Map1( n, x.Data, x.Offset, incx, y.Data, y.Offset, incy, a => s * a ); }
@@ -181,14 +171,8 @@ namespace CenterSpace.NMath.Core
       public static void Divide( int n, DoubleDataBlock x, int incx, DoubleDataBlock y, int incy, DoubleDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a / b ); }
       public static void Divide( int n, FloatComplexDataBlock x, int incx, FloatComplexDataBlock y, int incy, FloatComplexDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a / b ); }
       public static void Divide( int n, DoubleComplexDataBlock x, int incx, DoubleComplexDataBlock y, int incy, DoubleComplexDataBlock z, int incz ) { Bin( n, x, incx, y, incy, z, incz, ( a, b ) => a / b ); }
-      public static void Divide( int m, int n, FloatDataBlock a, int ars, int acs, FloatDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, a, ars, acs, ( p, q ) => p / q ); }
-      public static void Divide( int m, int n, DoubleDataBlock a, int ars, int acs, DoubleDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, a, ars, acs, ( p, q ) => p / q ); }
       public static void Divide( int m, int n, FloatComplexDataBlock a, int ars, int acs, FloatComplexDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, a, ars, acs, ( p, q ) => p / q ); }
-      public static void Divide( int m, int n, DoubleComplexDataBlock a, int ars, int acs, DoubleComplexDataBlock b, int brs, int bcs ) { Bin( m, n, a, ars, acs, b, brs, bcs, a, ars, acs, ( p, q ) => p / q ); }
-      public static void Divide( int m, int n, FloatDataBlock a, int ars, int acs, FloatDataBlock b, int brs, int bcs, FloatDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p / q ); }
-      public static void Divide( int m, int n, DoubleDataBlock a, int ars, int acs, DoubleDataBlock b, int brs, int bcs, DoubleDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p / q ); }
       public static void Divide( int m, int n, FloatComplexDataBlock a, int ars, int acs, FloatComplexDataBlock b, int brs, int bcs, FloatComplexDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p / q ); }
-      public static void Divide( int m, int n, DoubleComplexDataBlock a, int ars, int acs, DoubleComplexDataBlock b, int brs, int bcs, DoubleComplexDataBlock c, int crs, int ccs ) { Bin( m, n, a, ars, acs, b, brs, bcs, c, crs, ccs, ( p, q ) => p / q ); }
 
       // Negate: y = -x.
       public static void Negate( int n, FloatDataBlock x, int incx, FloatDataBlock y, int incy ) { Map1( n, x.Data, x.Offset, incx, y.Data, y.Offset, incy, a => -a ); }
@@ -205,10 +189,7 @@ namespace CenterSpace.NMath.Core
       // Scale: x *= s in place; the matrix forms scale A in place or set B = s * A.
       public static void Scale( int n, float s, FloatDataBlock x, int incx ) { Map1( n, x.Data, x.Offset, incx, x.Data, x.Offset, incx, a => s * a ); }
       public static void Scale( int n, double s, DoubleDataBlock x, int incx ) { Map1( n, x.Data, x.Offset, incx, x.Data, x.Offset, incx, a => s * a ); }
-      public static void Scale( int m, int n, float s, FloatDataBlock a, int rs, int cs ) { MatMap1( m, n, a.Data, a.Offset, rs, cs, a.Data, a.Offset, rs, cs, p => s * p ); }
-      public static void Scale( int m, int n, double s, DoubleDataBlock a, int rs, int cs ) { MatMap1( m, n, a.Data, a.Offset, rs, cs, a.Data, a.Offset, rs, cs, p => s * p ); }
       public static void Scale( int m, int n, FloatComplex s, FloatComplexDataBlock a, int rs, int cs ) { MatMap1( m, n, a.Data, a.Offset, rs, cs, a.Data, a.Offset, rs, cs, p => s * p ); }
-      public static void Scale( int m, int n, DoubleComplex s, DoubleComplexDataBlock a, int rs, int cs ) { MatMap1( m, n, a.Data, a.Offset, rs, cs, a.Data, a.Offset, rs, cs, p => s * p ); }
       public static void Scale( int m, int n, float s, FloatDataBlock a, int ars, int acs, FloatDataBlock b, int brs, int bcs ) { MatMap1( m, n, a.Data, a.Offset, ars, acs, b.Data, b.Offset, brs, bcs, p => s * p ); }
       public static void Scale( int m, int n, double s, DoubleDataBlock a, int ars, int acs, DoubleDataBlock b, int brs, int bcs ) { MatMap1( m, n, a.Data, a.Offset, ars, acs, b.Data, b.Offset, brs, bcs, p => s * p ); }
       public static void Scale( int m, int n, FloatComplex s, FloatComplexDataBlock a, int ars, int acs, FloatComplexDataBlock b, int brs, int bcs ) { MatMap1( m, n, a.Data, a.Offset, ars, acs, b.Data, b.Offset, brs, bcs, p => s * p ); }
@@ -284,10 +265,7 @@ namespace CenterSpace.NMath.Core
 
       // FrobNorm: the square root of the sum of squared moduli of an m x n column-major matrix with
       // leading dimension ld.
-      public static float FrobNorm( int m, int n, int ld, FloatDataBlock a ) { return (float)Math.Sqrt( FrobSum( m, n, ld, a.Data, a.Offset, p => (double)p * p ) ); }
-      public static double FrobNorm( int m, int n, int ld, DoubleDataBlock a ) { return Math.Sqrt( FrobSum( m, n, ld, a.Data, a.Offset, p => p * p ) ); }
       public static float FrobNorm( int m, int n, int ld, FloatComplexDataBlock a ) { return (float)Math.Sqrt( FrobSum( m, n, ld, a.Data, a.Offset, p => (double)p.Real * p.Real + (double)p.Imag * p.Imag ) ); }
-      public static double FrobNorm( int m, int n, int ld, DoubleComplexDataBlock a ) { return Math.Sqrt( FrobSum( m, n, ld, a.Data, a.Offset, p => p.Real * p.Real + p.Imag * p.Imag ) ); }
 
       private static double FrobSum<T>( int m, int n, int ld, T[] a, int ao, Func<T, double> square )
       {
