@@ -49,6 +49,21 @@ namespace NMath.Tests
     }
 
     [Fact]
+    public void ProductIntoAViewLeavesTheRestOfItsBlock()
+    {
+      var A = Dense( new double[,] { { 1, 2 }, { 3, 4 } } );
+      var w = new DoubleVector( 9.0, 9.0, 9.0, 9.0, 9.0 );
+      NMathFunctions.Product( A, new DoubleVector( 1.0, 1.0 ), w[ new Range( 0, 1 ) ] );
+      Assert.Equal( new DoubleVector( 3.0, 7.0, 9.0, 9.0, 9.0 ), w );
+      // A column of a complex matrix shares its block with the columns after it.
+      var one = new DoubleComplex( 1, 0 );
+      var M = new DoubleComplexMatrix( new DoubleMatrix( 2, 2, 9.0 ), new DoubleMatrix( 2, 2 ) );
+      NMathFunctions.Product( new DoubleComplexMatrix( A, new DoubleMatrix( 2, 2 ) ), new DoubleComplexVector( one, one ), M.Col( 0 ) );
+      Assert.Equal( new DoubleComplexVector( 3 * one, 7 * one ), M.Col( 0 ) );
+      Assert.Equal( new DoubleComplexVector( 9 * one, 9 * one ), M.Col( 1 ) );
+    }
+
+    [Fact]
     public void ComplexMatrixConjugateTransposeAndNorms()
     {
       var A = new FloatComplexMatrix( new FloatComplex[ , ] {

@@ -683,11 +683,11 @@ namespace CenterSpace.NMath.Core {
       if ( clearResult ) {
         DoubleComplexDataBlock dataBlock = y.DataBlock;
 
-        // With unit stride the elements are contiguous, so Array.Clear can zero the block
-        // directly. A strided view shares its array with elements it does not own, so it is zeroed
-        // through Scale instead.
+        // With unit stride the elements are contiguous, so Array.Clear zeroes y's own y.Length
+        // elements; the block may hold more after them. A strided view shares its array with
+        // elements it does not own, so it is zeroed through Scale instead.
         if ( y.Stride == 1 ) {
-          Array.Clear( dataBlock.Data, dataBlock.Offset, dataBlock.Length );
+          Array.Clear( dataBlock.Data, dataBlock.Offset, y.Length );
         } else {
           y.Scale( 0.0 );
         }

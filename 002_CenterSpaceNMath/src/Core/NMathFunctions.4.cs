@@ -237,13 +237,13 @@ namespace CenterSpace.NMath.Core
       if (clear)
       {
         FloatDataBlock data = result.DataBlock;
-        // With stride 1 the elements are contiguous, so Array.Clear zeroes them as one span. Any
-        // other stride leaves gaps between elements, so only the vector's own elements are zeroed
-        // through Scale(0).
+        // With stride 1 the elements are contiguous, so Array.Clear zeroes the result's own
+        // result.Length elements as one span, not the rest of the block. Any other stride leaves
+        // gaps between elements, so only the vector's own elements are zeroed through Scale(0).
         if (result.Stride == 1)
         {
           // Clear the result.
-          Array.Clear(data.Data, data.Offset, data.Length);
+          Array.Clear(data.Data, data.Offset, result.Length);
         }
         else
         {

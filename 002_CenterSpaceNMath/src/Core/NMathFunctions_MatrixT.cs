@@ -421,12 +421,13 @@ namespace CenterSpace.NMath.Core
       DoubleDataBlock resultData = result.DataBlock;
       if( clearResult )
       {
-        // With unit stride the result is a contiguous range of its block, so that range is cleared
-        // directly. With any other stride the block can hold elements between the result's own
-        // entries, so the result is zeroed through Scale instead.
+        // With unit stride the result's own elements are a contiguous range of its block, so just
+        // those result.Length entries are cleared; the block may run on past them. With any other
+        // stride the block can hold elements between the result's own entries, so the result is
+        // zeroed through Scale instead.
         if( result.Stride == 1 )
         {
-          Array.Clear( resultData.Data, resultData.Offset, resultData.Length );
+          Array.Clear( resultData.Data, resultData.Offset, result.Length );
         }
         else
         {

@@ -557,10 +557,10 @@ namespace CenterSpace.NMath.Core
       {
         FloatComplexDataBlock resultData = result.DataBlock;
         // Same rule as the double version: only a unit-stride result is cleared as a range of its
-        // block, and any other stride is zeroed through Scale.
+        // block, its own result.Length elements, and any other stride is zeroed through Scale.
         if( result.Stride == 1 )
         {
-          Array.Clear( resultData.Data, resultData.Offset, resultData.Length );
+          Array.Clear( resultData.Data, resultData.Offset, result.Length );
         }
         else
         {
