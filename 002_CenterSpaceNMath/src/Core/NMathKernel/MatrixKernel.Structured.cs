@@ -816,7 +816,7 @@ namespace CenterSpace.NMath.Core
               int kk = k - kstep + 1;
               if( kp != kk )
               {
-                for( int i = 0; i < kp; i++ ) { Complex t = a[i + kk * n]; a[i + kk * n] = a[i + kp * n]; a[i + kp * n] = t; }
+                for( int i = 0; i < kp; i++ ) Swap( a, i + kk * n, i + kp * n );
                 for( int j = kp + 1; j < kk; j++ )
                 {
                   Complex t = Complex.Conjugate( a[j + kk * n] );
@@ -830,7 +830,7 @@ namespace CenterSpace.NMath.Core
                 if( kstep == 2 )
                 {
                   a[k + k * n] = a[k + k * n].Real;
-                  Complex t = a[k - 1 + k * n]; a[k - 1 + k * n] = a[kp + k * n]; a[kp + k * n] = t;
+                  Swap( a, k - 1 + k * n, kp + k * n );
                 }
               }
               else
