@@ -205,6 +205,14 @@ namespace CenterSpace.NMath.Core
         return ( rows <= 0 || cols <= 0 ) ? 0 : ld * ( cols - 1 ) + rows;
       }
 
+      // The n x n identity, column-major with leading dimension n.
+      internal static Complex[] Identity( int n )
+      {
+        Complex[] x = new Complex[n * n];
+        for( int i = 0; i < n; i++ ) x[i + i * n] = 1;
+        return x;
+      }
+
       internal static Complex[] Get( FloatDataBlock b, int len )
       {
         Complex[] r = new Complex[Math.Min( len, b.Data.Length - b.Offset )];
@@ -287,8 +295,7 @@ namespace CenterSpace.NMath.Core
       {
         for( int i = 0; i < n; i++ )
           if( a[i + i * lda] == Complex.Zero ) return i + 1;
-        Complex[] x = new Complex[n * n];
-        for( int i = 0; i < n; i++ ) x[i + i * n] = 1;
+        Complex[] x = Identity( n );
         Getrs( n, n, a, lda, ipiv, x, n );
         for( int j = 0; j < n; j++ )
           for( int i = 0; i < n; i++ ) a[i + j * lda] = x[i + j * n];

@@ -711,8 +711,7 @@ namespace CenterSpace.NMath.Core
         {
           if( n == 0 ) return 1;
           if( anorm == 0 ) return 0;
-          Complex[] x = new Complex[n * n];
-          for( int i = 0; i < n; i++ ) x[i + i * n] = 1;
+          Complex[] x = Lapack.Identity( n );
           solve( x );
           bool inf = norm == 'I' || norm == 'i';
           double max = 0;
@@ -771,17 +770,10 @@ namespace CenterSpace.NMath.Core
         internal static int Pptri( int n, Complex[] ap )
         {
           for( int j = 0; j < n; j++ ) if( ap[j * ( j + 1 ) / 2 + j] == Complex.Zero ) return j + 1;
-          Complex[] x = Identity( n );
+          Complex[] x = Lapack.Identity( n );
           Pptrs( n, n, ap, x, n );
           Pack( n, x, ap );
           return 0;
-        }
-
-        private static Complex[] Identity( int n )
-        {
-          Complex[] x = new Complex[n * n];
-          for( int i = 0; i < n; i++ ) x[i + i * n] = 1;
-          return x;
         }
 
         // Bunch-Kaufman A = U*D*U' of packed upper storage (Hermitian; symmetric for real data).
@@ -928,7 +920,7 @@ namespace CenterSpace.NMath.Core
         {
           Complex[] a = Unpack( n, ap );
           for( int k = 0; k < n; k++ ) if( ipiv[k] > 0 && a[k + k * n] == Complex.Zero ) return k + 1;
-          Complex[] x = Identity( n );
+          Complex[] x = Lapack.Identity( n );
           Sptrs( n, n, a, ipiv, x, n );
           Pack( n, x, ap );
           return 0;
