@@ -417,7 +417,7 @@ namespace CenterSpace.NMath.Core
         }
       }
 
-      private static double Norm2( Complex z )
+      internal static double Norm2( Complex z )
       {
         return z.Real * z.Real + z.Imaginary * z.Imaginary;
       }

@@ -738,7 +738,7 @@ namespace CenterSpace.NMath.Core
               Complex s = ap[jc + i];
               for( int k = 0; k < i; k++ ) s -= Complex.Conjugate( ap[ic + k] ) * ap[jc + k];
               ap[jc + i] = s / ap[ic + i].Real;
-              ajj -= ap[jc + i].Real * ap[jc + i].Real + ap[jc + i].Imaginary * ap[jc + i].Imaginary;
+              ajj -= Lapack.Norm2( ap[jc + i] );
             }
             if( !( ajj > 0 ) ) { ap[jc + j] = ajj; return j + 1; }
             ap[jc + j] = Math.Sqrt( ajj );
@@ -1116,7 +1116,7 @@ namespace CenterSpace.NMath.Core
             if( i == n - 1 ) break;
             Complex ei = e[i];
             e[i] = ei / d[i].Real;
-            d[i + 1] -= ( ei.Real * ei.Real + ei.Imaginary * ei.Imaginary ) / d[i].Real;
+            d[i + 1] -= Lapack.Norm2( ei ) / d[i].Real;
           }
           return 0;
         }
