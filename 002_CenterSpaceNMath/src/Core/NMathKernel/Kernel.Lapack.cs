@@ -491,12 +491,10 @@ namespace CenterSpace.NMath.Core
         while( rank < k && Complex.Abs( a[rank + rank * lda] ) > rcond * r00 ) rank++;
         Unmqr( 'C', m, nrhs, k, a, lda, tau, b, ldb );
         Complex[] z = new Complex[n * nrhs];
+        for( int c = 0; c < nrhs; c++ )
+          for( int i = 0; i < rank; i++ ) z[i + c * n] = b[i + c * ldb];
         if( rank == n )
-        {
-          for( int c = 0; c < nrhs; c++ )
-            for( int i = 0; i < n; i++ ) z[i + c * n] = b[i + c * ldb];
           Trtrs( 'U', 'N', n, nrhs, a, lda, z, n );
-        }
         else if( rank > 0 )
         {
           // [R11 R12] = S^H Z^H from the QR of its conjugate transpose; the minimum-norm solution
@@ -505,8 +503,6 @@ namespace CenterSpace.NMath.Core
           for( int i = 0; i < rank; i++ )
             for( int j = i; j < n; j++ ) t[j + i * n] = Complex.Conjugate( a[i + j * lda] );
           Geqrf( n, rank, t, n, ttau, null );
-          for( int c = 0; c < nrhs; c++ )
-            for( int i = 0; i < rank; i++ ) z[i + c * n] = b[i + c * ldb];
           Trtrs( 'U', 'C', rank, nrhs, t, n, z, n );
           Unmqr( 'N', n, nrhs, rank, t, n, ttau, z, n );
         }
