@@ -10,16 +10,14 @@ namespace CenterSpace.NMath.Core
       private static DoubleDataBlock Widen( int n, FloatDataBlock x, int incx )
       {
         double[] d = new double[ n ];
-        for( int i = 0; i < n; i++ )
-          d[ i ] = x.Data[ x.Offset + i * incx ];
+        Map1( n, x.Data, x.Offset, incx, d, 0, 1, a => a );
         return new DoubleDataBlock( d, 0 );
       }
 
       private static DoubleComplexDataBlock Widen( int n, FloatComplexDataBlock x, int incx )
       {
         DoubleComplex[] d = new DoubleComplex[ n ];
-        for( int i = 0; i < n; i++ )
-          d[ i ] = x.Data[ x.Offset + i * incx ];
+        Map1( n, x.Data, x.Offset, incx, d, 0, 1, a => a );
         return new DoubleComplexDataBlock( d, 0 );
       }
 

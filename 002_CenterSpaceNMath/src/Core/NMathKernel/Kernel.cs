@@ -30,7 +30,7 @@ namespace CenterSpace.NMath.Core
       }
 
       // y[i] = f( x[i] ). y may be x.
-      private static void Map1<T>( int n, T[] x, int xo, int incx, T[] y, int yo, int incy, Func<T, T> f )
+      internal static void Map1<T, U>( int n, T[] x, int xo, int incx, U[] y, int yo, int incy, Func<T, U> f )
       {
         for( int i = 0; i < n; i++ )
           y[ yo + i * incy ] = f( x[ xo + i * incx ] );

@@ -11,54 +11,18 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public static partial class VectorMathKernel
     {
-      public static void Abs( int n, int offx, FloatComplex[] x, int offy, float[] y )
-      {
-        for( int i = 0; i < n; i++ )
-          y[ offy + i ] = NMathFunctions.Abs( x[ offx + i ] );
-      }
-
-      public static void Abs( int n, int offx, DoubleComplex[] x, int offy, double[] y )
-      {
-        for( int i = 0; i < n; i++ )
-          y[ offy + i ] = NMathFunctions.Abs( x[ offx + i ] );
-      }
-
-      public static void Cos( int n, int incx, int offx, float[] x, int incy, int offy, float[] y )
-      {
-        for( int i = 0; i < n; i++ )
-          y[ offy + i * incy ] = (float)Math.Cos( x[ offx + i * incx ] );
-      }
-
-      public static void Cos( int n, int incx, int offx, double[] x, int incy, int offy, double[] y )
-      {
-        for( int i = 0; i < n; i++ )
-          y[ offy + i * incy ] = Math.Cos( x[ offx + i * incx ] );
-      }
-
-      public static void Exp( int n, int incx, int offx, float[] x, int incy, int offy, float[] y )
-      {
-        for( int i = 0; i < n; i++ )
-          y[ offy + i * incy ] = (float)Math.Exp( x[ offx + i * incx ] );
-      }
-
-      public static void Exp( int n, int incx, int offx, double[] x, int incy, int offy, double[] y )
-      {
-        for( int i = 0; i < n; i++ )
-          y[ offy + i * incy ] = Math.Exp( x[ offx + i * incx ] );
-      }
-
-      public static void Cos( int n, int offx, FloatComplex[] x, int offy, FloatComplex[] y ) { Apply( n, offx, x, offy, y, NMathFunctions.Cos ); }
-      public static void Cos( int n, int offx, DoubleComplex[] x, int offy, DoubleComplex[] y ) { Apply( n, offx, x, offy, y, NMathFunctions.Cos ); }
-      public static void Exp( int n, int offx, FloatComplex[] x, int offy, FloatComplex[] y ) { Apply( n, offx, x, offy, y, NMathFunctions.Exp ); }
-      public static void Exp( int n, int offx, DoubleComplex[] x, int offy, DoubleComplex[] y ) { Apply( n, offx, x, offy, y, NMathFunctions.Exp ); }
-      public static void Ln( int n, int offx, FloatComplex[] x, int offy, FloatComplex[] y ) { Apply( n, offx, x, offy, y, NMathFunctions.Log ); }
-      public static void Ln( int n, int offx, DoubleComplex[] x, int offy, DoubleComplex[] y ) { Apply( n, offx, x, offy, y, NMathFunctions.Log ); }
-
-      private static void Apply<T>( int n, int offx, T[] x, int offy, T[] y, Func<T, T> f )
-      {
-        for( int i = 0; i < n; i++ )
-          y[ offy + i ] = f( x[ offx + i ] );
-      }
+      public static void Abs( int n, int offx, FloatComplex[] x, int offy, float[] y ) { Kernel.Map1( n, x, offx, 1, y, offy, 1, NMathFunctions.Abs ); }
+      public static void Abs( int n, int offx, DoubleComplex[] x, int offy, double[] y ) { Kernel.Map1( n, x, offx, 1, y, offy, 1, NMathFunctions.Abs ); }
+      public static void Cos( int n, int incx, int offx, float[] x, int incy, int offy, float[] y ) { Kernel.Map1( n, x, offx, incx, y, offy, incy, a => (float)Math.Cos( a ) ); }
+      public static void Cos( int n, int incx, int offx, double[] x, int incy, int offy, double[] y ) { Kernel.Map1( n, x, offx, incx, y, offy, incy, a => Math.Cos( a ) ); }
+      public static void Exp( int n, int incx, int offx, float[] x, int incy, int offy, float[] y ) { Kernel.Map1( n, x, offx, incx, y, offy, incy, a => (float)Math.Exp( a ) ); }
+      public static void Exp( int n, int incx, int offx, double[] x, int incy, int offy, double[] y ) { Kernel.Map1( n, x, offx, incx, y, offy, incy, a => Math.Exp( a ) ); }
+      public static void Cos( int n, int offx, FloatComplex[] x, int offy, FloatComplex[] y ) { Kernel.Map1( n, x, offx, 1, y, offy, 1, NMathFunctions.Cos ); }
+      public static void Cos( int n, int offx, DoubleComplex[] x, int offy, DoubleComplex[] y ) { Kernel.Map1( n, x, offx, 1, y, offy, 1, NMathFunctions.Cos ); }
+      public static void Exp( int n, int offx, FloatComplex[] x, int offy, FloatComplex[] y ) { Kernel.Map1( n, x, offx, 1, y, offy, 1, NMathFunctions.Exp ); }
+      public static void Exp( int n, int offx, DoubleComplex[] x, int offy, DoubleComplex[] y ) { Kernel.Map1( n, x, offx, 1, y, offy, 1, NMathFunctions.Exp ); }
+      public static void Ln( int n, int offx, FloatComplex[] x, int offy, FloatComplex[] y ) { Kernel.Map1( n, x, offx, 1, y, offy, 1, NMathFunctions.Log ); }
+      public static void Ln( int n, int offx, DoubleComplex[] x, int offy, DoubleComplex[] y ) { Kernel.Map1( n, x, offx, 1, y, offy, 1, NMathFunctions.Log ); }
     }
   }
 }
