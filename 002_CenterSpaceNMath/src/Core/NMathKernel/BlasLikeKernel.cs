@@ -72,10 +72,7 @@ namespace CenterSpace.NMath.Core
           OutOfPlace( alpha, a, ao, rs, cs, a, ao, rs, cs, rows, cols, opt, conj, mul );
           return;
         }
-        T[] copy = new T[ rows * cols ];
-        for( int j = 0; j < cols; j++ )
-          for( int i = 0; i < rows; i++ )
-            copy[ i + j * rows ] = a[ ao + i * rs + j * cs ];
+        T[] copy = Kernel.Pack( a, ao, rows, cols, rs, cs, p => p );
         OutOfPlace( alpha, copy, 0, 1, rows, a, ao, 1, cols, cols, rows, opt, conj, mul );
       }
 

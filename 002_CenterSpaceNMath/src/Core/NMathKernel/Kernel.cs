@@ -352,7 +352,7 @@ namespace CenterSpace.NMath.Core
       }
 
       // A strided rows x cols matrix as a compact column-major array, and back.
-      private static U[] Pack<T, U>( T[] a, int ao, int rows, int cols, int rs, int cs, Func<T, U> f )
+      internal static U[] Pack<T, U>( T[] a, int ao, int rows, int cols, int rs, int cs, Func<T, U> f )
       {
         U[] p = new U[ rows * cols ];
         for( int j = 0; j < cols; j++ )
