@@ -124,10 +124,7 @@ namespace CenterSpace.NMath.Core
 
       private static double Norm( double[] v )
       {
-        double s = 0.0;
-        for( int i = 0; i < v.Length; i++ )
-          s += v[i] * v[i];
-        return Math.Sqrt( s );
+        return Math.Sqrt( Kernel.SumOfSquares( v ) );
       }
 
       private static void Minimize( int n, int m, TrustRegionFunction fn, TrustRegionFunction jacFn,
