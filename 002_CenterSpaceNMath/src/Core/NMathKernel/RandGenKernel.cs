@@ -190,7 +190,7 @@ namespace CenterSpace.NMath.Core
             s = Create( type, p );
             if( s == null )
               return RandomNumberStream.StreamStatus.FileReadError;
-            s.Drawn = r.ReadInt64();
+            s.Skip( r.ReadInt64() );
             s.Stride = r.ReadInt32();
           }
         }
@@ -202,7 +202,7 @@ namespace CenterSpace.NMath.Core
         {
           return RandomNumberStream.StreamStatus.FileOpenError;
         }
-        return Put( ref stream, s.Copy() );
+        return Put( ref stream, s );
       }
 
       /// <summary>
