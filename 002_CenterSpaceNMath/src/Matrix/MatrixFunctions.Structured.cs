@@ -11,12 +11,7 @@ namespace CenterSpace.NMath.Matrix
   {
     public static DoubleMatrix ToGeneralMatrix( DoubleSymmetricMatrix A )
     {
-      // Every element is read through A's indexer, which supplies the unstored part.
-      DoubleMatrix general = new DoubleMatrix( A.Rows, A.Cols );
-      for( int i = 0; i < A.Rows; i++ )
-        for( int j = 0; j < A.Cols; j++ )
-          general[i, j] = A[i, j];
-      return general;
+      return ToGeneralMatrix( A.Rows, A.Cols, ( i, j ) => A[i, j] );
     }
 
     public static FloatMatrix ToGeneralMatrix( FloatSymmetricMatrix A )
@@ -31,12 +26,7 @@ namespace CenterSpace.NMath.Matrix
 
     public static DoubleComplexMatrix ToGeneralMatrix( DoubleHermitianMatrix A )
     {
-      // Every element is read through A's indexer, which supplies the unstored part.
-      DoubleComplexMatrix general = new DoubleComplexMatrix( A.Rows, A.Cols );
-      for( int i = 0; i < A.Rows; i++ )
-        for( int j = 0; j < A.Cols; j++ )
-          general[i, j] = A[i, j];
-      return general;
+      return ToGeneralMatrix( A.Rows, A.Cols, ( i, j ) => A[i, j] );
     }
 
     public static FloatComplexMatrix ToGeneralMatrix( FloatHermitianMatrix A )
@@ -51,41 +41,41 @@ namespace CenterSpace.NMath.Matrix
 
     public static DoubleMatrix ToGeneralMatrix( DoubleLowerTriMatrix A )
     {
-      // Every element is read through A's indexer, which supplies the unstored part.
-      DoubleMatrix general = new DoubleMatrix( A.Rows, A.Cols );
-      for( int i = 0; i < A.Rows; i++ )
-        for( int j = 0; j < A.Cols; j++ )
-          general[i, j] = A[i, j];
-      return general;
+      return ToGeneralMatrix( A.Rows, A.Cols, ( i, j ) => A[i, j] );
     }
 
     public static DoubleMatrix ToGeneralMatrix( DoubleUpperTriMatrix A )
     {
-      // Every element is read through A's indexer, which supplies the unstored part.
-      DoubleMatrix general = new DoubleMatrix( A.Rows, A.Cols );
-      for( int i = 0; i < A.Rows; i++ )
-        for( int j = 0; j < A.Cols; j++ )
-          general[i, j] = A[i, j];
-      return general;
+      return ToGeneralMatrix( A.Rows, A.Cols, ( i, j ) => A[i, j] );
     }
 
     public static DoubleComplexMatrix ToGeneralMatrix( DoubleComplexLowerTriMatrix A )
     {
-      // Every element is read through A's indexer, which supplies the unstored part.
-      DoubleComplexMatrix general = new DoubleComplexMatrix( A.Rows, A.Cols );
-      for( int i = 0; i < A.Rows; i++ )
-        for( int j = 0; j < A.Cols; j++ )
-          general[i, j] = A[i, j];
-      return general;
+      return ToGeneralMatrix( A.Rows, A.Cols, ( i, j ) => A[i, j] );
     }
 
     public static DoubleComplexMatrix ToGeneralMatrix( DoubleComplexTriDiagMatrix A )
     {
-      // Every element is read through A's indexer, which supplies the unstored part.
-      DoubleComplexMatrix general = new DoubleComplexMatrix( A.Rows, A.Cols );
-      for( int i = 0; i < A.Rows; i++ )
-        for( int j = 0; j < A.Cols; j++ )
-          general[i, j] = A[i, j];
+      return ToGeneralMatrix( A.Rows, A.Cols, ( i, j ) => A[i, j] );
+    }
+
+    // Every element is read through the element function, which reads A's indexer and so
+    // supplies the unstored part.
+    private static DoubleMatrix ToGeneralMatrix( int rows, int cols, Func<int, int, double> element )
+    {
+      DoubleMatrix general = new DoubleMatrix( rows, cols );
+      for( int i = 0; i < rows; i++ )
+        for( int j = 0; j < cols; j++ )
+          general[i, j] = element( i, j );
+      return general;
+    }
+
+    private static DoubleComplexMatrix ToGeneralMatrix( int rows, int cols, Func<int, int, DoubleComplex> element )
+    {
+      DoubleComplexMatrix general = new DoubleComplexMatrix( rows, cols );
+      for( int i = 0; i < rows; i++ )
+        for( int j = 0; j < cols; j++ )
+          general[i, j] = element( i, j );
       return general;
     }
 
