@@ -36,11 +36,7 @@ namespace CenterSpace.NMath.Matrix
 
     public double ResidualNormSqr( DoubleVector b )
     {
-      DoubleVector residVector = ResidualVector( b );
-      double sum = 0.0;
-      for( int i = 0; i < residVector.Length; i++ )
-        sum += residVector[i] * residVector[i];
-      return sum;
+      return ResidualVector( b ).TwoNormSquared();
     }
   }
 }
