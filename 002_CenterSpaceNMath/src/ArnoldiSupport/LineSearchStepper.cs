@@ -51,10 +51,7 @@ namespace ArnoldiSupport
       ref DoubleVector x, double stpmax, MultiVariableFunction f )
     {
       int n = xold.Length;
-      double sum = 0.0;
-      for( int i = 0; i < n; i++ )
-        sum += p[i] * p[i];
-      sum = Math.Sqrt( sum );
+      double sum = Math.Sqrt( p.TwoNormSquared() );
       double scale = sum > stpmax ? stpmax / sum : 1.0;
       double slope = 0.0;
       for( int i = 0; i < n; i++ )
