@@ -74,9 +74,7 @@ namespace CenterSpace.NMath.Analysis
     public DoubleVector Minimize( DoubleMultiVariableFunction f,
       DoubleVector x0, DoubleVector lowerBounds, DoubleVector upperBounds )
     {
-      DoubleVector x = new DoubleVector( x0.Length );
-      for( int i = 0; i < x.Length; i++ )
-        x[i] = x0[i];
+      DoubleVector x = new DoubleVector( x0 );
       int stop = 0;
       NMathKernel.TrustRegionKernel.SolveWithBoundaryContraints( f.XDimension, f.YDimension, f, x,
         lowerBounds == null ? null : lowerBounds.ToArray(), upperBounds == null ? null : upperBounds.ToArray(),
