@@ -9,7 +9,7 @@ namespace CenterSpace.NMath.Matrix
   {
     public static string GetString( string key )
     {
-      return ResourceText.Words( key ) + ".";
+      return NMathCoreStrings.Get( key );
     }
   }
 }
