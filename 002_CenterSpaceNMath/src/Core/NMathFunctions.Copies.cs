@@ -19,10 +19,7 @@ namespace CenterSpace.NMath.Core
     // A copy with negative zeros in either part replaced by positive zeros.
     internal static DoubleComplexVector Scrub( DoubleComplexVector v )
     {
-      DoubleComplexVector copy = (DoubleComplexVector)v.Clone();
-      for( int i = 0; i < copy.Length; i++ )
-        copy[i] = new DoubleComplex( copy[i].Real + 0.0, copy[i].Imag + 0.0 );
-      return copy;
+      return v.Apply( c => new DoubleComplex( c.Real + 0.0, c.Imag + 0.0 ) );
     }
   }
 }
