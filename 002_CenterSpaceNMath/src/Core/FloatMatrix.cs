@@ -86,11 +86,8 @@ namespace CenterSpace.NMath.Core
     }
 
     public FloatMatrix( DataRowCollection rows )
-      : this( rows.Count, rows.Count > 0 ? rows[ 0 ].ItemArray.Length : 0 )
+      : this( rows.Cast<DataRow>().ToArray() )
     {
-      for( int i = 0; i < rows_; i++ )
-        for( int j = 0; j < cols_; j++ )
-          this[ i, j ] = Convert.ToSingle( rows[ i ][ j ] );
     }
 
     public FloatMatrix( DataRow[] rows )
