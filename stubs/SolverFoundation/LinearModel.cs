@@ -160,8 +160,6 @@ namespace Microsoft.SolverFoundation.Services
       p.VarLower = p.Vars.Select( v => lower_[v] ).ToArray();
       p.VarUpper = p.Vars.Select( v => upper_[v] ).ToArray();
       p.Integral = p.Vars.Select( v => integral_.Contains( v ) ).ToArray();
-      p.GoalRow = goalRow;
-      p.Rows = rows;
       return p;
     }
 
@@ -186,8 +184,7 @@ namespace Microsoft.SolverFoundation.Services
 
     protected internal class Problem
     {
-      public int[] Vars, Rows;
-      public int GoalRow;
+      public int[] Vars;
       public double[] C, RowLower, RowUpper, VarLower, VarUpper;
       public double[,] A, Q;
       public bool[] Integral;
