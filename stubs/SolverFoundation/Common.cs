@@ -23,11 +23,6 @@ namespace Microsoft.SolverFoundation.Common
     {
       return value_;
     }
-
-    public override string ToString()
-    {
-      return value_.ToString();
-    }
   }
 }
 
