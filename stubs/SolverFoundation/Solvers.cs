@@ -24,7 +24,7 @@ namespace Microsoft.SolverFoundation.Solvers
   {
     public SimplexAlgorithmKind Algorithm { get; set; }
     public SimplexCosting Costing { get; set; }
-    public int MaxPivotCount { get; set; } = int.MaxValue;
+    public int MaxPivotCount { get; set; }
     public BranchingStrategy MixedIntegerBranchingStrategyPreFeasibility { get; set; }
     public BranchingStrategy MixedIntegerBranchingStrategyPostFeasibility { get; set; }
     public double MixedIntegerGapTolerance { get; set; }
@@ -40,8 +40,8 @@ namespace Microsoft.SolverFoundation.Solvers
     public InteriorPointKktForm IpmKKT { get; set; }
     public int PresolveLevel { get; set; }
     public int SymbolicOrdering { get; set; }
-    public double SolveTolerance { get; set; } = 1e-8;
-    public int MaxIterationCount { get; set; } = 200;
+    public double SolveTolerance { get; set; }
+    public int MaxIterationCount { get; set; }
     public double MaxDenseColumnRatio { get; set; }
   }
 
