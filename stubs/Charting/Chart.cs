@@ -88,6 +88,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
             if (max <= min)
                 max = min + 1;
             int count = all.Length > 0 ? all.Max(s => s.Points.Count) : 0;
+            float X(int k) => plot.Left + plot.Width * k / (float)Math.Max(1, count - 1);
             using (Font font = new Font(FontFamily.GenericSansSerif, 8f))
             using (Pen grid = new Pen(Color.LightGray))
             {
@@ -103,7 +104,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 Series labels = all.FirstOrDefault(s => s.Points.Count == count);
                 for (int k = 0; k < count && labels != null; k += Math.Max(1, count / 8))
                 {
-                    float x = plot.Left + (count > 1 ? plot.Width * k / (float)(count - 1) : 0);
+                    float x = X(k);
                     if (AxisX.MajorGrid.Enabled)
                         g.DrawLine(grid, x, plot.Top, x, plot.Bottom);
                     g.DrawString(labels.Points[k].AxisLabel, font, Brushes.Black, x - 12, plot.Bottom + 4);
@@ -118,9 +119,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                         double y0 = s.Points[k - 1].YValue, y1 = s.Points[k].YValue;
                         if (double.IsInfinity(y0) || double.IsNaN(y0) || double.IsInfinity(y1) || double.IsNaN(y1))
                             continue;
-                        float x0 = plot.Left + plot.Width * (k - 1) / (float)Math.Max(1, count - 1);
-                        float x1 = plot.Left + plot.Width * k / (float)Math.Max(1, count - 1);
-                        g.DrawLine(pen, x0, ToPixel(y0, min, max, plot), x1, ToPixel(y1, min, max, plot));
+                        g.DrawLine(pen, X(k - 1), ToPixel(y0, min, max, plot), X(k), ToPixel(y1, min, max, plot));
                     }
             g.ResetClip();
         }
