@@ -82,7 +82,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         internal void Draw(Graphics g, Rectangle plot, IEnumerable<Series> series)
         {
             Series[] all = series.ToArray();
-            double[] ys = all.SelectMany(s => s.Points).Select(p => p.YValue).Where(y => !double.IsInfinity(y) && !double.IsNaN(y)).ToArray();
+            double[] ys = all.SelectMany(s => s.Points).Select(p => p.YValue).Where(IsFinite).ToArray();
             double min = !double.IsNaN(AxisY.Minimum) ? AxisY.Minimum : ys.Length > 0 ? ys.Min() : 0;
             double max = !double.IsNaN(AxisY.Maximum) ? AxisY.Maximum : ys.Length > 0 ? ys.Max() : 1;
             if (max <= min)
@@ -117,11 +117,16 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     for (int k = 1; k < s.Points.Count; k++)
                     {
                         double y0 = s.Points[k - 1].YValue, y1 = s.Points[k].YValue;
-                        if (double.IsInfinity(y0) || double.IsNaN(y0) || double.IsInfinity(y1) || double.IsNaN(y1))
+                        if (!IsFinite(y0) || !IsFinite(y1))
                             continue;
                         g.DrawLine(pen, X(k - 1), ToPixel(y0, min, max, plot), X(k), ToPixel(y1, min, max, plot));
                     }
             g.ResetClip();
+        }
+
+        private static bool IsFinite(double y)
+        {
+            return !double.IsInfinity(y) && !double.IsNaN(y);
         }
 
         private static float ToPixel(double y, double min, double max, Rectangle plot)
