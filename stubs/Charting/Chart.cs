@@ -29,8 +29,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public class Chart : Control, ISupportInitialize
     {
-        private bool initializing;
-
         public Chart()
         {
             DoubleBuffered = true;
@@ -42,19 +40,13 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public NamedCollection<ChartArea> ChartAreas { get; }
         public SeriesCollection Series { get; }
 
-        public void BeginInit() { initializing = true; }
+        public void BeginInit() { }
 
-        public void EndInit()
-        {
-            initializing = false;
-            Invalidate();
-        }
+        public void EndInit() { }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (initializing)
-                return;
             foreach (ChartArea area in ChartAreas)
                 area.Draw(e.Graphics, new Rectangle(70, 15, Width - 95, Height - 55), Series.Where(s => s.ChartArea == area.Name));
         }
