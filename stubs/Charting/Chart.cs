@@ -94,7 +94,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                         g.DrawString(AxisY.LabelStyle.FormatValue(value), font, Brushes.Black, 2, y - 6);
                 }
                 Series labels = all.FirstOrDefault(s => s.Points.Count == count);
-                for (int k = 0; k < count && labels != null; k += Math.Max(1, count / 8))
+                for (int k = 0; k < count; k += Math.Max(1, count / 8))
                 {
                     float x = X(k);
                     if (AxisX.MajorGrid.Enabled)
