@@ -148,7 +148,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
         // A format such as "{0.00}" is the number format "0.00" in braces.
         internal string FormatValue(double value)
         {
-            return value.ToString(Format.Trim('{', '}') == "" ? "G4" : Format.Trim('{', '}'));
+            string format = Format.Trim('{', '}');
+            return value.ToString(format == "" ? "G4" : format);
         }
     }
 
