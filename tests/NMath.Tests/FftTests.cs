@@ -6,9 +6,9 @@ namespace NMath.Tests
 {
   public class FftTests
   {
-    static void Near( DoubleComplex expected, DoubleComplex actual )
+    internal static void Near( DoubleComplex expected, DoubleComplex actual, double tolerance = 1e-9 )
     {
-      Assert.True( DoubleComplex.Norm( expected - actual ) < 1e-9, expected + " != " + actual );
+      Assert.True( DoubleComplex.Norm( expected - actual ) < tolerance, expected + " != " + actual );
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using CenterSpace.NMath.Core;
 using CenterSpace.NMath.Matrix;
 using Xunit;
+using static NMath.Tests.FftTests;
 
 namespace NMath.Tests
 {
@@ -166,22 +167,22 @@ namespace NMath.Tests
       {
         DoubleComplex s = 0;
         for( int j = 0; j < 3; j++ ) s += M[i, j] * x[j];
-        Assert.True( DoubleComplex.Norm( s - b[i] ) < 1e-12 );
+        Near( b[i], s, 1e-12 );
       }
 
       DoubleHermitianBandMatrix H = new DoubleHermitianBandMatrix( 3, 1 );
       for( int i = 0; i < 3; i++ ) for( int j = i; j <= Math.Min( 2, i + 1 ); j++ ) H[i, j] = M[i, j];
       DoubleComplexVector xb = new DoubleHermitianPDBandFact( H ).Solve( b );
-      for( int i = 0; i < 3; i++ ) Assert.True( DoubleComplex.Norm( xb[i] - x[i] ) < 1e-12 );
+      for( int i = 0; i < 3; i++ ) Near( x[i], xb[i], 1e-12 );
 
       // An indefinite Hermitian matrix takes a 2x2 Bunch-Kaufman block; its determinant 0*1 - |1+i|^2 is real.
       DoubleComplexMatrix I2 = new DoubleComplexMatrix( 2, 2 );
       I2[0, 1] = o; I2[1, 0] = o.Conj(); I2[1, 1] = 1;
-      Assert.True( DoubleComplex.Norm( new DoubleHermitianFact( new DoubleHermitianMatrix( I2 ) ).Determinant() + 2 ) < 1e-12 );
+      Near( -2, new DoubleHermitianFact( new DoubleHermitianMatrix( I2 ) ).Determinant(), 1e-12 );
       // Two adjacent 2x2 blocks with the same pivot value: det = |2i|^2 * 3^2.
       DoubleComplexMatrix I4 = new DoubleComplexMatrix( 4, 4 );
       I4[0, 3] = new DoubleComplex( 0, 2 ); I4[3, 0] = new DoubleComplex( 0, -2 ); I4[1, 2] = 3; I4[2, 1] = 3;
-      Assert.True( DoubleComplex.Norm( new DoubleHermitianFact( new DoubleHermitianMatrix( I4 ) ).Determinant() - 36 ) < 1e-12 );
+      Near( 36, new DoubleHermitianFact( new DoubleHermitianMatrix( I4 ) ).Determinant(), 1e-12 );
     }
   }
 }
