@@ -148,6 +148,28 @@ namespace NMath.Tests
     }
 
     [Fact]
+    public void ComplexEigenvectorsThroughTheServer()
+    {
+      var A = new DoubleComplexMatrix( Dense( new double[,] { { 1, 2, 0 }, { 0, 3, 1 }, { 1, 0, 2 } } ), Dense( new double[,] { { 1, 0, -1 }, { 2, 0, 0 }, { 0, 1, 1 } } ) );
+      var eig = new DoubleComplexEigDecompServer( true, true, BalanceOption.Both ).Factor( A );
+      Assert.True( eig.IsGood );
+      for( int k = 0; k < 3; k++ )
+      {
+        DoubleComplex l = eig.EigenValues[k];
+        var v = eig.RightEigenVectors.Col( k );
+        var u = eig.LeftEigenVectors.Col( k );
+        for( int i = 0; i < 3; i++ )
+        {
+          // (A v)_i = l v_i and (A^H u)_i = conj(l) u_i.
+          DoubleComplex Av = 0, AHu = 0;
+          for( int j = 0; j < 3; j++ ) { Av += A[i, j] * v[j]; AHu += A[j, i].Conj() * u[j]; }
+          Near( l * v[i], Av );
+          Near( l.Conj() * u[i], AHu );
+        }
+      }
+    }
+
+    [Fact]
     public void SymmetricAndHermitianEigenvalues()
     {
       var sym = new DoubleSymEigDecomp( Dense( new double[,] { { 2, 1 }, { 1, 2 } } ) );

@@ -152,7 +152,7 @@ namespace NMath.Tests
     }
 
     [Fact]
-    public void HermitianPositiveDefiniteSolvesAndBandCholeskyAgrees()
+    public void HermitianPositiveDefiniteFactorsSolvesAndBandCholeskyAgrees()
     {
       DoubleComplex o = new DoubleComplex( 1, 1 );
       DoubleComplexMatrix M = new DoubleComplexMatrix( 3, 3 );
@@ -162,6 +162,15 @@ namespace NMath.Tests
 
       DoubleHermitianPDFact F = new DoubleHermitianPDFact( new DoubleHermitianMatrix( M ) );
       Assert.True( F.IsPositiveDefinite );
+      // R^H R = A, R read through the upper-triangular factor's indexer.
+      DoubleComplexUpperTriMatrix R = F.CholeskyFactor;
+      for( int i = 0; i < 3; i++ )
+        for( int j = 0; j < 3; j++ )
+        {
+          DoubleComplex s = 0;
+          for( int k = 0; k < 3; k++ ) s += R[k, i].Conj() * R[k, j];
+          Near( M[i, j], s, 1e-12 );
+        }
       DoubleComplexVector x = F.Solve( b );
       for( int i = 0; i < 3; i++ )
       {

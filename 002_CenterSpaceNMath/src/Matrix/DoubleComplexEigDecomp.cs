@@ -24,6 +24,26 @@ namespace CenterSpace.NMath.Matrix
       Factor( A, false );
     }
 
+    public bool IsGood
+    {
+      get { return isGood_; }
+    }
+
+    public DoubleComplexVector EigenValues
+    {
+      get { return eigenValues_; }
+    }
+
+    public DoubleComplexMatrix LeftEigenVectors
+    {
+      get { return leftEigenVectors_; }
+    }
+
+    public DoubleComplexMatrix RightEigenVectors
+    {
+      get { return rightEigenVectors_; }
+    }
+
     internal char Balance
     {
       get { return balance_; }

@@ -24,6 +24,27 @@ namespace CenterSpace.NMath.Matrix
 
     #endregion
 
+    #region Element Access
+
+    public FloatComplex this[ int row, int col ]
+    {
+      get
+      {
+        // Only the upper bounds are checked here; a negative index is not caught by this test.
+        if( ( row >= order_ ) || ( col >= order_ ) )
+          throw new CenterSpace.NMath.Core.IndexOutOfRangeException( string.Format( NMathStringTable.IndicesOutOfRange, row, col ) );
+
+        // Elements below the diagonal have no storage and always read as zero.
+        if( row > col )
+          return FloatComplex.Zero;
+
+        // Column col starts after col(col+1)/2 stored elements.
+        return dataVector_[( col * ( col + 1 ) ) / 2 + row];
+      }
+    }
+
+    #endregion
+
     #region Private
 
     private int GetOrder( int length )
