@@ -168,9 +168,9 @@ public class ActiveSetQPSolver : IActiveSetQPSolver {
     public override DoubleVector LagrangeMultiplier {
         get {
             // Multipliers are indexed by constraint position, not by active-set position, so
-            // inactive constraints report 0 and the vector length is the count of finite-bound
+            // inactive constraints report 0 and the vector length is the count of all
             // constraints.
-            var m = new DoubleVector(_inequalityConstraints.Count + _equalityConstraints.Count);
+            var m = new DoubleVector(_problem?.Constraints.Count ?? 0);
             for (var i = 0; i < _activeSet.Count; i++) {
                 // _s holds one multiplier per active-set entry in the same order as _activeSet, so
                 // the two must stay aligned.
@@ -307,8 +307,11 @@ public class ActiveSetQPSolver : IActiveSetQPSolver {
           catch (System.Exception) {
             feasibleSolution = null;
           }
-          // If the simplex search returns null, the infeasible least-squares point is kept and
-          // iteration proceeds from it.
+          // If the simplex search returns null, no feasible start point is available.
+          if (feasibleSolution == null) {
+            _status = IActiveSetQPSolver.AlgorithmStatus.FailedToFindFeasibleStartPoint;
+            return false;
+          }
           if (feasibleSolution != null) {
             if (!_problem.PointIsFeasible(feasibleSolution, feasibleTolerance)) {
               _status = IActiveSetQPSolver.AlgorithmStatus.FailedToFindFeasibleStartPoint;
