@@ -177,13 +177,19 @@ namespace CenterSpace.NMath.Analysis
       }
 			CheckVariableIndex(variableIndex);
 
-      // Unlike AddUpperBound, this replaces any existing entry, so an upper bound set earlier on
-      // the same variable is dropped and becomes positive infinity.
+      // Like AddUpperBound, an existing entry is changed in place, so an upper bound set earlier
+      // on the same variable is kept.
+      VariableBounds boundsItem;
+      if (variableBounds_.TryGetValue(variableIndex, out boundsItem))
+      {
+        boundsItem.LowerBound = lowerBound;
+        return;
+      }
+
+      // With no earlier entry, the upper side starts open at positive infinity.
       VariableBounds bound = 
 				new VariableBounds(variableIndex, lowerBound,
 													 Double.PositiveInfinity, tolerance);
-      // The indexer overwrites an existing key instead of throwing, so calling this again for a
-      // variable replaces its bounds.
       variableBounds_[variableIndex] = bound;
     }
 
