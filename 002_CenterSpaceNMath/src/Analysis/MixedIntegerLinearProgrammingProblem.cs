@@ -244,7 +244,7 @@ namespace CenterSpace.NMath.Analysis
       for( int i = 0; i < x.Length; i++ )
       {
         if( integerConstrainedVariableIndices_.Contains( i ) )
-          if( Math.Abs( x[i] - Math.Truncate( x[i] ) ) > Tolerance )
+          if( Math.Abs( x[i] - Math.Round( x[i] ) ) > Tolerance )
             return false;
       }
 
