@@ -153,9 +153,8 @@ namespace CenterSpace.NMath.Analysis
         {
             if ( H.IsCompactStride )
             {
-                // The scan starts at the block offset but stops at Rows*Cols, so it is exact only
-                // when the offset is zero.
-                for ( int i = H.DataBlock.Offset; i < H.Rows * H.Cols; i++ )
+                // The scan starts at the block offset and covers Rows*Cols elements from there.
+                for ( int i = H.DataBlock.Offset; i < H.DataBlock.Offset + H.Rows * H.Cols; i++ )
                 {
                     if ( H.DataBlock.Data[i] != 0.0 )
                         return false;
