@@ -17,8 +17,8 @@ namespace CenterSpace.NMath.Analysis
         /// </summary>
         public SimplexSolverParamsBase()
         {
-            // MaxPivotCount is left at 0 for this base type; only the derived constructors set it
-            // to int.MaxValue.
+            // MaxPivotCount defaults to int.MaxValue here, as in the derived constructors.
+            MaxPivotCount = Int32.MaxValue;
             Minimize = false;
         }
 
@@ -50,9 +50,6 @@ namespace CenterSpace.NMath.Analysis
             set { minimize_ = value; }
         }
 
-        /// <summary>
-        /// Default 0 unless a constructor or setter assigns it.
-        /// </summary>
         private int maxPivotCount_;
         private bool minimize_;
     }
