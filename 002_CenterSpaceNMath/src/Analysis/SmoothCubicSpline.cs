@@ -117,11 +117,12 @@ namespace CenterSpace.NMath.Analysis
     /// </returns>
     public override object Clone()
     {
-      // Evaluation state is copied field by field; xi_ and yi_ are inherited and are not assigned
-      // here.
+      // Evaluation state is copied field by field, including the inherited xi_ and yi_.
       SmoothCubicSpline result = new SmoothCubicSpline()
       {
-        coefficients_ = (DoubleMatrix) coefficients_.Clone(),
+        xi_ = (DoubleVector) xi_.Clone(),
+        yi_ = (DoubleVector) yi_.Clone(),
+        coefficients_ = (coefficients_ != null) ? (DoubleMatrix) coefficients_.Clone() : null,
         lowerIndex_ = lowerIndex_,
         upperIndex_ = upperIndex_,
         p_ = p_,
@@ -130,9 +131,9 @@ namespace CenterSpace.NMath.Analysis
         linearInterpolationSlope_ = linearInterpolationSlope_
       };
 
-      // Binds Evaluate from the invoking object, so the clone's function_ reads this instance's
-      // fields and interval cache, not its own copies.
-      result.function_ = Evaluate;
+      // Binds Evaluate from the clone, so the clone's function_ reads its own fields and
+      // interval cache.
+      result.function_ = result.Evaluate;
 
       return result;
     }
@@ -212,10 +213,10 @@ namespace CenterSpace.NMath.Analysis
         {
           double tr1 = NMathFunctions.Trace(rtr);
           double tr2 = NMathFunctions.Trace(qtq);
-          // Estimates p from the ratio of the two traces; for example tr1 = 200 and tr2 = 1 give p
+          // Estimates p from the ratio of the two traces; for example tr1 = 1 and tr2 = 200 give p
           // = 1 / (1 + 2) = 1/3. The estimate then replaces p_, so Smoothing afterwards returns
           // this value instead of NaN.
-          p_ = 1 / (1 + (tr1 / (100 * tr2 * tr2)));
+          p_ = 1 / (1 + (tr2 / (100 * tr1)));
         }
 
         penaltyMatrix = new DoubleMatrix(rtr.Rows, rtr.Cols);
@@ -362,6 +363,10 @@ namespace CenterSpace.NMath.Analysis
         yi_ = (DoubleVector) yi.Clone();
         xi_ = (DoubleVector) xi.Clone();
         Array.Sort(xi_.DataBlock.Data, yi_.DataBlock.Data);
+        for (int i = 0; i < xi_.Length - 1; i++)
+          if (xi_[i] == xi_[i + 1])
+            throw new ArgumentException("Argument vector cannot contain "
+                                        + "duplicate entries.");
       }
       else   // increasing
       {
@@ -496,8 +501,8 @@ namespace CenterSpace.NMath.Analysis
       // Take care of the lower off diagonal
       if (n > 3)
       {
-        // Reuses the range over the first n - 3 spacings, matching the off-diagonal length.
-        lower.Set(0, n - 3, 1);
+        // Reuses the range over the interior spacings 1 through n - 3, matching the off-diagonal length.
+        lower.Set(1, n - 3, 1);
         qtq.Diagonal(-1)[Slice.All] = _h[lower];
         qtq.Diagonal(1)[Slice.All] = _h[lower]; //equal to the lower
       }
