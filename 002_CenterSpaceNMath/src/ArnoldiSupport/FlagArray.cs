@@ -235,9 +235,15 @@ namespace ArnoldiSupport {
     ///
     /// <returns>hash code for mask.</returns>
     public override int GetHashCode() {
-      // The hash comes from the array's identity, not its contents. Two masks that Equals reports
-      // as equal can therefore hash differently.
-      return _values.GetHashCode();
+      // The hash comes from the array's contents, so two masks that Equals reports as equal
+      // hash the same.
+      unchecked {
+        int hash = _values.Length;
+        for (int i = 0; i < _values.Length; i++) {
+          hash = hash * 31 + (_values[i] ? 1 : 0);
+        }
+        return hash;
+      }
     }
     #endregion // IEquatable<bool[]>
 
