@@ -44,7 +44,10 @@ namespace ArnoldiSupport
         if (!HasFullRowRank(problem_.ConstraintMatrix, tolerance))
           solution = SolveReduced(x, tolerance);
         if (solution == null)
+        {
+          droppedConstraints_.Clear();
           solution = SolvePseudoInverse(kktMatrix, kktVector, tolerance);
+        }
       }
 
       DoubleVector result = new DoubleVector(x.Length + nequal);
