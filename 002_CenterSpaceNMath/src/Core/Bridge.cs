@@ -415,8 +415,8 @@ namespace CenterSpace.NMath.Core
       if (! crossover)
           position = int.MaxValue;
 
-      // The threshold is capped at 100, so even a CPU-only result (int.MaxValue) ends up as 100.
-      position = Math.Min(position, 100);
+      // The threshold is kept at 100 or above, so a CPU-only result (int.MaxValue) stays as it is.
+      position = Math.Max(position, 100);
       // add new routing model
       RoutingModel rm = new RoutingModel(new TimingModel(
           function, 
