@@ -14,9 +14,9 @@ namespace CenterSpace.NMath.Core
       kerneloffset_ = kerneloffset;
       kernelstride_ = kernelstride;
       ylength_ = datalength;
-      // The output length uses the whole kernel array length, not KernelShape: kernel 5 and data
-      // 10 give 14.
-      zlength_ = kernellength + datalength - 1;
+      // The output length uses KernelShape, not the whole kernel array length: kernel shape 5 and
+      // data 10 give 14.
+      zlength_ = KernelShape + datalength - 1;
     }
 
     #endregion // Constructor
@@ -134,10 +134,10 @@ namespace CenterSpace.NMath.Core
         // Drops the shorter length minus one from each end. Kernel 4, data 10 and Length 13 give
         // indices 3 to 9, the 7 points of full overlap. Swapping the two lengths gives the same
         // window.
-        if ( KernelLength <= DataLength )
+        if ( KernelShape <= DataLength )
         {
-          window = new Range( KernelLength - 1,
-            Length - ( KernelLength ));
+          window = new Range( KernelShape - 1,
+            Length - ( KernelShape ));
         }
         else
         {
