@@ -80,6 +80,10 @@ namespace CenterSpace.NMath.Core
                 throw new InvalidArgumentException(
                   "Argument DoubleComplexVectors must be stride 1." );
 
+            if( vin.Length < Length )
+                throw new MismatchedSizeException(
+                  "Argument DoubleComplexVector must be of length greater than or equal to the FFT length." );
+
             if( vout.Length < Length )
                 throw new InvalidArgumentException(
                   "Output argument DoubleComplexVector must be of length greater than or equal to the FFT length." );
@@ -98,6 +102,10 @@ namespace CenterSpace.NMath.Core
             if( vin.Stride != 1 )
                 throw new InvalidArgumentException(
                   "Argument DoubleComplexVector must be stride 1." );
+
+            if( vin.Length < Length )
+                throw new MismatchedSizeException(
+                  "Argument DoubleComplexVector must be of length greater than or equal to the FFT length." );
 
             NMathKernel.FFTKernel.Backward1DFFT
               ( ofpconfig_.Manager,
