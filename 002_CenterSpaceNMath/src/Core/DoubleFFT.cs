@@ -81,6 +81,8 @@ namespace CenterSpace.NMath.Core
 				throw new InvalidArgumentException( "Vector stride must be 1." );
 			if ( vout.Length < Length )
 				throw new InvalidArgumentException( "Result vector length is too small." );
+			if ( vin.Length < Length )
+				throw new MismatchedSizeException( "Vector size is less than FFT length." );
 			NMathKernel.FFTKernel.Forward1DFFT( ofpconfig_.Manager, 
 				vin.DataBlock.Data, vin.DataBlock.Offset, 
 				vout.DataBlock.Data, vout.DataBlock.Offset );
@@ -94,9 +96,11 @@ namespace CenterSpace.NMath.Core
 			// The result always has exactly the FFT length, regardless of how long the input is.
 			DoubleComplexVector vout = new DoubleComplexVector( Length );
 
-			// The input length is not checked in this overload; only its stride is.
+			// The input must have unit stride and be at least the FFT length.
 			if ( vin.Stride != 1 )
 				throw new InvalidArgumentException( "Vector stride must be 1." );
+			if ( vin.Length < Length )
+				throw new MismatchedSizeException( "Vector size is less than FFT length." );
 			NMathKernel.FFTKernel.Forward1DFFT( ofpconfig_.Manager, vin.DataBlock.Data, vin.DataBlock.Offset,
 				vout.DataBlock.Data, vout.DataBlock.Offset );
 			return vout;
@@ -315,9 +319,10 @@ namespace CenterSpace.NMath.Core
 			}
 			set 
 			{
-				// Only the in-place configuration is updated here, while FFT(DoubleVector)
-				// returning a new vector runs through the out-of-place configuration.
+				// Both configurations are updated, since FFT(DoubleVector) returning a new
+				// vector runs through the out-of-place configuration.
 				ipconfig_.ForwardScaleFactor = value;
+				ofpconfig_.ForwardScaleFactor = value;
 			}
 		}
 
@@ -361,11 +366,11 @@ namespace CenterSpace.NMath.Core
 				throw new InvalidArgumentException( "Result vector length is too small." );
 			if ( vin.Length < length )
 				throw new InvalidArgumentException( "Vector is too short for the FFT length." );
-			// The output offset is fixed at 0, so a result vector that is a view into a larger
-			// block is written at the start of that block, not at its own offset.
+			// The output is written at the result vector's own offset, so a view into a larger
+			// block receives the result in place.
 			NMathKernel.FFTKernel.Forward1DFFT( ipconfig_.Manager, 
 				vin.DataBlock.Data, vin.DataBlock.Offset, 
-				vout.DataBlock.Data, 0 );
+				vout.DataBlock.Data, vout.DataBlock.Offset );
 		}
 
 /// <include file='doc/FFT.xml' path='docs/method[@name="DoubleForward1DFFTFFTVV"]/*' />
@@ -378,7 +383,7 @@ namespace CenterSpace.NMath.Core
 				throw new InvalidArgumentException( "Vector stride must be 1." );
 			if ( vin.Length < length )
 				throw new InvalidArgumentException( "Vector is too short for the FFT length." );
-			// As above, the new output vector is written from offset 0 of its block.
+			// The new output vector is written from offset 0 of its block.
 			NMathKernel.FFTKernel.Forward1DFFT( ofpconfig_.Manager, vin.DataBlock.Data, vin.DataBlock.Offset,
 				vout.DataBlock.Data, 0 );
 			return vout;
