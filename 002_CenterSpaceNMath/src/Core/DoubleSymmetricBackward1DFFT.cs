@@ -320,16 +320,23 @@ namespace CenterSpace.NMath.Core
 		/// </remarks>
 		public void FFT(DoubleVector vin, ref DoubleVector vout)
 		{
-            // Unlike the in-place overload, no length is checked here; the array overload below
-            // checks both sizes.
+            // The input is checked against its backing array from the offset; the output view
+            // must hold the full time-domain length.
             if (vin.Stride != 1 || vout.Stride != 1)
             {
                 throw new InvalidArgumentException(Properties.Resources.StrideOneInputError);
             }
+            if (vin.DataBlock.Data.Length - vin.DataBlock.Offset < Length)
+            {
+                throw new InvalidArgumentException(Properties.Resources.ArgumentMustBeMinFFTSizeMessage);
+            }
+            if (vout.Length < Length)
+            {
+                throw new InvalidArgumentException(Properties.Resources.FFTOutputNotValidSizeMessage);
+            }
 
-            // Output is always written from index 0 of vout's backing array, so vout's own offset
-            // is not used.
-            FFT(vin.DataBlock.Data, vin.DataBlock.Offset, vout.DataBlock.Data);
+            // Output is written starting at vout's own offset into its backing array.
+            NMathKernel.FFTKernel.Backward1DFFT(ipconfig_.Manager, vin.DataBlock.Data, vin.DataBlock.Offset, vout.DataBlock.Data, vout.DataBlock.Offset);
 		}
 		
 		/// <summary>
