@@ -1523,7 +1523,7 @@ namespace CenterSpace.NMath.Core
       for( int i = 0; i < split.Length; ++i )
       {
         string tmp = split[i].Trim();
-        if( split[i].Length > 0 )
+        if( tmp.Length > 0 )
         {
           ++count;
         }
@@ -1539,17 +1539,17 @@ namespace CenterSpace.NMath.Core
       for( int i = 0; i < split.Length; ++i )
       {
         string tmpString2 = split[i].Trim();
-        if( split[i].Length > 0 )
+        if( tmpString2.Length > 0 )
         {
           if( useStyle )
           {
             // The index advances only for nonempty pieces, so the values fill the block in order
             // from slot 0.
-            dataBlock_[index] = double.Parse( split[i], styles );
+            dataBlock_[index] = double.Parse( tmpString2, styles );
           }
           else
           {
-            dataBlock_[index] = double.Parse( split[i] );
+            dataBlock_[index] = double.Parse( tmpString2 );
           }
           index++;
         }
@@ -1946,26 +1946,14 @@ namespace CenterSpace.NMath.Core
     /// </remarks>
     public static void Add( DoubleVector u, DoubleVector v, DoubleVector w )
     {
-      // The size error is raised here only when u matches w but not v. Every other combination is
-      // passed to the kernel with u's length.
-      if( u.numElements_ != v.numElements_ )
+      // The kernel runs over u's length and checks no size, so every mismatch is raised here.
+      if( u.numElements_ != v.numElements_ || u.numElements_ != w.numElements_ )
       {
-        if( u.numElements_ == w.numElements_ )
-        {
-          // If the output vector u has the correct size, then the only size
-          // mismatches between u and one of v and w are due to v and w having
-          // the wrong sizes.
         throw new MismatchedSizeException(
-            Properties.Resources.MisMatchedVectorSizes,
-            u.numElements_, v.numElements_, w.numElements_ );
-      }
-        // Otherwise, at minimum, the size of the output vector u does not
-        // have the right size, if not also the sizes of v and w.
+          Properties.Resources.MisMatchedVectorSizes,
+          u.numElements_, v.numElements_, w.numElements_ );
       }
 
-      // If the output vector u does not have the right size, a size mismatch
-      // error is raised by the kernel, so we don't have to do anything in
-      // that case.
       NMathKernel.Kernel.Add( u.Length, u.dataBlock_, u.stride_,
         v.dataBlock_, v.stride_, w.dataBlock_, w.stride_ );
     }
@@ -2128,24 +2116,14 @@ namespace CenterSpace.NMath.Core
     /// <param name="w">Second vector to subtract.</param>
     public static void Subtract( DoubleVector u, DoubleVector v, DoubleVector w )
     {
-      // The size check works as in Add: an error is raised here only when u matches w but not v.
-      if( u.numElements_ != v.numElements_ )
+      // The kernel runs over u's length and checks no size, so every mismatch is raised here.
+      if( u.numElements_ != v.numElements_ || u.numElements_ != w.numElements_ )
       {
-        if( u.numElements_ == w.numElements_ )
-        {
-          // If the output vector u has the correct size, then the only size
-          // mismatches between u and one of v and w are due to v and w having
-          // the wrong sizes.
         throw new MismatchedSizeException(
-            Properties.Resources.MisMatchedVectorSizes,
-            u.numElements_, v.numElements_, w.numElements_ );
+          Properties.Resources.MisMatchedVectorSizes,
+          u.numElements_, v.numElements_, w.numElements_ );
       }
-        // Otherwise, at minimum, the size of the output vector u does not
-        // have the right size, if not also the sizes of v and w.
-      }
-      // If the output vector u does not have the right size, a size mismatch
-      // error is raised by the kernel, so we don't have to do anything in
-      // that case.
+
       NMathKernel.Kernel.Subtract( u.Length, u.dataBlock_, u.stride_,
         v.dataBlock_, v.stride_, w.dataBlock_, w.stride_ );
     }
@@ -2257,24 +2235,14 @@ namespace CenterSpace.NMath.Core
     /// <param name="w">Second vector to mulitply.</param>
     public static void Multiply( DoubleVector u, DoubleVector v, DoubleVector w )
     {
-      // The size check works as in Add: an error is raised here only when u matches w but not v.
-      if( u.numElements_ != v.numElements_ )
+      // The kernel runs over u's length and checks no size, so every mismatch is raised here.
+      if( u.numElements_ != v.numElements_ || u.numElements_ != w.numElements_ )
       {
-        if( u.numElements_ == w.numElements_ )
-        {
-          // If the output vector u has the correct size, then the only size
-          // mismatches between u and one of v and w are due to v and w having
-          // the wrong sizes.
         throw new MismatchedSizeException(
-            Properties.Resources.MisMatchedVectorSizes,
-            u.numElements_, v.numElements_, w.numElements_ );
+          Properties.Resources.MisMatchedVectorSizes,
+          u.numElements_, v.numElements_, w.numElements_ );
       }
-        // Otherwise, at minimum, the size of the output vector u does not
-        // have the right size, if not also the sizes of v and w.
-      }
-      // If the output vector u does not have the right size, a size mismatch
-      // error is raised by the kernel, so we don't have to do anything in
-      // that case.
+
       NMathKernel.Kernel.Multiply( u.Length, u.dataBlock_, u.stride_,
         v.dataBlock_, v.stride_, w.dataBlock_, w.stride_ );
     }
@@ -2355,24 +2323,14 @@ namespace CenterSpace.NMath.Core
     /// <param name="w">Second vector to divide.</param>
     public static void Divide( DoubleVector u, DoubleVector v, DoubleVector w )
     {
-      // The size check works as in Add: an error is raised here only when u matches w but not v.
-      if( u.numElements_ != v.numElements_ )
+      // The kernel runs over u's length and checks no size, so every mismatch is raised here.
+      if( u.numElements_ != v.numElements_ || u.numElements_ != w.numElements_ )
       {
-        if( u.numElements_ == w.numElements_ )
-        {
-          // If the output vector u has the correct size, then the only size
-          // mismatches between u and one of v and w are due to v and w having
-          // the wrong sizes.
         throw new MismatchedSizeException(
-            Properties.Resources.MisMatchedVectorSizes,
-            u.numElements_, v.numElements_, w.numElements_ );
+          Properties.Resources.MisMatchedVectorSizes,
+          u.numElements_, v.numElements_, w.numElements_ );
       }
-        // Otherwise, at minimum, the size of the output vector u does not
-        // have the right size, if not also the sizes of v and w.
-      }
-      // If the output vector u does not have the right size, a size mismatch
-      // error is raised by the kernel, so we don't have to do anything in
-      // that case.
+
       NMathKernel.Kernel.Divide( u.Length, u.dataBlock_, u.stride_,
         v.dataBlock_, v.stride_, w.dataBlock_, w.stride_ );
     }
