@@ -89,6 +89,11 @@ namespace CenterSpace.NMath.Core {
     /// <returns>A deep copy of the object.</returns>
     public override object Clone() {
       // XDimension is passed explicitly because the constructor does not copy it from this object.
+      if ( Gradient != null && Gradient.Equals( new Action<DoubleVector, DoubleVector, DoubleVector>( DefaultGradient ) ) ) {
+        return new DoubleVectorParameterizedDelegate(
+          (Function != null) ? (Func<DoubleVector, DoubleVector, double>)Function.Clone() : null,
+          XDimension );
+      }
       return new DoubleVectorParameterizedDelegate(
         (Function != null) ? (Func<DoubleVector, DoubleVector, double>)Function.Clone() : null,
         (Gradient != null) ? (Action< DoubleVector, DoubleVector, DoubleVector>)Gradient.Clone() : null,
