@@ -65,6 +65,7 @@ namespace CenterSpace.NMath.Core {
     /// </summary>
     protected FFTBase( FFTConfiguration config ) {
       ipconfig_ = (FFTConfiguration)config.Clone();
+      ipconfig_.InPlace = true;
       ofpconfig_ = (FFTConfiguration)ipconfig_.Clone();
       ofpconfig_.InPlace = false;
     }
