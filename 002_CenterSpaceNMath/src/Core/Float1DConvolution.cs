@@ -51,8 +51,12 @@ namespace CenterSpace.NMath.Core
     /// <param name="kernel">A FloatVector</param>
     /// <param name="datalength">Length of the data array to convolve with</param>
     public Float1DConvolution( FloatVector kernel, int datalength )
-      : this( kernel.DataBlock.Data, kernel.DataBlock.Offset, kernel.Stride, datalength )
+      : base( Math.Max( kernel.DataBlock.Offset,
+        kernel.DataBlock.Offset + ( kernel.Length - 1 ) * kernel.Stride ) + 1,
+        kernel.DataBlock.Offset, kernel.Stride, datalength )
     {
+      kernel_ = kernel.DataBlock.Data;
+      xtaskManager_ = ConvolutionKernel.NewConvTask1s( mode_, KernelShape, DataLength, Length );
     }
 
     /// <summary>
