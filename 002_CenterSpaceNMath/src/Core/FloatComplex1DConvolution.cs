@@ -50,8 +50,12 @@ namespace CenterSpace.NMath.Core
     /// <param name="kernel">FloatComplex kernel array</param>
     /// <param name="datalength">Length of the data array to convolve with</param>
     public FloatComplex1DConvolution( FloatComplexVector kernel, int datalength )
-      : this( kernel.DataBlock.Data, kernel.DataBlock.Offset, kernel.Stride, datalength )
+      : base( Math.Max( kernel.DataBlock.Offset,
+        kernel.DataBlock.Offset + ( kernel.Length - 1 ) * kernel.Stride ) + 1,
+        kernel.DataBlock.Offset, kernel.Stride, datalength )
     {
+      kernel_ = kernel.DataBlock.Data;
+      xtaskManager_ = ConvolutionKernel.NewConvTask1c( mode_, KernelShape, DataLength, Length );
     }
 
     /// <summary>
