@@ -1521,7 +1521,7 @@ namespace CenterSpace.NMath.Core
 
     public static void Add( FloatComplexVector u, FloatComplexVector v, FloatComplexVector w )
     {
-      if( u.numElements_ != v.numElements_ && u.numElements_ == w.numElements_ )
+      if( u.numElements_ != v.numElements_ || u.numElements_ != w.numElements_ )
         throw new MismatchedSizeException( "Incompatible size vectors for Add.", u.numElements_, v.numElements_, w.numElements_ );
 
       NMathKernel.Kernel.Add( u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_, w.dataBlock_, w.stride_ );
@@ -1568,7 +1568,7 @@ namespace CenterSpace.NMath.Core
 
     public static void Subtract( FloatComplexVector u, FloatComplexVector v, FloatComplexVector w )
     {
-      if( u.numElements_ != v.numElements_ && u.numElements_ == w.numElements_ )
+      if( u.numElements_ != v.numElements_ || u.numElements_ != w.numElements_ )
         throw new MismatchedSizeException( "Incompatible size vectors for Subtract.", u.numElements_, v.numElements_, w.numElements_ );
 
       NMathKernel.Kernel.Subtract( u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_, w.dataBlock_, w.stride_ );
@@ -1616,7 +1616,7 @@ namespace CenterSpace.NMath.Core
 
     public static void Multiply( FloatComplexVector u, FloatComplexVector v, FloatComplexVector w )
     {
-      if( u.numElements_ != v.numElements_ && u.numElements_ == w.numElements_ )
+      if( u.numElements_ != v.numElements_ || u.numElements_ != w.numElements_ )
         throw new MismatchedSizeException( "Incompatible size vectors for Multiply.", u.numElements_, v.numElements_, w.numElements_ );
 
       NMathKernel.Kernel.Multiply( u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_, w.dataBlock_, w.stride_ );
@@ -1646,7 +1646,7 @@ namespace CenterSpace.NMath.Core
 
     public static void Divide( FloatComplexVector u, FloatComplexVector v, FloatComplexVector w )
     {
-      if( u.numElements_ != v.numElements_ && u.numElements_ == w.numElements_ )
+      if( u.numElements_ != v.numElements_ || u.numElements_ != w.numElements_ )
         throw new MismatchedSizeException( "Incompatible size vectors for Divide.", u.numElements_, v.numElements_, w.numElements_ );
 
       NMathKernel.Kernel.Divide( u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_, w.dataBlock_, w.stride_ );       
