@@ -225,10 +225,10 @@ namespace CenterSpace.NMath.Core
         throw new InvalidArgumentException(
           NMathResources.VectorLengthLessThanFFTLengthFormatException );
       }
-      // The output offset passed is always 0, not vout's data block offset. The result lands at
-      // the start of vout's backing array.
+      // The output offset passed is vout's data block offset, so the result lands in the view's
+      // own elements.
       NMathKernel.FFTKernel.Forward1DFFT( ipconfig_.Manager, vin.DataBlock.Data, 
-				         vin.DataBlock.Offset, vout.DataBlock.Data, 0 );
+				         vin.DataBlock.Offset, vout.DataBlock.Data, vout.DataBlock.Offset );
     }
 
     /// <summary>
