@@ -100,9 +100,14 @@ namespace CenterSpace.NMath.Core
       if( vin.Stride != 1 || vout.Stride != 1)
         throw new InvalidArgumentException(Resources.InputVectorStrideError);
 
-      // Only the input offset is honoured, and the output is always written from index 0 of vout's
-      // backing array, whatever offset vout has.
-      FFT(vin.DataBlock.Data, vin.DataBlock.Offset, vout.DataBlock.Data);
+      // The output is written at vout's own offset, so a view into a shared block receives the
+      // result in its own elements.
+      if(vin.DataBlock.Data.Length - vin.DataBlock.Offset < Length) 
+        throw new InvalidArgumentException(Resources.InputArrayWrongLength);
+      if(vout.Length < Length) 
+        throw new InvalidArgumentException(Resources.OutputArrayTooShort);
+
+      NMathKernel.FFTKernel.Backward1DFFT(ipconfig_.Manager, vin.DataBlock.Data, vin.DataBlock.Offset, vout.DataBlock.Data, vout.DataBlock.Offset);
     }
 
     public void FFT(float[] vin, float[] vout)
