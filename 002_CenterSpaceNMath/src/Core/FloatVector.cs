@@ -1401,14 +1401,14 @@ public class FloatVector
         {
             string str = split[i].Trim();
             // Only non-empty pieces count toward the buffer size. In the example above that is 2.
-            if (split[i].Length > 0) nonempty++;
+            if (str.Length > 0) nonempty++;
         }
 
         float[] values = new float[nonempty];
         int at = 0;
         for (int i = 0; i < split.Length; i++)
         {
-            split[i].Trim();
+            split[i] = split[i].Trim();
             if (split[i].Length > 0)
             {
                 if (useStyles)
@@ -1751,10 +1751,15 @@ public class FloatVector
     /// is resized to have the same number of elements as <para><paramref name="u"/></para>.</exception>
     public static void Add(FloatVector u, FloatVector v, FloatVector w)
     {
-        if (u.numElements_ != v.numElements_ && u.numElements_ == w.numElements_)
+        if (u.numElements_ != v.numElements_)
         {
             throw new MismatchedSizeException(Resources.VectorsAreNotTheSameSize,
                 u.numElements_, v.numElements_, w.numElements_);
+        }
+
+        if (u.numElements_ != w.numElements_)
+        {
+            w.Resize(u.numElements_);
         }
 
         NMathKernel.Kernel.Add(u.Length, u.dataBlock_,  u.stride_, v.dataBlock_, v.stride_,
@@ -1884,10 +1889,15 @@ public class FloatVector
     /// is resized to have the same number of elements as <para><paramref name="u"/></para>.</exception>
     public static void Subtract(FloatVector u, FloatVector v, FloatVector w)
     {
-        if (u.numElements_ != v.numElements_ && u.numElements_ == w.numElements_)
+        if (u.numElements_ != v.numElements_)
         {
             throw new MismatchedSizeException(Resources.VectorsAreNotTheSameSize,
                 u.numElements_, v.numElements_, w.numElements_);
+        }
+
+        if (u.numElements_ != w.numElements_)
+        {
+            w.Resize(u.numElements_);
         }
 
         NMathKernel.Kernel.Subtract(u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_,
@@ -2047,10 +2057,15 @@ public class FloatVector
     /// is resized to have the same number of elements as <para><paramref name="u"/></para>.</exception>
     public static void Multiply(FloatVector u, FloatVector v, FloatVector w)
     {
-        if (u.numElements_ != v.numElements_ && u.numElements_ == w.numElements_)
+        if (u.numElements_ != v.numElements_)
         {
             throw new MismatchedSizeException(Resources.VectorsAreNotTheSameSize,
                 u.numElements_, v.numElements_, w.numElements_);
+        }
+
+        if (u.numElements_ != w.numElements_)
+        {
+            w.Resize(u.numElements_);
         }
 
         NMathKernel.Kernel.Multiply(u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_,
@@ -2168,10 +2183,15 @@ public class FloatVector
     /// <para><paramref name="u"/></para>.</exception>
     public static void Divide(FloatVector u, FloatVector v, FloatVector w)
     {
-        if (u.numElements_ != v.numElements_ && u.numElements_ == w.numElements_)
+        if (u.numElements_ != v.numElements_)
         {
             throw new MismatchedSizeException(Resources.VectorsAreNotTheSameSize, 
                 u.numElements_, v.numElements_, w.numElements_);
+        }
+
+        if (u.numElements_ != w.numElements_)
+        {
+            w.Resize(u.numElements_);
         }
 
         NMathKernel.Kernel.Divide(u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_,
