@@ -210,7 +210,7 @@ namespace CenterSpace.NMath.Core {
       // absScaledFunctionEstimate_ measures how far f strays from that mean, and RescaleError
       // scales the error against it.
       double valueTranslate = 0.5*estimate/intervalHalfLength_;
-      DoubleVector translatedFunctionVector = functionValues_ - valueTranslate;
+      DoubleVector translatedFunctionVector = functionValues_ - 2.0*valueTranslate;
       translatedFunctionVector.Transform( NMathFunctions.AbsFunc );
       absScaledFunctionEstimate_ = weightsGK21_[weightsGK21_.Length - 1]*Math.Abs( functionValueAtCenter_ - valueTranslate );
       absScaledFunctionEstimate_ += NMathFunctions.Dot( translatedFunctionVector,
