@@ -194,6 +194,7 @@ namespace CenterSpace.NMath.Core
                     // paths resolve to the same string, so no directory is prepended twice.
                     bool b = ds.Add( fn );
                     var ps = getNMathPaths();
+                    string pathVariable = IsMono ? MONO_PATH : PATH;
                     // HashSet enumeration order is not guaranteed, and each directory is prepended
                     // in turn. The directory that ends up at the front of PATH therefore depends
                     // on that order.
@@ -205,17 +206,17 @@ namespace CenterSpace.NMath.Core
                             // when NMath is installed on top of, for instance, svn repo version
                             // of NMath which, for whatever reason, also sets the PATH environment
                             // variable.
-                            if ( Environment.GetEnvironmentVariable( PATH ) != null && Environment.GetEnvironmentVariable( PATH ).Length > 0 ) {
-                                Environment.SetEnvironmentVariable( PATH, string.Format( "{0};{1}", p, Environment.GetEnvironmentVariable( PATH ) ) );
+                            if ( Environment.GetEnvironmentVariable( pathVariable ) != null && Environment.GetEnvironmentVariable( pathVariable ).Length > 0 ) {
+                                Environment.SetEnvironmentVariable( pathVariable, string.Format( IsMono ? MONO_PATH_FORMAT : PATH_FORMAT, p, Environment.GetEnvironmentVariable( pathVariable ) ) );
                             } else {
-                                Environment.SetEnvironmentVariable( PATH, p );
+                                Environment.SetEnvironmentVariable( pathVariable, p );
                             }
                         } else {
                             Log( "Already in NMath path:\t{0}", p );
                         }
                     }
                     // don't bother trimming ;'s from either end of the string
-                    Log( "{0}\t{1}", PATH, Environment.GetEnvironmentVariable( PATH ) );
+                    Log( "{0}\t{1}", pathVariable, Environment.GetEnvironmentVariable( pathVariable ) );
                 }
             }
         }
@@ -968,7 +969,7 @@ namespace CenterSpace.NMath.Core
 
         static void open( string path ) {
 
-            if ( !String.IsNullOrEmpty( path ) ) {
+            if ( !String.IsNullOrEmpty( path ) && !String.IsNullOrEmpty( logFilename ) ) {
                 //time to open the log
                 string fileName = Path.Combine( path, logFilename );
 
