@@ -482,6 +482,12 @@ namespace CenterSpace.NMath.Core {
         DoubleComplexMatrix tempMat = B.DeepenThisCopy();
         B = tempMat;
       }
+      if ( ( C.DataBlock.Data ).Equals( A.DataBlock.Data ) ) {
+        A = (DoubleComplexMatrix)A.Clone();
+      }
+      if ( ( C.DataBlock.Data ).Equals( B.DataBlock.Data ) ) {
+        B = (DoubleComplexMatrix)B.Clone();
+      }
 
       int aRows = A.Rows;
       int aCols = A.Cols;
