@@ -1173,7 +1173,7 @@ namespace CenterSpace.NMath.Core
         /// </remarks>
         public static FloatMatrix Arg( FloatMatrix A )
         {
-            return A;
+            return A.Apply( x => x < 0 ? ( float )Math.PI : 0f );
         }
 
         /// <summary>
