@@ -331,11 +331,11 @@ namespace CenterSpace.NMath.Core {
           A.Rows, A.Cols );
       }
 
-      // Scaling and squaring: A is divided by 2^j1 so its infinity norm is small, and the result
-      // is squared j1 times at the end. For example, a norm of 10 gives log2(10) = 3.32, so j = 3
-      // and A1 = A/8 with norm 1.25, and later e^A = (e^(A/8))^8.
-      int j = (int)Math.Floor( Math.Log( A.InfinityNorm() ) / Math.Log( 2 ) );
-      // For a norm below 1, j is negative and clamps to 0, so A is neither scaled nor squared.
+      // Scaling and squaring: A is divided by 2^j1 so its infinity norm is at most 1/2, and the result
+      // is squared j1 times at the end. For example, a norm of 10 gives log2(10) = 3.32, so j = 5
+      // and A1 = A/32 with norm 0.3125, and later e^A = (e^(A/32))^32.
+      int j = (int)Math.Ceiling( Math.Log( A.InfinityNorm() ) / Math.Log( 2 ) ) + 1;
+      // For a norm of at most 1/2, j is zero or negative and clamps to 0, so A is neither scaled nor squared.
       int j1 = j > 0 ? j : 0;
 
       FloatComplexMatrix A1 = A / new FloatComplex( Math.Pow( 2, j1 ), 0.0 );
