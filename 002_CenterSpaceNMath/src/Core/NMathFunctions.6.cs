@@ -64,9 +64,9 @@ namespace CenterSpace.NMath.Core
 
       // scale A down by a power of two
       int exponent = (int)Math.Floor( Math.Log( A.InfinityNorm() ) / Math.Log( 2.0 ) );
-      // Only norms of 2 or more are scaled down, and smaller ones are never scaled up. For an
-      // infinity norm of 10, floor(log2 10) = 3, so X = A / 8, whose norm is 1.25.
-      int scaling = exponent > 0 ? exponent : 0;
+      // Only norms of one half or more are scaled down, and smaller ones are never scaled up. For
+      // an infinity norm of 10, floor(log2 10) + 2 = 5, so X = A / 32, whose norm is 0.3125.
+      int scaling = exponent + 2 > 0 ? exponent + 2 : 0;
       DoubleComplexMatrix X = A / (DoubleComplex)Math.Pow( 2.0, scaling );
 
       // find the order of the Pade approximation
@@ -288,9 +288,10 @@ namespace CenterSpace.NMath.Core
         throw new MismatchedSizeException( NMathCoreStrings.Get( "MatricesMustBeSameSize" ), Src, Dest );
       }
 
-      // The raw block copy is used only when Src's elements sit contiguously in column-major order
-      // with no gaps between columns. Any other stride layout goes through slice assignment.
-      if ( Src.RowStride == 1  && Src.ColStride == Src.Rows  )
+      // The raw block copy is used only when Src's and Dest's elements sit contiguously in
+      // column-major order with no gaps between columns. Any other stride layout goes through
+      // slice assignment.
+      if ( Src.RowStride == 1  && Src.ColStride == Src.Rows && Dest.RowStride == 1 && Dest.ColStride == Dest.Rows )
         TileByBlockCopy( Src, m, n, Dest );
       else
        TileCopy( Src, Dest );
@@ -396,10 +397,10 @@ namespace CenterSpace.NMath.Core
       }
 
       // Variables used in the replicate operation
-      int ii = 0;
+      int ii = Dest.DataBlock.Offset;
       int jj = 0;
-      // These raw arrays are indexed from zero, relying on the contiguous column-major layout that
-      // the caller checked.
+      // These raw arrays are indexed from each block's offset, relying on the contiguous
+      // column-major layout that the caller checked.
       double[] Sdata = Src.DataBlock.Data;
       double[] Ddata = Dest.DataBlock.Data;
 
@@ -412,7 +413,7 @@ namespace CenterSpace.NMath.Core
         for ( int j = 0; j < Src.Cols; j++ )
         {
           // The 'jumps' themselves
-          jj = j * Src.Rows;
+          jj = Src.DataBlock.Offset + j * Src.Rows;
           for ( int r = 0; r < m; r++ )
           {	// copy this column r-times down the destination array
             System.Array.Copy( Sdata, jj, Ddata, ii, Src.Rows );
