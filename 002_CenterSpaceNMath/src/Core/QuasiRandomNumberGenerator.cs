@@ -112,7 +112,7 @@ public abstract class QuasiRandomNumberGenerator : ICloneable
     initArgs[i++] = userPolynomialsFlag;
     if ( polynomials.Length == numDimensions)
     {
-      initArgs[i] |= 8;
+      initArgs[i - 1] |= 8;
     }
     for ( int j = 0; j < polynomials.Length; j++ )
     {
@@ -151,7 +151,7 @@ public abstract class QuasiRandomNumberGenerator : ICloneable
     initArgs[k++] = userDirectionNumbersFlag;
     if ( initialDirectionNumbers.GetLength( 0 ) == numDimensions )
     {
-      initArgs[k] |= 8;
+      initArgs[k - 1] |= 8;
     }
     // foreach walks a 2D array in row-major order, so all 32 numbers of one dimension are copied
     // before the next dimension starts.
@@ -198,7 +198,7 @@ public abstract class QuasiRandomNumberGenerator : ICloneable
     initArgs[i++] = userDirectionNumbersFlag | userPolynomialsFlag;
     if ( polynomials.Length == numDimensions )
     {
-      initArgs[i] |= 8;
+      initArgs[i - 1] |= 8;
     }
     for ( int j = 0; j < polynomials.Length; j++ )
     {
@@ -369,8 +369,8 @@ public abstract class QuasiRandomNumberGenerator : ICloneable
         Dimension, M.Rows ) );
     }
 
-    // Writes Rows * Cols values starting at index 0 of the data array, in column-major order.
-    distribution.Fill( stream_, M.DataBlock.Data, 0, M.Rows * M.Cols );
+    // Writes Rows * Cols values starting at the block offset of the data array, in column-major order.
+    distribution.Fill( stream_, M.DataBlock.Data, M.DataBlock.Offset, M.Rows * M.Cols );
   }
 
   /// <summary>
@@ -459,7 +459,7 @@ public abstract class QuasiRandomNumberGenerator : ICloneable
         Dimension, M.Rows ) );
     }
 
-    distribution.Fill( stream_, M.DataBlock.Data, 0, M.Rows * M.Cols );
+    distribution.Fill( stream_, M.DataBlock.Data, M.DataBlock.Offset, M.Rows * M.Cols );
   }
 
   /// <summary>
@@ -488,16 +488,15 @@ public abstract class QuasiRandomNumberGenerator : ICloneable
   /// <returns>An int</returns>
   protected static int BitArrayToInt( BitArray a )
   {
-    // The lowest bit of the result comes from the last element, and element i for i >= 1 adds 2^i;
-    // element 0 is never read.
-    int result = a[a.Length - 1] ? 1 : 0;
-    for ( int i = 1; i < a.Length; i++ )
+    // The lowest bit of the result comes from the last element, and element i adds
+    // 2^(Length - 1 - i), so element 0 is the leading bit.
+    int result = 0;
+    for ( int i = 0; i < a.Length; i++ )
     {
       if ( a[i] )
       {
-        // 2 << (i - 1) equals 2^i; for bits [T,F,T], the result is 1 from a[2] plus 4 from i = 2,
-        // giving 5.
-        result += (2 << (i - 1));
+        // For bits [T,F,T], the result is 4 from a[0] plus 1 from a[2], giving 5.
+        result += (1 << (a.Length - 1 - i));
       }
     }
 
