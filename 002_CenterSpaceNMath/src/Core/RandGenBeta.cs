@@ -217,14 +217,12 @@ namespace CenterSpace.NMath.Core
          // The parameterless constructor builds a temporary Mersenne Twister source, which is then
          // replaced.
          RandGenBeta clone = new RandGenBeta();
-         // The clone's gamma generators are made without the uniform delegate, so they keep their
-         // own default sources, and the UniformDeviateMethod set below is what the base class
-         // holds. The clone's output therefore may not follow that delegate.
-         clone.alpha_ = new RandGenGamma(Alpha, 1.0);
-         clone.beta_ = new RandGenGamma(Beta, 1.0);
-         // Delegate.Clone copies only the invocation list, so the copy still calls the same target
-         // object and shares its state.
-         clone.UniformDeviateMethod = (RandomNumberGenerator.UniformRandomNumber)rand_.Clone();
+         // The clone's gamma generators are made with the same uniform delegate that the base
+         // class holds, so the clone's output follows that delegate.
+         RandomNumberGenerator.UniformRandomNumber rand = CloneUniformDeviateMethod();
+         clone.alpha_ = new RandGenGamma(Alpha, 1.0, rand);
+         clone.beta_ = new RandGenGamma(Beta, 1.0, rand);
+         clone.UniformDeviateMethod = rand;
          return clone;
       }
 
