@@ -6,12 +6,15 @@ namespace CenterSpace.NMath.Core
 {
   /// <summary>
   /// Mersenne twister (MT19937) giving uniform deviates in [0, 1); the default uniform source of
-  /// the RandGen classes, whose Reset reseeds it through Initialize.
+  /// the RandGen classes, whose Reset reseeds it through Initialize. It keeps its seed and the
+  /// count of deviates drawn, so that Clone can replay it.
   /// </summary>
   [Serializable]
-  public class RandGenMTwist
+  public class RandGenMTwist : ICloneable
   {
     private MersenneTwister twister_;
+    private int seed_;
+    private long drawn_;
 
     /// <summary>
     /// Constructs a generator with a random seed.
@@ -35,7 +38,7 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public void Initialize()
     {
-      twister_ = new MersenneTwister( false );
+      Initialize( RandomSeed.Robust() );
     }
 
     /// <summary>
@@ -44,6 +47,8 @@ namespace CenterSpace.NMath.Core
     /// <param name="seed">The seed.</param>
     public void Initialize( int seed )
     {
+      seed_ = seed;
+      drawn_ = 0;
       twister_ = new MersenneTwister( seed, false );
     }
 
@@ -52,7 +57,19 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public double NextDouble()
     {
+      drawn_++;
       return twister_.NextDouble();
+    }
+
+    /// <summary>
+    /// Returns a generator in the same state: the same seed, advanced by as many deviates.
+    /// </summary>
+    public object Clone()
+    {
+      RandGenMTwist copy = new RandGenMTwist( seed_ );
+      while( copy.drawn_ < drawn_ )
+        copy.NextDouble();
+      return copy;
     }
   }
 }

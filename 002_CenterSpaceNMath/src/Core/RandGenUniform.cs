@@ -196,10 +196,10 @@ namespace CenterSpace.NMath.Core
     public override object Clone()
     {
       // The default constructor first builds a fresh RandGenMTwist; its delegate is then replaced
-      // by a clone of this generator's, so the copy continues from the cloned source rather than
-      // from a new default seed.
+      // by one bound to a clone of this generator's source, so the copy continues from the cloned
+      // state rather than from a new default seed.
       RandGenUniform r = new RandGenUniform();
-      r.UniformDeviateMethod = (UniformRandomNumber) rand_.Clone();
+      r.UniformDeviateMethod = CloneUniformDeviateMethod();
       // The bounds are already ordered and distinct, so this SetRange call cannot throw.
       r.SetRange( lowerBound_, upperBound_ );
       return r;

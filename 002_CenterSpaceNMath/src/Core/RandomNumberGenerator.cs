@@ -225,6 +225,18 @@ namespace CenterSpace.NMath.Core
     protected RandomNumberGenerator() { }
 
     /// <summary>
+    /// Returns a copy of the uniform deviate method. Where its target can be cloned, the copy is
+    /// bound to a clone of the target, so a cloned generator draws independently of this one.
+    /// </summary>
+    protected UniformRandomNumber CloneUniformDeviateMethod()
+    {
+      ICloneable source = rand_.Target as ICloneable;
+      if( source == null )
+        return (UniformRandomNumber)rand_.Clone();
+      return (UniformRandomNumber)Delegate.CreateDelegate( typeof( UniformRandomNumber ), source.Clone(), rand_.Method );
+    }
+
+    /// <summary>
     /// Series coefficients for the log-gamma approximation in gammln; their order matches the
     /// increasing x in the loop.
     /// </summary>
