@@ -127,7 +127,7 @@ namespace CenterSpace.NMath.Core
 
       public override bool Equals( object obj )
       {
-        return object.Equals( this, obj );
+        return object.ReferenceEquals( this, obj );
       }
 
       public override int GetHashCode()
