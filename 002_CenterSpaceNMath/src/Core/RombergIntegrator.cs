@@ -196,11 +196,11 @@ namespace CenterSpace.NMath.Core
     {
       get
       {
-        if ( order_ < 1 )
+        if ( order_ < 0 )
           return null;
-        // Only rows and columns 0..order_-1 are returned. Row order_, which holds RombergEstimate,
-        // lies outside this slice.
-        Slice s = new Slice( 0, order_ );
+        // Rows and columns 0..order_ are returned, so row order_, which holds RombergEstimate,
+        // lies inside this slice.
+        Slice s = new Slice( 0, order_ + 1 );
         return tableau_[ s, s ];
       }
     }
@@ -397,9 +397,9 @@ namespace CenterSpace.NMath.Core
       // Row 0 is the one-segment trapezoid: (b - a) * (f(a) + f(b)) / 2.
       tableau_[ 0, 0 ] = 0.5 * del * ( x[ 0 ] + x[ x.Length - 1 ] );
 
-      // The error starts above tolerance_ so that the loop runs at least once for any positive
+      // The error starts above tolerance_ so that the loop runs at least once for any finite
       // tolerance.
-      errorEstimate_ = 100.0 * Math.Abs( tolerance_ );
+      errorEstimate_ = Double.PositiveInfinity;
       int indx = 0; // for keeping track of current position in the tableau
       int jj, j;
       double ss = tableau_[ 0, 0 ]; //last estimate of the integral
