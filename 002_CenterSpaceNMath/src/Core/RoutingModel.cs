@@ -142,7 +142,7 @@ namespace CenterSpace.NMath.Core
                }
 
                // Discrim < 0
-               double t0 = Math.Sqrt( p * p / 4.0 - discrim );
+               double t0 = Math.Sqrt( q * q / 4.0 - discrim );
                // Trigonometric form: t0 = sqrt(-p^3/27), so t1 = sqrt(-p/3) and t2 is the angle
                // whose thirds give the three roots.
                double t1 = CubeRoot( t0 );
