@@ -119,8 +119,7 @@ namespace CenterSpace.NMath.Matrix
     /// </summary>
     public int Cols
     {
-      // This reads luFact_, which is null after a singular factorization.
-      get { return luFact_.Cols; }
+      get { return rows_; }
     }
 
     /// <summary>
@@ -347,7 +346,7 @@ namespace CenterSpace.NMath.Matrix
       DoubleBandFact fact = new DoubleBandFact();
 
       // Factors and pivots are deep-copied so the clone can be refactored or solved independently.
-      fact.luFact_ = (DoubleMatrix)luFact_.Clone();
+      fact.luFact_ = luFact_ == null ? null : (DoubleMatrix)luFact_.Clone();
       fact.rows_ = rows_;
       fact.upperBandwidth_ = upperBandwidth_;
       fact.lowerBandwidth_ = lowerBandwidth_;
