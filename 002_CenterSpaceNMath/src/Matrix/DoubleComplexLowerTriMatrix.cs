@@ -808,7 +808,7 @@ namespace CenterSpace.NMath.Matrix
       public void OnDeserialized(StreamingContext ctx)
     {
       // check that the data vector is in a valid storage format
-      if (dataVector_.Length != GetElementStorageIndex(order_-1, order_-1)+1)
+      if (dataVector_.Length < GetElementStorageIndex(order_-1, order_-1)+1)
       {
         throw new MatrixNotSquareException( String.Format(
           NMathMatrixResources.TriangularStorageVectorTooShort, 
