@@ -604,6 +604,8 @@ public class DoubleEigDecomp : ICloneable
       this.eigenValues_ = new DoubleComplexVector(0);
       this.leftEigenVectors_ = new DoubleComplexMatrix(0,0);
       this.rightEigenVectors_ = new DoubleComplexMatrix(0,0);
+      this.eigenvalueRCond_ = new DoubleVector(0);
+      this.eigenvalueLCond_ = new DoubleVector(0);
    }
 
 }
