@@ -360,8 +360,7 @@ namespace CenterSpace.NMath.Matrix
       }
       else
       {
-        // ifail_ is kept on failure so that FixArrays can skip the entries that failed, and
-        // NumberOfEigenVectors can subtract them.
+        // ifail_ is kept on failure so that FixArrays can skip the entries that failed.
         isGood_ = false;
         // some evals did not converge, need to make a new eigenValues 
         // and eigenVectors that contains the evals and evecs that did
@@ -402,12 +401,12 @@ namespace CenterSpace.NMath.Matrix
     private void FixArrays( int numIncorrect )
     {
       // Example: Cols = 5 and numIncorrect = 2 gives room for 3 converged pairs. The loop below
-      // only reads the first newLength source indices.
+      // reads every source index and skips the failed ones.
       int newLength = Cols - numIncorrect;
       var newVals = new DoubleVector( newLength );
       var newVecs = new DoubleComplexMatrix( Rows, newLength );
       int counter = 0;
-      for ( int i = 0; i < newLength; i++ )
+      for ( int i = 0; i < Cols; i++ )
       {
         bool add = true;
         for ( int j = 0; j < numIncorrect; j++ )
@@ -613,8 +612,8 @@ namespace CenterSpace.NMath.Matrix
         else
         {
           // When the decomposition failed, the eigenvectors of the eigenvalues listed in ifail_
-          // are not counted.
-          return eigenVectors_.Cols - ifail_.Length;
+          // were already removed from the columns.
+          return eigenVectors_.Cols;
         }
       }
     }
