@@ -171,7 +171,7 @@ public class DoubleHermitianPDBandFact : ICloneable
     // The factor matrix is cloned, so the copy can be refactored or solved against independently.
     return new DoubleHermitianPDBandFact()
     {
-      luFact_ = (DoubleComplexMatrix)luFact_.Clone(),
+      luFact_ = luFact_ == null ? null : (DoubleComplexMatrix)luFact_.Clone(),
       halfBandwidth_ = halfBandwidth_,
       oneNorm_ = oneNorm_,
       info_=info_,
