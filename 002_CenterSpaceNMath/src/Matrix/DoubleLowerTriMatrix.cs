@@ -501,10 +501,10 @@ namespace CenterSpace.NMath.Matrix
           else
             sb.Append( dataVector_[Index2D( i, j )].ToString( formatString ) );
           sb.Append( ' ' );
-          // The extra space goes only between rows, not after the last row, before the closing
+          // The line break goes only between rows, not after the last row, before the closing
           // bracket.
           if( j == order_ - 1 && i < order_ - 1  )
-            sb.Append( ' ' );
+            sb.Append( "\n  " );
         }
       }
       sb.Append( ']' );
@@ -1082,9 +1082,9 @@ namespace CenterSpace.NMath.Matrix
     [OnDeserialized]
     public void OnDeserialized( StreamingContext ctx )
     {
-      // The packed length must match the order exactly after deserialization, which is stricter
-      // than the constructor that takes a vector and an order.
-      if( dataVector_.Length != Index2D( order_-1, order_-1 ) + 1 )
+      // The packed length must cover the order, as in the constructor that takes a vector and an
+      // order.
+      if( dataVector_.Length < Index2D( order_-1, order_-1 ) + 1 )
       {
         throw new MatrixNotSquareException(
           string.Format( ResourceLookup.GetString(6557), dataVector_.Length, order_ ) );
