@@ -72,7 +72,7 @@ namespace CenterSpace.NMath.Matrix
         }
         else
         {
-          return eigenVectors_.Cols - ifail_.Length;
+          return eigenVectors_.Cols;
         }
       }
     }
@@ -230,7 +230,7 @@ namespace CenterSpace.NMath.Matrix
       if ( info == 0 )
       {
         isGood_ = true;
-        // A successful run has no failures, so NumberOfEigenVectors subtracts nothing.
+        // A successful run has no failures.
         ifail_ = new int[0];
         if ( jobz_ == 'N' )
         {
@@ -292,7 +292,7 @@ namespace CenterSpace.NMath.Matrix
       DoubleMatrix tmpVecs = new DoubleMatrix( Rows, newSize );
 
       int next = 0;
-      for ( int i = 0; i < newSize; ++i )
+      for ( int i = 0; i < Cols; ++i )
       {
         bool found = true;
         for ( int j = 0; j < nonConverged; ++j )
