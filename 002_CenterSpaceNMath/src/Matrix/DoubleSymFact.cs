@@ -215,7 +215,7 @@ namespace CenterSpace.NMath.Matrix
     {
       DoubleSymFact DoubleSymFact = new DoubleSymFact();
 
-      DoubleSymFact.factorization_ = (DoubleSymmetricMatrix)factorization_.Clone();
+      DoubleSymFact.factorization_ = factorization_ == null ? null : (DoubleSymmetricMatrix)factorization_.Clone();
       DoubleSymFact.oneNorm_ = oneNorm_;
       DoubleSymFact.info_ = info_;
       DoubleSymFact.ipiv_ = new int[ipiv_.Length];
