@@ -408,10 +408,10 @@ namespace CenterSpace.NMath.Matrix
             // The internal constructor skips Factor, so every field must be copied here. Any field
             // left out would stay at its default in the copy.
             DoubleTriDiagFact fact = new DoubleTriDiagFact();
-            fact.d_ = (DoubleVector)d_.Clone();
-            fact.dl_ = (DoubleVector)dl_.Clone();
-            fact.du_ = (DoubleVector)du_.Clone();
-            fact.du2_ = (DoubleVector)du2_.Clone();
+            fact.d_ = d_ == null ? null : (DoubleVector)d_.Clone();
+            fact.dl_ = dl_ == null ? null : (DoubleVector)dl_.Clone();
+            fact.du_ = du_ == null ? null : (DoubleVector)du_.Clone();
+            fact.du2_ = du2_ == null ? null : (DoubleVector)du2_.Clone();
             // A fresh pivot array is allocated and filled with Array.Copy, so the copy and the
             // original never share pivots.
             fact.ipvt_ = new int[ipvt_.Length];
