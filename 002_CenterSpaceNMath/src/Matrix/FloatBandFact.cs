@@ -103,7 +103,7 @@ namespace CenterSpace.NMath.Matrix
 		/// </summary>
 
 		public int Cols
-    { get { return luFact_.Cols; } }
+    { get { return rows_; } }
 
 		/// <summary>
 		///   <para>
