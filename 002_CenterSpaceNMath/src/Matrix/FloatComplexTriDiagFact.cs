@@ -284,10 +284,10 @@ namespace CenterSpace.NMath.Matrix
     public object Clone()
     {
       FloatComplexTriDiagFact result = new FloatComplexTriDiagFact();
-      result.d_ = (FloatComplexVector)d_.Clone();
-      result.dl_ = (FloatComplexVector)dl_.Clone();
-      result.du_ = (FloatComplexVector)du_.Clone();
-      result.du2_ = (FloatComplexVector)du2_.Clone();
+      result.d_ = d_ == null ? null : (FloatComplexVector)d_.Clone();
+      result.dl_ = dl_ == null ? null : (FloatComplexVector)dl_.Clone();
+      result.du_ = du_ == null ? null : (FloatComplexVector)du_.Clone();
+      result.du2_ = du2_ == null ? null : (FloatComplexVector)du2_.Clone();
       result.ipvt_ = new int[ipvt_.Length];
       Array.Copy( ipvt_, result.ipvt_, ipvt_.Length );
       result.oneNorm_ = oneNorm_;
@@ -346,7 +346,7 @@ namespace CenterSpace.NMath.Matrix
       }
 
       // On a singular result the factor vectors are dropped, so Solve, Inverse, Determinant and
-      // ConditionNumber check IsSingular first, while Rows, Cols and Clone will throw.
+      // ConditionNumber check IsSingular first, while Rows and Cols will throw.
       if ( info_ > 0 )
       {
         // A is singular.  That's ok, Matlab does the same. We do, however, zero 
