@@ -366,7 +366,7 @@ namespace CenterSpace.NMath.Matrix
 			// The factor is cloned so that refactoring either copy leaves the other unchanged.
 			return new FloatHermitianPDBandFact()
 				   {
-					   luFact_       = (FloatComplexMatrix) luFact_.Clone(),
+					   luFact_       = luFact_ == null ? null : (FloatComplexMatrix) luFact_.Clone(),
 					   halfBandwidth_ = halfBandwidth_,
 					   oneNorm_      = oneNorm_,
 					   info_         = info_
