@@ -403,7 +403,7 @@ namespace CenterSpace.NMath.Matrix
 			// demand from the new copy.
 			return new FloatHermitianPDFact()
 				   {
-					   u_       = (FloatHermitianMatrix) u_.Clone(),
+					   u_       = u_ == null ? null : (FloatHermitianMatrix) u_.Clone(),
 					   oneNorm_ = oneNorm_,
 					   info_   = info_
 				   };
