@@ -590,9 +590,9 @@ namespace CenterSpace.NMath.Matrix
 
 					sb.Append(' ');
 
-					// A second space separates rows, and it is left out after the last row.
+					// A line break separates rows, and it is left out after the last row.
 					if ((j == order_-1) && (i < (order_ - 1)))
-						sb.Append(' ');
+						sb.Append("\n  ");
 				}
 			}
 			sb.Append(']');
@@ -916,9 +916,9 @@ namespace CenterSpace.NMath.Matrix
    	[OnDeserialized]
     public void OnDeserialized(StreamingContext ctx)
     {
-      // Verify that the data vector has the length the order requires.
+      // Verify that the data vector has at least the length the order requires.
 
-      if( dataVector_.Length != (order_*(order_-1)/2 ) + order_)
+      if( dataVector_.Length < (order_*(order_-1)/2 ) + order_)
         throw new MatrixNotSquareException(string.Format(NMathStringTable.VectorNotSquare, dataVector_.Length, order_));
     }
 
