@@ -446,11 +446,10 @@ namespace CenterSpace.NMath.Matrix
         {
           sb.Append( dataVector_[GetRawIndex( rowInd, colInd )].ToString( formatString ) );
           sb.Append( ' ' );
-          // Rows are separated by an extra space, not a newline; the last row gets none before the
-          // closing bracket.
+          // Rows are separated by a line break; the last row gets none before the closing bracket.
           if( colInd == order_ - 1 && rowInd < order_ - 1 )
           {
-            sb.Append( ' ' );
+            sb.Append( "\n  " );
           }
         }
       }
