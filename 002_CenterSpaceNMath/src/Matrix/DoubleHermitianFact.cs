@@ -257,7 +257,7 @@ namespace CenterSpace.NMath.Matrix
     {
       // clone must be used here, because clean constructor doesn't make a copy of LU
       DoubleHermitianFact copy = new DoubleHermitianFact();
-      copy.factorization_ = (DoubleHermitianMatrix)factorization_.Clone();
+      copy.factorization_ = factorization_ == null ? null : (DoubleHermitianMatrix)factorization_.Clone();
       copy.oneNorm_ = oneNorm_;
       copy.info_ = info_;
       // The pivots are copied into a new array so the clone never shares them with the original.
