@@ -327,8 +327,8 @@ namespace CenterSpace.NMath.Matrix
             // so the two instances do not share factor vectors.
             return new DoubleSymPDTriDiagFact()
             {   
-                d_ = (DoubleVector)d_.Clone(),
-                e_ = (DoubleVector)e_.Clone(),
+                d_ = d_ == null ? null : (DoubleVector)d_.Clone(),
+                e_ = e_ == null ? null : (DoubleVector)e_.Clone(),
                 oneNorm_ = oneNorm_,
                 info_ = info_
             };
