@@ -182,8 +182,8 @@ namespace CenterSpace.NMath.Matrix
       // here for the clone to be usable.
       return new DoubleHermPDTriDiagFact()
       {
-        d_ = (DoubleVector)d_.Clone(),
-        e_ = (DoubleComplexVector)e_.Clone(),
+        d_ = d_ == null ? null : (DoubleVector)d_.Clone(),
+        e_ = e_ == null ? null : (DoubleComplexVector)e_.Clone(),
         oneNorm_ = oneNorm_,
         info_ = info_,
       };
