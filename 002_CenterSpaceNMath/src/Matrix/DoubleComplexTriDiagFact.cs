@@ -217,10 +217,10 @@ namespace CenterSpace.NMath.Matrix
     {
       DoubleComplexTriDiagFact copy = new DoubleComplexTriDiagFact();
 
-      copy.d_ = (DoubleComplexVector) d_.Clone();
-      copy.dl_ = (DoubleComplexVector) dl_.Clone();
-      copy.du_ = (DoubleComplexVector) du_.Clone();
-      copy.du2_ = (DoubleComplexVector) du2_.Clone();
+      copy.d_ = d_ == null ? null : (DoubleComplexVector) d_.Clone();
+      copy.dl_ = dl_ == null ? null : (DoubleComplexVector) dl_.Clone();
+      copy.du_ = du_ == null ? null : (DoubleComplexVector) du_.Clone();
+      copy.du2_ = du2_ == null ? null : (DoubleComplexVector) du2_.Clone();
       // The pivot array gets its own copy, so later refactoring of either object cannot change the
       // other's pivots.
       copy.ipvt_ = new int[ipvt_.Length];
