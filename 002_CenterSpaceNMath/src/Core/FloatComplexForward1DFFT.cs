@@ -165,12 +165,15 @@ namespace CenterSpace.NMath.Core
         throw new InvalidArgumentException(
           NMathResources.RequiredUnitStrideFormatException );
       }
-      // Only the output length is checked here. The input vector's length is not compared with the
-      // FFT length in this overload.
       if ( vout.Length < Length )
       {
         throw new InvalidArgumentException(
           NMathResources.VectorSmallerThanFFTLengthFormatException );
+      }
+      if ( vin.Length < Length )
+      {
+        throw new MismatchedSizeException(
+          NMathResources.VectorLengthLessThanFFTLengthFormatException );
       }
       // The out-of-place manager comes from ofpconfig_. Its scale factor is the one kept in step
       // with ipconfig_ by ForwardScaleFactor.
@@ -197,8 +200,11 @@ namespace CenterSpace.NMath.Core
         throw new InvalidArgumentException(
           NMathResources.RequiredUnitStrideFormatException );
       }
-      // Only the input's stride is checked. Its length is not compared with Length before the
-      // kernel reads it.
+      if ( vin.Length < Length )
+      {
+        throw new MismatchedSizeException(
+          NMathResources.VectorLengthLessThanFFTLengthFormatException );
+      }
       NMathKernel.FFTKernel.Forward1DFFT( ofpconfig_.Manager,
         vin.DataBlock.Data, vin.DataBlock.Offset,
         vout.DataBlock.Data, vout.DataBlock.Offset );
