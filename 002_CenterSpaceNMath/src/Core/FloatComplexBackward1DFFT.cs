@@ -50,8 +50,7 @@ namespace CenterSpace.NMath.Core {
 
     public void FFT( FloatComplexVector vin, ref FloatComplexVector vout ) {
       if (vin.Stride != 1 || vout.Stride != 1) throw new InvalidArgumentException( "FloatComplexBackward1DFFT::FFT[FloatComplexVector,FloatComplexVector], strides must equal 1" );
-      // The input length is not checked here, so the input must already hold Length elements after
-      // its offset.
+      if (vin.Length < Length) throw new MismatchedSizeException( "FloatComplexBackward1DFFT::FFT[FloatComplexVector,FloatComplexVector], <in> MismatchedSizeException" );
       if (vout.Length < Length) throw new InvalidArgumentException( "FloatComplexBackward1DFFT::FFT[FloatComplexVector,FloatComplexVector], vector length must be greater than or equal to FFT Length" );
       NMathKernel.FFTKernel.Backward1DFFT( ofpconfig_.Manager, vin.DataBlock.Data, vin.DataBlock.Offset, vout.DataBlock.Data, vout.DataBlock.Offset );
     }
@@ -60,6 +59,7 @@ namespace CenterSpace.NMath.Core {
       // The result vector always has exactly Length elements, whatever the input length.
       FloatComplexVector vout = new FloatComplexVector( Length );
       if (vin.Stride != 1) throw new InvalidArgumentException("FloatComplexBackward1DFFT::FFT[FloatComplexVector,FloatComplexVector], strides must equal 1");
+      if (vin.Length < Length) throw new MismatchedSizeException( "FloatComplexBackward1DFFT::FFT[FloatComplexVector], <in> MismatchedSizeException" );
       NMathKernel.FFTKernel.Backward1DFFT( ofpconfig_.Manager, vin.DataBlock.Data, vin.DataBlock.Offset, vout.DataBlock.Data, vout.DataBlock.Offset );
       return vout;
     }
