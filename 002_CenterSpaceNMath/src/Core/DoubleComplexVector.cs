@@ -1738,17 +1738,17 @@ namespace CenterSpace.NMath.Core
     /// </remarks>
     public static void Add( DoubleComplexVector u, DoubleComplexVector v, DoubleComplexVector w )
     {
-      // The three-vector form throws only when u differs from v and u matches w; other size
-      // combinations reach the kernel, which uses u's length.
       if ( u.numElements_ != v.numElements_ )
       {
-        if (u.numElements_ == w.numElements_)
-        {
-          throw new MismatchedSizeException( "Vectors differ in size.",
-                                             u.numElements_,
-                                             v.numElements_,
-                                             w.numElements_);
-        }
+        throw new MismatchedSizeException( "Vectors differ in size.",
+                                           u.numElements_,
+                                           v.numElements_,
+                                           w.numElements_);
+      }
+      // The kernel runs over u's length, so the target w is resized to it, as documented.
+      if ( u.numElements_ != w.numElements_ )
+      {
+        w.Resize( u.numElements_ );
       }
       NMathKernel.Kernel.Add(u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_, w.dataBlock_, w.stride_);
     }
@@ -1872,15 +1872,17 @@ namespace CenterSpace.NMath.Core
     /// </remarks>
     public static void Subtract( DoubleComplexVector u, DoubleComplexVector v, DoubleComplexVector w )
     {
-      if (u.numElements_ != v.numElements_)
+      if ( u.numElements_ != v.numElements_ )
       {
-        if (u.numElements_ == w.numElements_)
-        {
-          throw new MismatchedSizeException("Vectors differ in size.",
-                                            u.numElements_,
-                                            v.numElements_,
-                                            w.numElements_);
-        }
+        throw new MismatchedSizeException( "Vectors differ in size.",
+                                           u.numElements_,
+                                           v.numElements_,
+                                           w.numElements_);
+      }
+      // The kernel runs over u's length, so the target w is resized to it, as documented.
+      if ( u.numElements_ != w.numElements_ )
+      {
+        w.Resize( u.numElements_ );
       }
       NMathKernel.Kernel.Subtract(u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_, w.dataBlock_, w.stride_);
     }
@@ -2002,15 +2004,17 @@ namespace CenterSpace.NMath.Core
     /// </remarks>
     public static void Multiply( DoubleComplexVector u, DoubleComplexVector v, DoubleComplexVector w )
     {
-      if (u.numElements_ != v.numElements_)
+      if ( u.numElements_ != v.numElements_ )
       {
-        if (u.numElements_ == w.numElements_)
-        {
-          throw new MismatchedSizeException("Vectors differ in size.",
-                                            u.numElements_,
-                                            v.numElements_,
-                                            w.numElements_);
-        }
+        throw new MismatchedSizeException( "Vectors differ in size.",
+                                           u.numElements_,
+                                           v.numElements_,
+                                           w.numElements_);
+      }
+      // The kernel runs over u's length, so the target w is resized to it, as documented.
+      if ( u.numElements_ != w.numElements_ )
+      {
+        w.Resize( u.numElements_ );
       }
       NMathKernel.Kernel.Multiply(u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_, w.dataBlock_, w.stride_);
     }
@@ -2109,15 +2113,17 @@ namespace CenterSpace.NMath.Core
     /// </remarks>
     public static void Divide( DoubleComplexVector u, DoubleComplexVector v, DoubleComplexVector w )
     {
-      if (u.numElements_ != v.numElements_)
+      if ( u.numElements_ != v.numElements_ )
       {
-        if (u.numElements_ == w.numElements_)
-        {
-          throw new MismatchedSizeException("Vectors differ in size.",
-                                            u.numElements_,
-                                            v.numElements_,
-                                            w.numElements_);
-        }
+        throw new MismatchedSizeException( "Vectors differ in size.",
+                                           u.numElements_,
+                                           v.numElements_,
+                                           w.numElements_);
+      }
+      // The kernel runs over u's length, so the target w is resized to it, as documented.
+      if ( u.numElements_ != w.numElements_ )
+      {
+        w.Resize( u.numElements_ );
       }
       NMathKernel.Kernel.Divide(u.Length, u.dataBlock_, u.stride_, v.dataBlock_, v.stride_, w.dataBlock_, w.stride_);
     }
