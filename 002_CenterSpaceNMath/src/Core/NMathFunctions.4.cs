@@ -48,6 +48,14 @@ namespace CenterSpace.NMath.Core
       {
         FloatMatrix tmpT = B.DeepenThisCopy();
       }
+      if (ReferenceEquals(C.DataBlock.Data, A.DataBlock.Data))
+      {
+        A = (FloatMatrix)A.Clone();
+      }
+      if (ReferenceEquals(C.DataBlock.Data, B.DataBlock.Data))
+      {
+        B = (FloatMatrix)B.Clone();
+      }
 
       char tA;
       char tB;
@@ -752,13 +760,13 @@ namespace CenterSpace.NMath.Core
         throw new MatrixNotSquareException(
           "Expm", A.Rows, A.Cols);
 
-      // j is the floor of log2 of the infinity norm, never below 0, and A is divided by 2^j so the
-      // scaled matrix has infinity norm under 2. Example: norm 10 gives log2 of about 3.32, so j =
-      // 3 and A2 = A/8 with norm 1.25. A norm of 1 or less gives j = 0 and leaves A unchanged. A
-      // zero matrix gives Log(0) = -infinity and a NaN norm gives NaN; both fail the a > 0 test,
-      // so j is 0.
+      // j is the floor of log2 of the infinity norm plus 2, never below 0, and A is divided by 2^j
+      // so the scaled matrix has infinity norm under 1/2. Example: norm 10 gives log2 of about
+      // 3.32, so j = 5 and A2 = A/32 with norm 0.3125. A norm under 1/2 gives j = 0 and leaves A
+      // unchanged. A zero matrix gives Log(0) = -infinity and a NaN norm gives NaN; both fail the
+      // a + 2 > 0 test, so j is 0.
       double a = Math.Floor(Math.Log(A.InfinityNorm()) / Math.Log(2.0));
-      int j = (a > 0 ? (int)a : 0);
+      int j = (a + 2 > 0 ? (int)a + 2 : 0);
       FloatMatrix A2 = A / (float)Math.Pow(2.0, j);
       double epsilon = delta;
       int q = 0;
