@@ -44,6 +44,14 @@ namespace CenterSpace.NMath.Core
       {
         DoubleMatrix Bcopy = B.DeepenThisCopy();
       }
+      if( C.DataBlock.Data == A.DataBlock.Data )
+      {
+        A = (DoubleMatrix)A.Clone();
+      }
+      if( C.DataBlock.Data == B.DataBlock.Data )
+      {
+        B = (DoubleMatrix)B.Clone();
+      }
 
       // The op codes go straight to the kernels: 'N' uses an operand as stored, 'T' transposes it
       // and 'C' conjugate-transposes it. For real matrices 'C' gives the same values as 'T'.
@@ -735,11 +743,11 @@ namespace CenterSpace.NMath.Core
         throw new MatrixNotSquareException( ResourceLookup.GetString( 54903 ), A.Rows, A.Cols );
       }
 
-      // Scaling and squaring: s = floor(log2 of the infinity norm), clamped at 0. A norm of 10
-      // gives log2 10 ≈ 3.32, so s = 3 and B = A / 8 with norm 1.25. A norm below 2 gives no
-      // scaling.
+      // Scaling and squaring: s = floor(log2 of the infinity norm), and the scale s + 2 is clamped
+      // at 0. A norm of 10 gives log2 10 ≈ 3.32, so s = 3 and B = A / 32 with norm 0.3125. A norm
+      // below 1/2 gives no scaling.
       int s = (int)( Math.Floor( Math.Log( A.InfinityNorm() ) / Math.Log( 2.0 ) ) );
-      int scale = ( s > 0 ) ? s : 0;
+      int scale = ( s + 2 > 0 ) ? s + 2 : 0;
       DoubleMatrix B = A / Math.Pow( 2.0, (double)scale );
 
       // j becomes the first index whose ComputeSeriesCoefficient value falls below delta. Because
