@@ -320,6 +320,14 @@ namespace CenterSpace.NMath.Core
       {
         FloatComplexMatrix Bcopy = B.DeepenThisCopy();
       }
+      if( C.DataBlock.Data == A.DataBlock.Data )
+      {
+        A = (FloatComplexMatrix)A.Clone();
+      }
+      if( C.DataBlock.Data == B.DataBlock.Data )
+      {
+        B = (FloatComplexMatrix)B.Clone();
+      }
 
       // For complex operands 'T' and 'C' differ: 'C' also conjugates each element, so 1 + 2i
       // becomes 1 - 2i.
