@@ -11,6 +11,10 @@ namespace NMath.Tests
     public void IntegratorsGiveHandValues()
     {
       Assert.Equal( 1.0 / 3, new RombergIntegrator( 1e-10 ).Integrate( new OneVariableFunction( x => x * x ), 0, 1 ), 8 );
+      // Tolerance 0 leaves MaximumOrder as the only limit; the tableau ends with the returned estimate.
+      var romberg = new RombergIntegrator( 0.0, 6 );
+      Assert.Equal( 1.0 / 3, romberg.Integrate( new OneVariableFunction( x => x * x ), 0, 1 ), 12 );
+      Assert.Equal( romberg.RombergEstimate, romberg.Tableau[romberg.Order, romberg.Order] );
       Assert.Equal( 2, new GaussKronrodIntegrator( 1e-10 ).Integrate( new OneVariableFunction( Math.Sin ), 0, Math.PI ), 8 );
       var xy = new MultiVariableFunction( v => v[0] * v[1] );
       Assert.Equal( 0.25, new TwoVariableIntegrator().Integrate( xy, 0, 1, 0, 1 ), 8 );
@@ -42,6 +46,11 @@ namespace NMath.Tests
       var sy = new DoubleVector( 0.0, 1.5, 1, 3.5, 3, 6 );
       Assert.Equal( -1.0 / 7, new SmoothCubicSpline( sx, sy, 0 ).Evaluate( 0 ), 8 );
       Assert.Equal( 36.0 / 7, new SmoothCubicSpline( sx, sy, 0, new DoubleVector( 6, 2.0 ) ).Evaluate( 5 ), 8 );
+      // p = 1 interpolates like the natural spline, also on uneven x; an estimated p gives the
+      // same curve whatever the unit of x.
+      var ux = new DoubleVector( 0.0, 1, 3, 4, 7, 8 );
+      Assert.Equal( new NaturalCubicSpline( ux, sy ).Evaluate( 2 ), new SmoothCubicSpline( ux, sy, 1 ).Evaluate( 2 ), 10 );
+      Assert.Equal( new SmoothCubicSpline( ux, sy, double.NaN ).Evaluate( 2 ), new SmoothCubicSpline( ux * 10, sy, double.NaN ).Evaluate( 20 ), 8 );
       Assert.Throws<InvalidArgumentException>( () => new LinearSpline( new DoubleVector( 1.0, 0.0 ), new DoubleVector( 0.0, 1.0 ) ) );
     }
 

@@ -22,9 +22,13 @@ namespace NMath.Tests
         NMathConfiguration.LogLocation = null;
         string log = File.ReadAllText( Path.Combine( dir, "NMath.log.txt" ) );
         Assert.Contains( "a line for the log", log );
+        // An empty file name turns logging off, so a location set afterwards opens nothing.
+        NMathConfiguration.LogFilename = "";
+        NMathConfiguration.LogLocation = dir;
       }
       finally
       {
+        NMathConfiguration.LogFilename = "NMath.log.txt";
         NMathConfiguration.LogLocation = null;
         Directory.Delete( dir, true );
       }

@@ -50,10 +50,22 @@ namespace NMath.Tests
       backward.FFT( packed, ref back );
       for( int i = 0; i < 4; i++ ) Assert.Equal( i + 1, back[i], 9 );
 
+      // A view at offset 4 of a larger block gets the result; the block's start stays as it was.
+      DoubleVector block = new DoubleVector( 8 );
+      DoubleVector upper = block[new Slice( 4, 4 )];
+      fft.FFT( new DoubleVector( new double[] { 1, 2, 3, 4 } ), ref upper );
+      Assert.Equal( 10, upper[0], 9 );
+      backward.FFT( packed, ref upper );
+      Assert.Equal( new double[] { 0, 0, 0, 0, 1, 2, 3, 4 }, block.ToArray(), new Tolerance() );
+
       // Row arrays use the same layout, the Nyquist bin last.
       double[,] rows = { { 1, 2, 3, 4 } };
       fft.FFTInPlaceArray( rows );
       Near( -2, fft.GetSignalReaderForArray( rows )[2] );
+
+      // The scale applies to the overload that returns a new vector too.
+      fft.ForwardScaleFactor = 0.25;
+      Assert.Equal( 2.5, fft.FFT( new DoubleVector( new double[] { 1, 2, 3, 4 } ) )[0], 9 );
     }
 
     [Fact]
@@ -71,6 +83,8 @@ namespace NMath.Tests
     {
       DoubleVector result = new DoubleVector( 4 );
       Assert.Throws<InvalidArgumentException>( () => new DoubleForward1DFFT( 4 ).FFT( new DoubleVector( 3 ), ref result ) );
+      DoubleComplexVector head = new DoubleComplexVector( 6 )[new Slice( 0, 3 )];
+      Assert.Throws<MismatchedSizeException>( () => new DoubleComplexForward1DFFT( 4 ).FFT( head ) );
     }
 
     [Fact]
@@ -128,6 +142,9 @@ namespace NMath.Tests
     {
       Assert.Equal( new double[] { 1, 3, 5, 3 }, new Double1DConvolution( new double[] { 1, 1 }, 3 ).Convolve( new double[] { 1, 2, 3 } ) );
       Assert.Equal( new double[] { 1, 2, 3 }, new Double1DCorrelation( new double[] { 1 }, 3 ).Correlate( new double[] { 1, 2, 3 } ) );
+      // A kernel that is a view into a longer vector convolves with the view's elements only.
+      FloatVector kernel = new FloatVector( 5f, 1f, 1f, 5f )[new Range( 1, 2 )];
+      Assert.Equal( new float[] { 1, 3, 5, 3 }, new Float1DConvolution( kernel, 3 ).Convolve( new float[] { 1, 2, 3 } ) );
     }
 
     [Fact]

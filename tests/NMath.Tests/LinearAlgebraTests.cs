@@ -52,6 +52,9 @@ namespace NMath.Tests
       Assert.Equal( 1, E[0, 1], 10 );
       Assert.Equal( 0, E[1, 0], 10 );
       Assert.Equal( 1, E[1, 1], 10 );
+      // A norm between 1 and 2 is scaled below one half, so the Pade order chosen for 1e-15 holds.
+      var Z = NMathFunctions.Expm( new DoubleComplexMatrix( Dense( new double[,] { { 1.9, 0 }, { 0, 0 } } ), new DoubleMatrix( 2, 2 ) ) );
+      Assert.Equal( Math.Exp( 1.9 ), Z[0, 0].Real, 13 );
     }
 
     [Fact]
@@ -137,6 +140,9 @@ namespace NMath.Tests
       var rot = new DoubleEigDecomp( rotation );
       Near( new DoubleComplex( 0, 1 ), rot.EigenValue( 0 ) );
       Near( new DoubleComplex( 0, -1 ), rot.EigenValue( 1 ) );
+      var plain = new DoubleEigDecomp();
+      plain.FactorNoPreconditioning( rotation );
+      Near( new DoubleComplex( 0, 1 ), ( (DoubleEigDecomp)plain.Clone() ).EigenValue( 0 ) );
       // Left vectors: u^H A = lambda u^H.
       var u = rot.LeftEigenVector( 0 );
       var uA = new DoubleComplex( u[1].Real, -u[1].Imag );

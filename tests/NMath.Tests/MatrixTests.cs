@@ -25,6 +25,8 @@ namespace NMath.Tests
       var v = DoubleVector.Parse( "[1 2 3]" );
       Assert.Equal( new DoubleVector( 1.0, 2.0, 3.0 ), v );
       Assert.Equal( v, DoubleVector.Parse( v.ToString() ) );
+      // Text read from a file ends with a newline.
+      Assert.Equal( new DoubleVector( 1.0, 2.0 ), DoubleVector.Parse( "1 2 \n" ) );
     }
 
     [Fact]
@@ -61,6 +63,10 @@ namespace NMath.Tests
       NMathFunctions.Product( new DoubleComplexMatrix( A, new DoubleMatrix( 2, 2 ) ), new DoubleComplexVector( one, one ), M.Col( 0 ) );
       Assert.Equal( new DoubleComplexVector( 3 * one, 7 * one ), M.Col( 0 ) );
       Assert.Equal( new DoubleComplexVector( 9 * one, 9 * one ), M.Col( 1 ) );
+      // A product written over its own first operand.
+      var Z = new DoubleComplexMatrix( A, new DoubleMatrix( 2, 2 ) );
+      NMathFunctions.Product( Z, new DoubleComplexMatrix( Dense( new double[,] { { 0, 1 }, { 1, 0 } } ), new DoubleMatrix( 2, 2 ) ), Z );
+      Assert.Equal( new DoubleComplexMatrix( Dense( new double[,] { { 2, 1 }, { 4, 3 } } ), new DoubleMatrix( 2, 2 ) ), Z );
     }
 
     [Fact]

@@ -56,6 +56,12 @@ namespace NMath.Tests
       q.AddLowerBoundConstraint( new DoubleVector( 1.0 ), 2 );
       s.Solve( q );
       Assert.Equal( ConstrainedOptimizer.SolveResult.Infeasible, s.Result );
+      // An upper bound set before a lower bound on the same variable is kept.
+      var r = new LinearProgrammingProblem( new DoubleVector( 1.0 ) );
+      r.AddUpperBound( 0, 1 );
+      r.AddLowerBound( 0, 0 );
+      s.Solve( r );
+      Assert.Equal( 1.0, s.OptimalObjectiveFunctionValue, 6 );
     }
 
     [Fact]

@@ -67,6 +67,8 @@ namespace NMath.Tests
       Assert.All( v, x => Assert.True( x >= 2 && x < 3 ) );
       Assert.True( r.Reset( 5 ) );
       Assert.Equal( v[0], r.Next() );
+      var copy = (RandGenUniform)r.Clone();
+      Assert.Equal( r.Next(), copy.Next() );
       var w = new double[20000];
       new RandGenLogNormal( 2, 0.5, 5 ).Fill( w );
       Assert.InRange( w.Average(), 1.95, 2.05 );
@@ -76,6 +78,9 @@ namespace NMath.Tests
     public void QuasiRandomPointsSpreadEvenly()
     {
       Assert.Equal( new[] { 0.5, 0.75, 0.25 }, new SobolQuasiRandomGenerator( 1 ).Next<double>( Unit, 3 ) );
+      var M = new DoubleMatrix( 1, 4 );
+      new SobolQuasiRandomGenerator( 1 ).Fill( M[Slice.All, new Slice( 2, 2 )] );
+      Assert.Equal( new[] { 0, 0, 0.5, 0.75 }, new[] { M[0, 0], M[0, 1], M[0, 2], M[0, 3] } );
       foreach( QuasiRandomNumberGenerator q in new QuasiRandomNumberGenerator[] { new SobolQuasiRandomGenerator( 2 ), new NiederreiterQuasiRandomGenerator( 2 ) } )
       {
         var p = q.Next<double>( Unit, 4 );

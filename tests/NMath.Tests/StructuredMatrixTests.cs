@@ -188,6 +188,8 @@ namespace NMath.Tests
       DoubleComplexMatrix I2 = new DoubleComplexMatrix( 2, 2 );
       I2[0, 1] = o; I2[1, 0] = o.Conj(); I2[1, 1] = 1;
       Near( -2, new DoubleHermitianFact( new DoubleHermitianMatrix( I2 ) ).Determinant(), 1e-12 );
+      // The failed Cholesky factorization of that matrix still clones.
+      Assert.False( ( (DoubleHermitianPDFact)new DoubleHermitianPDFact( new DoubleHermitianMatrix( I2 ) ).Clone() ).IsGood );
       // Two adjacent 2x2 blocks with the same pivot value: det = |2i|^2 * 3^2.
       DoubleComplexMatrix I4 = new DoubleComplexMatrix( 4, 4 );
       I4[0, 3] = new DoubleComplex( 0, 2 ); I4[3, 0] = new DoubleComplex( 0, -2 ); I4[1, 2] = 3; I4[2, 1] = 3;
