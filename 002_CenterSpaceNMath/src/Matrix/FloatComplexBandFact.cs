@@ -47,7 +47,7 @@ namespace CenterSpace.NMath.Matrix {
         /// <summary>
         /// Gets the number of columns of the factored matrix.
         /// </summary>
-        public int Cols { get { return luFact_.Cols; } }
+        public int Cols { get { return rows_; } }
 
         /// <summary>
         /// Gets the lower bandwidth of the factored matrix. The lower bandwidth
