@@ -131,9 +131,7 @@ namespace CenterSpace.NMath.Core
          RandGenBinomial clone = new RandGenBinomial();
          clone.trials_ = trials_;
          clone.probability_ = probability_;
-         // The copied delegate keeps the same target, so the original and the clone advance one
-         // shared uniform source.
-         clone.UniformDeviateMethod = (RandomNumberGenerator.UniformRandomNumber)rand_.Clone();
+         clone.UniformDeviateMethod = CloneUniformDeviateMethod();
 
          // The cached rejection values are copied so that the clone skips the recomputation when
          // trials and probability match.

@@ -188,9 +188,7 @@ namespace CenterSpace.NMath.Core
       RandGenGamma rng = new RandGenGamma( false );
       rng.order_ = order_;
       rng.scale_ = scale_;
-      // The copy gets a clone of the uniform delegate rather than the same delegate, so original
-      // and copy hold separate delegate objects.
-      rng.UniformDeviateMethod = (RandomNumberGenerator.UniformRandomNumber)rand_.Clone();
+      rng.UniformDeviateMethod = CloneUniformDeviateMethod();
       // Without this call the copy's algorithm constants would all stay at zero.
       rng.calculateQuantities();
       return rng;

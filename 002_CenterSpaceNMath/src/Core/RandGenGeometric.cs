@@ -68,7 +68,7 @@ namespace CenterSpace.NMath.Core
     /// <returns>A copy of this instance.</returns>
     public override object Clone()
     {
-      RandomNumberGenerator.UniformRandomNumber rand = (RandomNumberGenerator.UniformRandomNumber) rand_.Clone();
+      RandomNumberGenerator.UniformRandomNumber rand = CloneUniformDeviateMethod();
 
       // Going through the public constructor re-runs the P validation, and the copy draws from its
       // own clone of the uniform delegate.

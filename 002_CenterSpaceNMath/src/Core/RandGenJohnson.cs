@@ -180,7 +180,7 @@ namespace CenterSpace.NMath.Core
       rng.xi_ = xi_;
       rng.lambda_ = lambda_;
       rng.type_ = type_;
-      rng.UniformDeviateMethod = (RandomNumberGenerator.UniformRandomNumber) rand_.Clone();
+      rng.UniformDeviateMethod = CloneUniformDeviateMethod();
       return rng;
     }
 

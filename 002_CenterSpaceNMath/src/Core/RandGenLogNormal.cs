@@ -235,7 +235,7 @@ namespace CenterSpace.NMath.Core
       // The normal generator is cloned and then given a cloned uniform delegate. Its mean and
       // variance are then re-derived from this instance's mean_ and variance_.
       rng.normal_ = (RandGenNormal)normal_.Clone();
-      rng.UniformDeviateMethod = (RandomNumberGenerator.UniformRandomNumber)rand_.Clone();
+      rng.UniformDeviateMethod = CloneUniformDeviateMethod();
       rng.normal_.Mean = Math.Log( ( mean_ * mean_ ) / Math.Sqrt( mean_ * mean_ + variance_ ) );
       rng.normal_.Variance = Math.Log( Math.Sqrt( variance_ ) / mean_ * ( Math.Sqrt( variance_ ) / mean_ ) + 1 );
       rng.calculateQuantities();

@@ -51,7 +51,7 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public override object Clone()
     {
-      return new RandGenNormal( Mean, Variance, (UniformRandomNumber)rand_.Clone() );
+      return new RandGenNormal( Mean, Variance, CloneUniformDeviateMethod() );
     }
 
     /// <summary>

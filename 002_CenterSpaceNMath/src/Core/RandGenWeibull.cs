@@ -203,9 +203,8 @@ namespace CenterSpace.NMath.Core
     /// <returns>A new, identical copy of this random number generator.</returns>
     public override object Clone()
     {
-      // Cloning the delegate gives the copy its own handle on the uniform source, and the
-      // constructor re-runs parameter validation on values that are already valid.
-      UniformRandomNumber rand = (UniformRandomNumber) rand_.Clone();
+      // The constructor re-runs parameter validation on values that are already valid.
+      UniformRandomNumber rand = CloneUniformDeviateMethod();
       return new RandGenWeibull( shape_, scale_, rand );
     }
 
