@@ -18,7 +18,7 @@ namespace CenterSpace.NMath.Core
       kerneloffset_ = kerneloffset;
       kernelstride_ = kernelstride;
       ylength_ = datalength;
-      // Unlike convolution, this counts only the kernel elements the stride visits. Array 10,
+      // As in convolution, this counts only the kernel elements the stride visits. Array 10,
       // offset 1, stride 3 gives shape 3, so data 8 gives Length 10.
       zlength_ = KernelShape + datalength - 1;
     }
@@ -126,10 +126,10 @@ namespace CenterSpace.NMath.Core
       {
         Range window;
 
-        if ( KernelLength <= DataLength )
+        if ( KernelShape <= DataLength )
         {
-          window = new Range( KernelLength - 1,
-            Length - ( KernelLength ));
+          window = new Range( KernelShape - 1,
+            Length - ( KernelShape ));
         }
         else
         {
