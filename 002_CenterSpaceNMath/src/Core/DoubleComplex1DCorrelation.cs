@@ -30,8 +30,13 @@ namespace CenterSpace.NMath.Core
     }
 
     public DoubleComplex1DCorrelation( DoubleComplexVector kernel, int datalength )
-      : this( kernel.DataBlock.Data, kernel.DataBlock.Offset, kernel.Stride, datalength )
+      : base( Math.Max( kernel.DataBlock.Offset,
+        kernel.DataBlock.Offset + ( kernel.Length - 1 ) * kernel.Stride ) + 1,
+        kernel.DataBlock.Offset, kernel.Stride, datalength )
     {
+      kernel_ = kernel.DataBlock.Data;
+      xtask_ = NMathKernel.CorrelationKernel.NewCorrTask1z( mode_, KernelShape,
+        DataLength, Length );
     }
 
     /// <summary>
