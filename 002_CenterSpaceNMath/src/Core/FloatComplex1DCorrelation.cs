@@ -37,8 +37,14 @@ namespace CenterSpace.NMath.Core
     /// that storage.
     /// </summary>
     public FloatComplex1DCorrelation( FloatComplexVector kernel, int datalength )
-      : this( kernel.DataBlock.Data, kernel.DataBlock.Offset, 
-      kernel.Stride, datalength ) { }
+      : base( Math.Max( kernel.DataBlock.Offset,
+        kernel.DataBlock.Offset + ( kernel.Length - 1 ) * kernel.Stride ) + 1,
+        kernel.DataBlock.Offset, kernel.Stride, datalength )
+    {
+      kernel_ = kernel.DataBlock.Data;
+      xtask_ = CorrelationKernel.NewCorrTask1c( mode_, KernelShape,
+        DataLength, Length );
+    }
 
     // Clone constructor
     private FloatComplex1DCorrelation( FloatComplex1DCorrelation xc )
