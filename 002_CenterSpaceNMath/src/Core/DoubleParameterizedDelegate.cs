@@ -89,6 +89,9 @@ namespace CenterSpace.NMath.Core {
     /// </summary>
     /// <returns>A deep copy of the object.</returns>
     public override object Clone() {
+      if ( Gradient != null && Gradient.Equals( new Action<DoubleVector, double, DoubleVector>( DefaultGradient ) ) ) {
+        return new DoubleParameterizedDelegate( (this.Function == null) ? null : (Func<DoubleVector, double, double>)this.Function.Clone() );
+      }
       // Delegate cloning is shallow, so the copy calls the same targets.
       Action<DoubleVector, double, DoubleVector> clonedGradient = (this.Gradient == null) ? null : (Action<DoubleVector, double,DoubleVector>)this.Gradient.Clone();
       return new DoubleParameterizedDelegate((this.Function == null) ? null : (Func<DoubleVector, double, double>)this.Function.Clone(), clonedGradient);
