@@ -9,7 +9,7 @@ namespace CenterSpace.NMath.Matrix
   {
     // Sparse product op(A) B of two compressed sparse row matrices, as a sparse matrix; its rows are
     // kept sorted by column whatever sort asks.
-    internal static DoubleCsrSparseMatrix c2da971c07a3267b3dc829cbfb44d81ce( DoubleCsrSparseMatrix A, DoubleCsrSparseMatrix B, char transA, int sort )
+    internal static DoubleCsrSparseMatrix MultiplyToSparseMatrix( DoubleCsrSparseMatrix A, DoubleCsrSparseMatrix B, char transA, int sort )
     {
       bool t = char.ToLower( transA ) != 'n';
       if( ( t ? A.Rows : A.Cols ) != B.Rows )
@@ -34,13 +34,13 @@ namespace CenterSpace.NMath.Matrix
       return new DoubleCsrSparseMatrix( product, t ? A.Cols : A.Rows, B.Cols );
     }
 
-    internal static FloatCsrSparseMatrix c2da971c07a3267b3dc829cbfb44d81ce( FloatCsrSparseMatrix A, FloatCsrSparseMatrix B, char transA, int sort )
+    internal static FloatCsrSparseMatrix MultiplyToSparseMatrix( FloatCsrSparseMatrix A, FloatCsrSparseMatrix B, char transA, int sort )
     {
       var ad = new DoubleCsrSparseMatrix( new CompressedSparseRow<double>( Array.ConvertAll( A.Data.Values, v => (double)v ),
         A.Data.Columns.Indices, A.Data.RowIndex.Indices, A.Cols, true ) );
       var bd = new DoubleCsrSparseMatrix( new CompressedSparseRow<double>( Array.ConvertAll( B.Data.Values, v => (double)v ),
         B.Data.Columns.Indices, B.Data.RowIndex.Indices, B.Cols, true ) );
-      CompressedSparseRow<double> c = c2da971c07a3267b3dc829cbfb44d81ce( ad, bd, transA, sort ).Data;
+      CompressedSparseRow<double> c = MultiplyToSparseMatrix( ad, bd, transA, sort ).Data;
       return new FloatCsrSparseMatrix( new CompressedSparseRow<float>( Array.ConvertAll( c.Values, v => (float)v ),
         c.Columns.Indices, c.RowIndex.Indices, c.Cols, true ) );
     }

@@ -310,13 +310,13 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
 /// </summary>
 internal static FloatCsrSparseMatrix  MultiplyMatrices (FloatCsrSparseMatrix A, FloatCsrSparseMatrix B, int sort)
 {
-  return MatrixFunctions.c2da971c07a3267b3dc829cbfb44d81ce (A, B, 'N', sort);
+  return MatrixFunctions.MultiplyToSparseMatrix (A, B, 'N', sort);
 }
 
 
 internal static DoubleCsrSparseMatrix MultiplyMatrices (DoubleCsrSparseMatrix A, DoubleCsrSparseMatrix B, int sort)
 {
-  return MatrixFunctions.c2da971c07a3267b3dc829cbfb44d81ce (A, B, 'N', sort);
+  return MatrixFunctions.MultiplyToSparseMatrix (A, B, 'N', sort);
 }
 
 
@@ -325,13 +325,13 @@ internal static DoubleCsrSparseMatrix MultiplyMatrices (DoubleCsrSparseMatrix A,
 /// </summary>
 internal static FloatCsrSparseMatrix MultiplyTransposedMatrices (FloatCsrSparseMatrix A, FloatCsrSparseMatrix B, int sort)
 {
-  return MatrixFunctions.c2da971c07a3267b3dc829cbfb44d81ce (A, B, 'T', sort);
+  return MatrixFunctions.MultiplyToSparseMatrix (A, B, 'T', sort);
 }
 
 
 internal static DoubleCsrSparseMatrix MultiplyTransposedMatrices (DoubleCsrSparseMatrix A, DoubleCsrSparseMatrix B, int sort)
 {
-  return MatrixFunctions.c2da971c07a3267b3dc829cbfb44d81ce (A, B, 'T', sort);
+  return MatrixFunctions.MultiplyToSparseMatrix (A, B, 'T', sort);
 }
 
 #endregion
