@@ -9,11 +9,11 @@ namespace CenterSpace.NMath.Core
   [Serializable]
   public class FloatLUFact : System.ICloneable
   {
-    private const string c9ec6f06bf8256804cb9e2f5e77cf0a58 = "LU";
-    private const string cc84d196c420eefbe562575d61b8f3dab = "Pivots";
-    private const string c6610f4b4d76ab391277ffda71503af61 = "Info";
-    private const string cd99c196a08b689b9f685d7631886c260 = "OneNorm";
-    private const string cf74b04e0b1d7b76b49cdc8aaa0739e34 = "InfNorm";
+    private const string luName = "LU";
+    private const string pivotsName = "Pivots";
+    private const string infoName = "Info";
+    private const string oneNormName = "OneNorm";
+    private const string infNormName = "InfNorm";
 
     #region Constructors
 

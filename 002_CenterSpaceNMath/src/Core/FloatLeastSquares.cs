@@ -9,14 +9,14 @@ namespace CenterSpace.NMath.Core
   [Serializable]
   public class FloatLeastSquares : System.ICloneable
   {
-    private const string c06b9b6f40455ef8cad91fa01e8236bc7 = "pivots";
-    private const string ca0ac7375bea7318d99d344e0970c0290 = "decomp";
-    private const string cb64c4a116b08c1db3106881cb791bbc8 = "yhat";
-    private const string c59502e90c760cc3f3d19f789e09cf4de = "x";
-    private const string cd49d0579dfaac9e3fb650e3a70cf6829 = "tolerance";
-    private const string c7a8ef976d7b0cd59c1288e61a1f76bd7 = "rss";
-    private const string c5ea0da7759d7608c32b32d060db5576d = "residuals";
-    private const string ccc8c30c8d82fb81e5e9bbc860ebc9af4 = "rank";
+    private const string pivotsName = "pivots";
+    private const string decompName = "decomp";
+    private const string yhatName = "yhat";
+    private const string xName = "x";
+    private const string tolName = "tolerance";
+    private const string rssName = "rss";
+    private const string residualsName = "residuals";
+    private const string rankName = "rank";
 
     public FloatLeastSquares( FloatMatrix A, FloatVector y )
       : this( A, y, false, 0.0f )
