@@ -8,7 +8,7 @@ namespace CenterSpace.NMath.Matrix
   {
     internal static class ResourceLookup
     {
-      public static string ca36b37105da04e7d992f910f7f40cf7e( int id )
+      public static string GetString( int id )
       {
         return id.ToString( System.Globalization.CultureInfo.InvariantCulture );
       }

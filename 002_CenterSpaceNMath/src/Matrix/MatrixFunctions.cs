@@ -22,13 +22,13 @@ namespace CenterSpace.NMath.Matrix
   if (op.Equals ('n'))
   {
     if (A.Cols != x.Length)
-      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22185), A.Cols, x.Length);
+      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.GetString (22185), A.Cols, x.Length);
   }
 
   if (op.Equals ('t'))
   {
     if (A.Rows != x.Length)
-      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22383), A.Rows, x.Length);
+      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.GetString (22383), A.Rows, x.Length);
   }
 
   // With no stored nonzeros, the product is the zero vector of the result length, returned without
@@ -65,13 +65,13 @@ internal static O.DoubleVector MultiplyVector<TMatrix> (TMatrix A, char transA, 
   if (op.Equals ('n'))
   {
     if (A.Cols != x.Length)
-      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22185), A.Cols, x.Length);
+      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.GetString (22185), A.Cols, x.Length);
   }
 
   if (op.Equals ('t'))
   {
     if (A.Rows != x.Length)
-      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22383), A.Rows, x.Length);
+      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.GetString (22383), A.Rows, x.Length);
   }
 
   if (A.Data.Values.Length == 0)
@@ -102,25 +102,25 @@ internal static void MultiplyVectorInto<TMatrix> (TMatrix A, char transA, char [
   if (op.Equals ('n'))
   {
     if (A.Cols != x.Length)
-      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22185), A.Cols, x.Length);
+      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.GetString (22185), A.Cols, x.Length);
   }
 
   if (op.Equals ('t'))
   {
     if (A.Rows != x.Length)
-      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22383), A.Rows, x.Length);
+      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.GetString (22383), A.Rows, x.Length);
   }
 
   if (op.Equals ('n'))
   {
     if (y.Length != A.Rows)
-      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22575));
+      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.GetString (22575));
   }
 
   if (op.Equals ('t'))
   {
     if (y.Length != A.Cols)
-      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22575));
+      throw new O.MismatchedSizeException (ErrorMessages.ResourceLookup.GetString (22575));
   }
 
   if (y.Stride != 1 || y.DataBlock.Offset != 0)
@@ -158,7 +158,7 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
   if (op.Equals ('n'))
   {
     if (A.Rows != B.Rows || A.Cols != B.Cols)
-      throw new O.MismatchedSizeException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22700), A.Rows, A.Cols, B.Rows, B.Cols));
+      throw new O.MismatchedSizeException (string.Format (ErrorMessages.ResourceLookup.GetString (22700), A.Rows, A.Cols, B.Rows, B.Cols));
 
     if (A.Data.Values.Length == 0)
     {
@@ -184,10 +184,10 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
   if (op.Equals ('t'))
   {
     if (A.Cols != B.Rows || A.Rows != B.Cols)
-      throw new O.MismatchedSizeException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22854), A.Rows, A.Cols, B.Rows, B.Cols));
+      throw new O.MismatchedSizeException (string.Format (ErrorMessages.ResourceLookup.GetString (22854), A.Rows, A.Cols, B.Rows, B.Cols));
 
     if (B.Data.Values.Length == 0)
-      throw new ArgumentException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (23028), A.Rows, A.Cols, B.Rows, B.Cols));
+      throw new ArgumentException (string.Format (ErrorMessages.ResourceLookup.GetString (23028), A.Rows, A.Cols, B.Rows, B.Cols));
   }
 
   // Request 1 asks the kernel only for the row index of the sum, so values and columns can stay
@@ -205,7 +205,7 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
 
   // A nonzero kernel status is reported as an exception carrying the status code.
   if (info != 0)
-    throw new O.NMathException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (23304), info));
+    throw new O.NMathException (string.Format (ErrorMessages.ResourceLookup.GetString (23304), info));
 
   // Request 2 fills values and columns into arrays sized from the first pass, reusing the row
   // index it produced; the two calls must keep this order.
@@ -219,7 +219,7 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
   info = O.NMathKernel.LevelTwoSparseBlasKernel.csradd (transA, request, sort, A.Rows, A.Cols, dataA.Values, dataA.Columns.Indices, dataA.RowIndex.Indices, scale, dataB.Values, dataB.Columns.Indices, dataB.RowIndex.Indices, values, columns, rowIndex, nzmax);
 
   if (info != 0)
-    throw new O.NMathException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (23304), info));
+    throw new O.NMathException (string.Format (ErrorMessages.ResourceLookup.GetString (23304), info));
 
   // The sum takes A's shape, which the size checks above tie to B's shape for the untransposed
   // case.
@@ -243,7 +243,7 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
   if (op.Equals ('n'))
   {
     if (A.Rows != B.Rows || A.Cols != B.Cols)
-      throw new O.MismatchedSizeException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22700), A.Rows, A.Cols, B.Rows, B.Cols));
+      throw new O.MismatchedSizeException (string.Format (ErrorMessages.ResourceLookup.GetString (22700), A.Rows, A.Cols, B.Rows, B.Cols));
 
     if (A.Data.Values.Length == 0)
     {
@@ -265,10 +265,10 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
   if (op.Equals ('t'))
   {
     if (A.Cols != B.Rows || A.Rows != B.Cols)
-      throw new O.MismatchedSizeException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (22854), A.Rows, A.Cols, B.Rows, B.Cols));
+      throw new O.MismatchedSizeException (string.Format (ErrorMessages.ResourceLookup.GetString (22854), A.Rows, A.Cols, B.Rows, B.Cols));
 
     if (B.Data.Values.Length == 0)
-      throw new ArgumentException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (23028), A.Rows, A.Cols, B.Rows, B.Cols));
+      throw new ArgumentException (string.Format (ErrorMessages.ResourceLookup.GetString (23028), A.Rows, A.Cols, B.Rows, B.Cols));
   }
 
   int   request = 1;
@@ -282,7 +282,7 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
   int  info = O.NMathKernel.LevelTwoSparseBlasKernel.csradd (transA, request, sort, A.Rows, A.Cols, dataA.Values, dataA.Columns.Indices, dataA.RowIndex.Indices, scale, dataB.Values, dataB.Columns.Indices, dataB.RowIndex.Indices, values, columns, rowIndex, nzmax);
 
   if (info != 0)
-    throw new O.NMathException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (23304), info));
+    throw new O.NMathException (string.Format (ErrorMessages.ResourceLookup.GetString (23304), info));
 
   request = 2;
   nzmax = rowIndex [A.Rows] - 1;
@@ -291,7 +291,7 @@ internal static TMatrix AddScaled<TMatrix> (TMatrix A, TMatrix
   info = O.NMathKernel.LevelTwoSparseBlasKernel.csradd (transA, request, sort, A.Rows, A.Cols, dataA.Values, dataA.Columns.Indices, dataA.RowIndex.Indices, scale, dataB.Values, dataB.Columns.Indices, dataB.RowIndex.Indices, values, columns, rowIndex, nzmax);
 
   if (info != 0)
-    throw new O.NMathException (string.Format (ErrorMessages.ResourceLookup.ca36b37105da04e7d992f910f7f40cf7e (23304), info));
+    throw new O.NMathException (string.Format (ErrorMessages.ResourceLookup.GetString (23304), info));
 
   CompressedSparseRow<double> sumData = new CompressedSparseRow<double>(values, columns, rowIndex, A.Cols, true);
 
