@@ -75,7 +75,7 @@ namespace QUASALOR
 #region Methods code
 
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
-        private void Form1_Load(object sender, System.EventArgs e)
+        private void GARVEVEL_APP_Load(object sender, System.EventArgs e)
         {
             // A named mutex allows only one running instance. WaitOne(0) returns at once, and
             // false means another process already owns the name.
@@ -124,11 +124,11 @@ namespace QUASALOR
             dt_chc_fft.Columns.Add("CH1");
         }
 
-        private void Form1_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
+        private void GARVEVEL_APP_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
         {
             HIDDLLInterface.DisconnectFromHID();
-            // objMutex is non-null here only because Form1_Load exits the application whenever it
-            // could not take the mutex.
+            // objMutex is non-null here only because GARVEVEL_APP_Load exits the application whenever
+            // it could not take the mutex.
             objMutex.Close();
             objMutex = null;
         }

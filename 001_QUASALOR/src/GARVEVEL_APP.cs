@@ -342,8 +342,8 @@ namespace QUASALOR
         {
             // Handlers are attached before InitializeComponent runs; Load and FormClosed fire only
             // after construction, so the order does not change when they run.
-            base.Load += Form1_Load;
-            base.FormClosed += Form1_FormClosed;
+            base.Load += GARVEVEL_APP_Load;
+            base.FormClosed += GARVEVEL_APP_FormClosed;
             InitializeComponent();
         }
 
