@@ -328,7 +328,7 @@ namespace QUASALOR
                         return;
                     }
                 }
-                if ((Interaction.MsgBox("CLEAR INPUT TEXT BOX?", (Microsoft.VisualBasic.MsgBoxStyle)((int)(Microsoft.VisualBasic.MsgBoxStyle.OkCancel) + (int)(Microsoft.VisualBasic.MsgBoxStyle.Critical) + (int)(Microsoft.VisualBasic.MsgBoxStyle.Question)), "MESSAGE") == Microsoft.VisualBasic.MsgBoxResult.Ok))
+                if ((Interaction.MsgBox("CLEAR INPUT TEXT BOX?", Microsoft.VisualBasic.MsgBoxStyle.OkCancel | Microsoft.VisualBasic.MsgBoxStyle.Critical | Microsoft.VisualBasic.MsgBoxStyle.Question, "MESSAGE") == Microsoft.VisualBasic.MsgBoxResult.Ok))
                     TextBox_INPUT.Clear();
                 else
                 {
@@ -394,7 +394,7 @@ namespace QUASALOR
             {
                 if ((Button_HS_DAQ.BackColor == System.Drawing.Color.Green))
                 {
-                    if ((Interaction.MsgBox("CLEAR INPUT TEXT BOX?", (Microsoft.VisualBasic.MsgBoxStyle)((int)(Microsoft.VisualBasic.MsgBoxStyle.OkCancel) + (int)Microsoft.VisualBasic.MsgBoxStyle.Critical + (int)Microsoft.VisualBasic.MsgBoxStyle.Question), "MESSAGE") == Microsoft.VisualBasic.MsgBoxResult.Ok))
+                    if ((Interaction.MsgBox("CLEAR INPUT TEXT BOX?", Microsoft.VisualBasic.MsgBoxStyle.OkCancel | Microsoft.VisualBasic.MsgBoxStyle.Critical | Microsoft.VisualBasic.MsgBoxStyle.Question, "MESSAGE") == Microsoft.VisualBasic.MsgBoxResult.Ok))
                     {
                         TextBox_INPUT.Clear();
                     }
@@ -441,7 +441,7 @@ namespace QUASALOR
             {
                 if (RadioButton_SAVE.Checked)
                 {
-                    if ((Interaction.MsgBox("SAVE DATA TO FILE", (Microsoft.VisualBasic.MsgBoxStyle)((int)(Microsoft.VisualBasic.MsgBoxStyle.OkCancel) + (int)Microsoft.VisualBasic.MsgBoxStyle.Critical + (int)Microsoft.VisualBasic.MsgBoxStyle.Question), "MESSAGE") == Microsoft.VisualBasic.MsgBoxResult.Cancel))
+                    if ((Interaction.MsgBox("SAVE DATA TO FILE", Microsoft.VisualBasic.MsgBoxStyle.OkCancel | Microsoft.VisualBasic.MsgBoxStyle.Critical | Microsoft.VisualBasic.MsgBoxStyle.Question, "MESSAGE") == Microsoft.VisualBasic.MsgBoxResult.Cancel))
                     {
                         RadioButton1.Checked = true;
                         return;
@@ -471,8 +471,7 @@ namespace QUASALOR
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception catchTheException = ex;
-                Interaction.MsgBox(catchTheException.Message, MsgBoxStyle.OkOnly, null);
+                Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, null);
                 ProjectData.ClearProjectError();
             }
         }
@@ -588,7 +587,7 @@ namespace QUASALOR
                                         sps_recorded = 1;
                                         // The sample period is derived from the rate. For example,
                                         // 1000 SPS gives 0.001 s between rows.
-                                        time_stamp = 1.0d / (double)sps;
+                                        time_stamp = 1.0d / sps;
                                         sb.Append(line + "\r" + "\n");
                                         line = myReader.ReadLine();
                                     }
@@ -639,8 +638,7 @@ namespace QUASALOR
                 catch(Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception catchTheException = ex;
-                    Interaction.MsgBox("CAN NOT OPEN THE FILE." + Constants.vbCrLf + Constants.vbCrLf + Constants.vbCrLf + catchTheException.Message, MsgBoxStyle.OkOnly, "ERROR");
+                    Interaction.MsgBox("CAN NOT OPEN THE FILE." + Constants.vbCrLf + Constants.vbCrLf + Constants.vbCrLf + ex.Message, MsgBoxStyle.OkOnly, "ERROR");
                     ProjectData.ClearProjectError();
                 }
                 // Setting RadioButton1 resets the mode after both success and error, so the same
