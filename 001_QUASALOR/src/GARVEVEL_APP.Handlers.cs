@@ -222,7 +222,7 @@ namespace QUASALOR
                     TreeView1.ExpandAll();
                     // Byte 0 is the report ID and byte 1 is the command code sent to the unit.
                     BufferOut[0] = 0;
-                    BufferOut[1] = (byte)10;
+                    BufferOut[1] = 10;
                     HIDDLLInterface.hidWriteEx(VendorID1, ProductID1, ref BufferOut[0]);
                     // This busy-wait pumps messages until OnRead sets DataReceived. Other UI
                     // events can run in the meantime and re-enter these handlers.
@@ -257,7 +257,7 @@ namespace QUASALOR
                     while (Operators.CompareString((Strings.Left(line, 1)), "#", false) != 0)
                     {
                         BufferOut[0] = 0;
-                        BufferOut[1] = (byte)11;
+                        BufferOut[1] = 11;
                         HIDDLLInterface.hidWriteEx(VendorID1, ProductID1, ref BufferOut[0]);
                         while (!DataReceived)
                             System.Windows.Forms.Application.DoEvents();
@@ -302,7 +302,7 @@ namespace QUASALOR
                 // wraps any index above 255, so 256 is sent as 0.
                 mask = (byte)(TreeView1.SelectedNode.Index);
                 BufferOut[0] = 0;
-                BufferOut[1] = (byte)12;
+                BufferOut[1] = 12;
                 HIDDLLInterface.hidWriteEx(VendorID1, ProductID1, ref BufferOut[0]);
                 // The 10 ms pauses space out consecutive writes to the unit.
                 System.Threading.Thread.Sleep(10);
@@ -314,7 +314,7 @@ namespace QUASALOR
                 read_bt = false;
                 DataReceived = false;
                 BufferOut[0] = 0;
-                BufferOut[1] = (byte)13;
+                BufferOut[1] = 13;
                 HIDDLLInterface.hidWriteEx(VendorID1, ProductID1, ref BufferOut[0]);
                 while (!DataReceived)
                     System.Windows.Forms.Application.DoEvents();
@@ -337,7 +337,7 @@ namespace QUASALOR
                     return;
                 }
                 BufferOut[0] = 0;
-                BufferOut[1] = (byte)14;
+                BufferOut[1] = 14;
                 HIDDLLInterface.hidWriteEx(VendorID1, ProductID1, ref BufferOut[0]);
                 System.Threading.Thread.Sleep(10);
                 read_bt = false;
@@ -349,7 +349,7 @@ namespace QUASALOR
                 {
 
                     BufferOut[0] = 0;
-                    BufferOut[1] = (byte)14;
+                    BufferOut[1] = 14;
                     HIDDLLInterface.hidWriteEx(VendorID1, ProductID1, ref BufferOut[0]);
                     while (!DataReceived)
                         System.Windows.Forms.Application.DoEvents();
@@ -358,7 +358,7 @@ namespace QUASALOR
                     {
                         System.Threading.Thread.Sleep(10);
                         BufferOut[0] = 0;
-                        BufferOut[1] = (byte)1;
+                        BufferOut[1] = 1;
                         HIDDLLInterface.hidWriteEx(VendorID1, ProductID1, ref BufferOut[0]);
                         System.Threading.Thread.Sleep(10);
                         DataReceived = false;
@@ -373,7 +373,7 @@ namespace QUASALOR
                 }
                 System.Threading.Thread.Sleep(10);
                 BufferOut[0] = 0;
-                BufferOut[1] = (byte)1;
+                BufferOut[1] = 1;
                 HIDDLLInterface.hidWriteEx(VendorID1, ProductID1, ref BufferOut[0]);
                 System.Threading.Thread.Sleep(10);
             }
@@ -405,7 +405,7 @@ namespace QUASALOR
                     read_bt = false;
                     DataReceived = false;
                     BufferOut[0] = 0;
-                    BufferOut[1] = (byte)15;
+                    BufferOut[1] = 15;
                     HIDDLLInterface.hidWriteEx(VendorID1, ProductID1, ref BufferOut[0]);
                     System.Threading.Thread.Sleep(10);
                     // The loop only ends when another radio button is picked. That click is
@@ -415,7 +415,7 @@ namespace QUASALOR
 
                         DataReceived = false;
                         BufferOut[0] = 0;
-                        BufferOut[1] = (byte)16;
+                        BufferOut[1] = 16;
                         HIDDLLInterface.hidWriteEx(VendorID1, ProductID1, ref BufferOut[0]);
                         while (!DataReceived)
                             System.Windows.Forms.Application.DoEvents();
