@@ -469,7 +469,7 @@ namespace CenterSpace.NMath.Core
                 for (int j = 0; j < (minCheckPoints - 1); j++)
                 {
                     if (idx[j+1] > idx[j])
-                        crossover = (int)((cpu_data[i+j].Item1 + cpu_data[i+j+1].Item1)/(double)(2.0));
+                        crossover = (int)((cpu_data[i+j].Item1 + cpu_data[i+j+1].Item1)/2.0);
                 }
                 return true;
             }
