@@ -67,7 +67,7 @@ namespace CenterSpace.NMath.Core
       // delegate is not stored, so it is recreated here.
       integrator_  = (IIntegrator) si.GetValue("Integrator", typeof(IIntegrator));
       differentiator_ = (IDifferentiator) si.GetValue("Differentiator", typeof(IDifferentiator));
-      coefficients_  = (DoubleVector) si.GetValue("Coefficients", typeof(DoubleVector));
+      coefficients_  = (DoubleVector) si.GetValue(COEFFICIENTS, typeof(DoubleVector));
       function_ = new Func<double, double>(EvaluatePoly);
     }
     
