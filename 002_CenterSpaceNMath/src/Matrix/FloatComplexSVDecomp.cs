@@ -408,7 +408,7 @@ namespace CenterSpace.NMath.Matrix
       rightVectors_ = VT.ConjTranspose();
     }
 
-    internal void TruncateSingularValues( float tolerance, bool clearAllVectors )
+    internal void TruncateSingularValues( float tolerance, bool keepAllVectors )
     {
       // A zero or negative tolerance means no truncation; the server's default of -1 relies on
       // this.
@@ -432,7 +432,7 @@ namespace CenterSpace.NMath.Matrix
         // {5, 2, 0.1} with tolerance 0.5 become {5, 2, 0} with j = 2.
         singularValues_.Set( new Range( j, Position.End ), 0 );
         // In full mode the bases are kept whole (m x m and n x n) and only the values are zeroed.
-        if ( !clearAllVectors )
+        if ( !keepAllVectors )
         {
           // Keeps the first j columns so the vector count matches the nonzero values. If j is 0 no
           // vectors remain.

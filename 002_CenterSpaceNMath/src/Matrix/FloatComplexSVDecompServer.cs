@@ -151,7 +151,7 @@ namespace CenterSpace.NMath.Matrix
 
       if ( tolerance_ > 0 )
       {
-        // Passing computeFull_ as clearAllVectors keeps full bases square: truncation then zeros
+        // Passing computeFull_ as keepAllVectors keeps full bases square: truncation then zeros
         // values only, while condensed results also lose their vector columns.
         svd.TruncateSingularValues( tolerance_, computeFull_ );
       }
