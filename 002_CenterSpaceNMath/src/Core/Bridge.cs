@@ -416,7 +416,7 @@ namespace CenterSpace.NMath.Core
           position = int.MaxValue;
 
       // The threshold is kept at 100 or above, so a CPU-only result (int.MaxValue) stays as it is.
-      position = Math.Max(position, 100);
+      position = Math.Max(position, RoutingModel.MINIMUM_CROSSOVER);
       // add new routing model
       RoutingModel rm = new RoutingModel(new TimingModel(
           function, 
