@@ -135,14 +135,9 @@ namespace CenterSpace.NMath.Core
          RandGenExponential clone = new RandGenExponential();
 
          clone.lambda_ = lambda_;
-         // When the delegate's target can be cloned, a new delegate is bound to a copy of the
-         // target, so the clone's random stream is independent from here on. Static methods and
-         // targets that cannot be cloned fall back to Delegate.Clone, which shares the target.
-         if (rand_.Target != null && rand_.Target is ICloneable)
-            clone.UniformDeviateMethod = (RandomNumberGenerator.UniformRandomNumber)Delegate.CreateDelegate
-               (typeof(RandomNumberGenerator.UniformRandomNumber), ((ICloneable)rand_.Target).Clone(), rand_.Method.Name);
-         else
-            clone.UniformDeviateMethod = (RandomNumberGenerator.UniformRandomNumber)rand_.Clone();
+         // When the delegate's target can be cloned, the new delegate is bound to a copy of the
+         // target, so the clone's random stream is independent from here on.
+         clone.UniformDeviateMethod = CloneUniformDeviateMethod();
 
          return clone;
       }

@@ -227,6 +227,8 @@ namespace CenterSpace.NMath.Core
     /// <summary>
     /// Returns a copy of the uniform deviate method. Where its target can be cloned, the copy is
     /// bound to a clone of the target, so a cloned generator draws independently of this one.
+    /// Static methods and targets that cannot be cloned fall back to Delegate.Clone, which shares
+    /// the target.
     /// </summary>
     protected UniformRandomNumber CloneUniformDeviateMethod()
     {
