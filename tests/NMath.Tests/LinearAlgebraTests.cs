@@ -32,6 +32,10 @@ namespace NMath.Tests
       Assert.True( singular.IsSingular );
       Assert.Equal( 0, singular.Determinant() );
       Assert.Throws<SingularMatrixException>( () => singular.Inverse() );
+
+      // A wide matrix: P is 2 x 2 and swaps the rows, as row 1 holds the larger first entry.
+      var wide = new DoubleLUFact( Dense( new double[,] { { 1, 2, 3, 4 }, { 5, 6, 7, 8 } } ) );
+      Assert.Equal( Dense( new double[,] { { 0, 1 }, { 1, 0 } } ), wide.PermutationMatrix );
     }
 
     [Fact]

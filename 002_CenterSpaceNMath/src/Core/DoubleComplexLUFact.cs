@@ -283,11 +283,9 @@ namespace CenterSpace.NMath.Core
 			// caller's matrix unchanged.
 			LU_ = (DoubleComplexMatrix)A.Clone();
 
-			int maxDim = A.Rows > A.Cols ? A.Rows : A.Cols;
-
-			// ipvt_ is sized to the larger dimension so it has room for every pivot the kernel
-			// writes, whatever the shape of A.
-			ipvt_ = new int[maxDim];
+			// ipvt_ has one entry per row of A, as P is Rows x Rows; the kernel leaves those past
+			// the last column as the identity.
+			ipvt_ = new int[A.Rows];
 
 			// Factor the matrix:
 			info_ = NMathKernel.Kernel.LUFactorization( LU_.Rows, LU_.Cols, 

@@ -429,8 +429,9 @@ namespace CenterSpace.NMath.Core
       // The input is cloned because the kernel overwrites its argument in place with the packed L
       // and U factors. The caller's matrix is left unchanged.
       LU_ = (DoubleMatrix)A.Clone();
-      int minMN = A.Rows > A.Cols ? A.Rows : A.Cols;
-      ipvt_ = new int[ minMN ];
+      // One pivot per row of A, as P is Rows x Rows; the kernel leaves those past the last
+      // column as the identity.
+      ipvt_ = new int[ A.Rows ];
       info_ = NMathKernel.Kernel.LUFactorization( LU_.Rows, LU_.Cols, LU_.DataBlock, ipvt_ );
       // A negative info value is a parameter error and causes a throw. A positive value means
       // singular and is kept so that IsSingular can report it.

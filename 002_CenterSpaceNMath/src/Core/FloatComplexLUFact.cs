@@ -295,10 +295,9 @@ LU_.Rows, LU_.Cols );
       LU_ = (FloatComplexMatrix)A.Clone();
 
       // Create and set pivot vector.
-      int n = (A.Rows > A.Cols) ? A.Rows : A.Cols;
-      // The pivot array is sized to the larger dimension, so it is large enough whatever the
-      // matrix shape.
-      ipvt_ = new int[n];
+      // The pivot array has one entry per row of A, as P is Rows x Rows; the kernel leaves those
+      // past the last column as the identity.
+      ipvt_ = new int[A.Rows];
 
       // Factor LU.
       info_ = NMathKernel.Kernel.LUFactorization( LU_.Rows, LU_.Cols,

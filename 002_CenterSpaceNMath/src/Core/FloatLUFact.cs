@@ -270,9 +270,8 @@ namespace CenterSpace.NMath.Core
     {
       LU_ = (FloatMatrix)A.Clone();
 
-      // Initialize pivot vector.
-      int size = ( A.Rows > A.Cols ) ? A.Rows : A.Cols;
-      ipvt_ = new int[size];
+      // Initialize pivot vector: one entry per row of A, as P is Rows x Rows.
+      ipvt_ = new int[A.Rows];
 
       info_ = NMathKernel.Kernel.LUFactorization( LU_.Rows, LU_.Cols, LU_.DataBlock, ipvt_ );
 
