@@ -130,6 +130,13 @@ namespace NMath.Tests
       DoubleSymPDTriDiagFact S = new DoubleSymPDTriDiagFact( TriDiag( -1, 2, -1 ) );
       Assert.Equal( 1, S.Solve( new DoubleVector( 1.0, 0.0, 1.0 ) )[1], 12 );
       Assert.Throws<MismatchedSizeException>( () => F.Solve( new DoubleVector( 1.0, 2.0 ) ) );
+
+      // A singular factorization still knows its size.
+      DoubleTriDiagFact zero = new DoubleTriDiagFact( new DoubleTriDiagMatrix( 3, 3 ) );
+      Assert.True( zero.IsSingular );
+      Assert.Equal( 3, zero.Rows );
+      Assert.Equal( 3, new DoubleComplexTriDiagFact( new DoubleComplexTriDiagMatrix( 3, 3 ) ).Cols );
+      Assert.Equal( 3, new DoubleSymFact( new DoubleSymmetricMatrix( 3 ) ).Rows );
     }
 
     [Fact]

@@ -42,16 +42,16 @@ namespace CenterSpace.NMath.Matrix
     /// path='class[@name="DoubleComplexTriDiagFact"]/property[@name="Rows"]/*' />
     public int Rows
     {
-      // Rows and Cols both come from the factored main diagonal, because only square matrices get
-      // factored.
-      get{ return d_.Length; }
+      // Rows and Cols both come from the pivot array, one entry per row, because only square
+      // matrices get factored. It is kept after a singular factorization, unlike the bands.
+      get{ return ipvt_.Length; }
     }
 
     /// <include file='doc-includes/TriDiagFact.xml'
     /// path='class[@name="DoubleComplexTriDiagFact"]/property[@name="Cols"]/*' />
     public int Cols
     {
-      get{ return d_.Length; }
+      get{ return ipvt_.Length; }
     }
 
     /// <include file='doc-includes/TriDiagFact.xml'

@@ -374,7 +374,7 @@ namespace CenterSpace.NMath.Matrix
     {
       get
       {
-        return factorization_.Rows;
+        return ipiv_.Length;
       }
     }
 
@@ -385,7 +385,7 @@ namespace CenterSpace.NMath.Matrix
     {
       get
       {
-        return factorization_.Cols;
+        return ipiv_.Length;
       }
     }
 

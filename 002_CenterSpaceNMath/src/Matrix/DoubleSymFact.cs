@@ -38,13 +38,13 @@ namespace CenterSpace.NMath.Matrix
     
     public int Rows
     {
-      get { return factorization_.Rows; }
+      get { return ipiv_.Length; }
     }
 
     
     public int Cols
     {
-      get { return factorization_.Cols; }
+      get { return ipiv_.Length; }
     }
 
     

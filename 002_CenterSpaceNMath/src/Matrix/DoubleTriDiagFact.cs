@@ -127,8 +127,9 @@ namespace CenterSpace.NMath.Matrix
         /// </summary>
         public int Rows
         {
-            // Rows and Cols both read the diagonal length because the factored matrix is square.
-            get { return d_.Length; }
+            // Rows and Cols both read the pivot count, one per row, because the factored matrix is
+            // square. The pivots are kept after a singular factorization, unlike the bands.
+            get { return ipvt_.Length; }
         }
 
         /// <summary>
@@ -136,7 +137,7 @@ namespace CenterSpace.NMath.Matrix
         /// </summary>
         public int Cols
         {
-            get { return d_.Length; }
+            get { return ipvt_.Length; }
         }
 
         /// <summary>

@@ -60,8 +60,8 @@ namespace CenterSpace.NMath.Matrix
     /// </value>
     public int Rows
     {
-      // After a singular factorization d_ is null and this throws.
-      get { return d_.Length; }
+      // The pivot array, one entry per row, is kept after a singular factorization, unlike d_.
+      get { return ipvt_.Length; }
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ namespace CenterSpace.NMath.Matrix
     /// </value>
     public int Cols
     {
-      get { return d_.Length; }
+      get { return ipvt_.Length; }
     }
 
     /// <summary>
@@ -346,7 +346,7 @@ namespace CenterSpace.NMath.Matrix
       }
 
       // On a singular result the factor vectors are dropped, so Solve, Inverse, Determinant and
-      // ConditionNumber check IsSingular first, while Rows and Cols will throw.
+      // ConditionNumber check IsSingular first, while Rows and Cols read the kept pivot array.
       if ( info_ > 0 )
       {
         // A is singular.  That's ok, Matlab does the same. We do, however, zero 
