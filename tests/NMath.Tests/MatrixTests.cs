@@ -57,6 +57,8 @@ namespace NMath.Tests
       var w = new DoubleVector( 9.0, 9.0, 9.0, 9.0, 9.0 );
       NMathFunctions.Product( A, new DoubleVector( 1.0, 1.0 ), w[ new Range( 0, 1 ) ] );
       Assert.Equal( new DoubleVector( 3.0, 7.0, 9.0, 9.0, 9.0 ), w );
+      // A copy of the last column reads it, not the first.
+      Assert.Equal( A.Col( 1 ), NMathFunctions.CopyOnlyReal( A[ Slice.All, new Slice( 1, 1 ) ] ).Col( 0 ) );
       // A column of a complex matrix shares its block with the columns after it.
       var one = new DoubleComplex( 1, 0 );
       var M = new DoubleComplexMatrix( new DoubleMatrix( 2, 2, 9.0 ), new DoubleMatrix( 2, 2 ) );
@@ -81,6 +83,12 @@ namespace NMath.Tests
       Assert.Equal( expected, A.ConjTranspose() );
       Assert.Equal( System.Math.Sqrt( 31 ), A.FrobeniusNorm(), 5 );
       Assert.Equal( 6, A.OneNorm(), 5 );
+
+      // Clearing part of a row, then a block of rows 0 and 1, of a 3 x 3 matrix of ones.
+      var one = new FloatComplex( 1 );
+      var C = new FloatComplexMatrix( 3, 3, one );
+      C.Clear( 2, new Slice( 0, 2 ) ).Clear( new Slice( 0, 2 ), new Slice( 1, 2 ) );
+      Assert.Equal( new FloatComplexMatrix( new FloatComplex[ , ] { { one, 0, 0 }, { one, 0, 0 }, { 0, 0, one } } ), C );
     }
 
     [Fact]

@@ -752,10 +752,10 @@ namespace CenterSpace.NMath.Core
     public FloatComplexMatrix Clear( int row, Slice colSlice )
     {
       // A full column slice delegates to Row, which shares memory, so this clears the row in
-      // place.
+      // place. A row's elements are one contiguous run only when they lie next to each other.
       if( colSlice == CenterSpace.NMath.Core.Slice.All )
         Row( row ).Clear();
-      else if( colSlice.Stride == 1 && colStride_ == rows_ )
+      else if( colSlice.Stride == 1 && colStride_ == 1 )
       {
         int begin = colSlice.Begin( cols_ );
         int length = colSlice.Length( cols_ );
@@ -801,7 +801,8 @@ namespace CenterSpace.NMath.Core
     {
       if( rowSlice == CenterSpace.NMath.Core.Slice.All && colSlice == CenterSpace.NMath.Core.Slice.All )
         this.Clear();
-      else if( rowSlice.Stride == 1 && rowStride_ == 1
+      // The block is one contiguous run only when it spans every row of compact storage.
+      else if( rowSlice.Stride == 1 && rowStride_ == 1 && rowSlice.Length( rows_ ) == rows_
         && colSlice.Stride == 1 && colStride_ == rows_ )
       {
         int rowBegin = rowSlice.Begin( rows_ );

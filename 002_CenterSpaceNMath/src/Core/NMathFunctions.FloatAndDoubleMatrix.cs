@@ -848,15 +848,15 @@ namespace CenterSpace.NMath.Core
     {
       DoubleMatrix result = new DoubleMatrix(A.Rows, A.Cols);
       double val;
-      // For compact storage the raw arrays are walked by flat index, and the error messages carry
-      // no position. Other storage goes element by element, and the message names the row and
-      // column.
+      // For compact storage the raw arrays are walked by flat index from the block offset, and the
+      // error messages carry no position. Other storage goes element by element, and the message
+      // names the row and column.
       if (A.IsCompactStride)
       {
         double[] data = A.DataBlock.Data;
         for (int i = 0; i < A.Rows * A.Cols; i++)
         {
-          val = data[i];
+          val = data[A.DataBlock.Offset + i];
           if (Double.IsNaN(val))
             throw new InvalidArgumentException("Matrix contains NaN.");
           if (Double.IsInfinity(val))
