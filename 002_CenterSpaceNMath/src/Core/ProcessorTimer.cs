@@ -50,13 +50,19 @@ namespace CenterSpace.NMath.Core
          bm.SetBridge( device, bridge );
 
          // Run the test
-         long time = Time( size );
-
-         // Restore settings
-         bm.SetBridge( device, currentBridge );
-         // The saved device is restored for this thread explicitly, after the bridge, in the
-         // reverse order of setting.
-         bm.SetComputeDevice( current, Thread.CurrentThread );
+         long time;
+         try
+         {
+            time = Time( size );
+         }
+         finally
+         {
+            // Restore settings, also when the timing throws
+            bm.SetBridge( device, currentBridge );
+            // The saved device is restored for this thread explicitly, after the bridge, in the
+            // reverse order of setting.
+            bm.SetComputeDevice( current, Thread.CurrentThread );
+         }
 
          return time;
       }
