@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using ArnoldiSupport;
 using CenterSpace.NMath.Core;
 using CenterSpace.NMath.Matrix;
@@ -46,6 +48,30 @@ namespace NMath.Tests
       Assert.Contains( "dgemm : 1234", text );
       Assert.Contains( "zgemm : " + int.MaxValue, text );
       Assert.Throws<InvalidArgumentException>( () => bridge.Tune( BridgeFunctions.dgemm, manager.CPU, 100 ) );
+
+      // A saved bridge loads back; a file holding another type is refused before an object of it is made.
+      string file = Path.Combine( Path.GetTempPath(), "nmath-bridge-" + Guid.NewGuid().ToString( "N" ) + ".bin" );
+      try
+      {
+        bridge.SaveBridge( file );
+        Assert.Contains( "dgemm : 1234", manager.LoadBridge( file ).ToString() );
+        using ( Stream stream = File.Create( file ) )
+          new BinaryFormatter().Serialize( stream, new NotABridge() );
+        Assert.Throws<SerializationException>( () => manager.LoadBridge( file ) );
+        Assert.False( NotABridge.Made );
+      }
+      finally
+      {
+        File.Delete( file );
+      }
+    }
+
+    [Serializable]
+    class NotABridge
+    {
+      internal static bool Made;
+      [OnDeserialized]
+      void Loaded( StreamingContext context ) { Made = true; }
     }
 
     [Fact]

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using ArnoldiSupport;
@@ -362,7 +363,8 @@ namespace CenterSpace.NMath.Core {
             }
 
             try {
-                var formatter = new BinaryFormatter();
+                // The binder lets the file name only the types a saved Bridge is made of.
+                var formatter = new BinaryFormatter { Binder = new BridgeBinder() };
 
                 object obj;
                 Stream stream = new FileStream( filepath, FileMode.Open, FileAccess.Read, FileShare.None );
@@ -522,6 +524,29 @@ namespace CenterSpace.NMath.Core {
             /// Indicates the Bridge will always select the CPU when processing a user-initiated call.
             /// </summary>
             CPU
+        }
+
+        /// <summary>
+        /// Binds the types a saved Bridge holds: this library's own types, primitives, strings,
+        /// and the generic collections and comparers of System.Collections.Generic built from
+        /// them. Any other type named in the file is refused before an object of it is made.
+        /// </summary>
+        private sealed class BridgeBinder : SerializationBinder {
+            public override Type BindToType( string assemblyName, string typeName ) {
+                Type type = Type.GetType( typeName + ", " + assemblyName, true );
+                if( !IsBridgeType( type ) )
+                    throw new SerializationException( String.Format( "A saved Bridge holds no {0}.", type ) );
+                return type;
+            }
+
+            private static bool IsBridgeType( Type type ) {
+                if( type.IsArray )
+                    return IsBridgeType( type.GetElementType() );
+                if( type.IsGenericType )
+                    return type.Assembly == typeof( object ).Assembly && type.Namespace == "System.Collections.Generic"
+                        && type.GetGenericArguments().All( IsBridgeType );
+                return type.Assembly == typeof( Bridge ).Assembly || type.IsPrimitive || type == typeof( string );
+            }
         }
     }
 }
