@@ -99,6 +99,26 @@ namespace NMath.Tests
         Assert.Equal( 5.0, Math.Abs( Convert.ToDouble( peak[ 0 ] ) ), 9 );
         Assert.Equal( 200.0, Convert.ToDouble( peak[ 1 ] ), 6 );
         Assert.InRange( Convert.ToDouble( ( (DataTable)Member( form, "dt_chc_temp" ) ).Rows[ 100 ][ 1 ] ), -0.5, 0.5 );
+
+        // Limits past the table are brought back to it, and a click while the plot is built starts no second plot.
+        ( (TextBox)Member( form, "TextBox_Xmin" ) ).Text = "-5";
+        ( (TextBox)Member( form, "TextBox_Xmax" ) ).Text = "1000";
+        Button plot = (Button)Member( form, "Button_PLOT" );
+        DataTable chaTemp = (DataTable)Member( form, "dt_cha_temp" );
+        bool clicked = false;
+        // The click is queued at the 50th row and taken by the DoEvents that follows it.
+        chaTemp.RowChanged += ( s, e ) => { if ( !clicked && chaTemp.Rows.Count == 50 ) { clicked = true; form.BeginInvoke( (Action)plot.PerformClick ); } };
+        Handler( form, "Button_PLOT_Click" );
+        Assert.True( clicked && plot.Enabled );
+        Assert.Equal( 200, ( (DataTable)Member( form, "dt_cha_temp" ) ).Rows.Count );
+        Assert.Equal( 200, ( (DataTable)Member( form, "dt_cha_fft" ) ).Rows.Count );
+
+        // A smoothing wider than the six rows of the range is narrowed to a window that fits in it.
+        ( (TextBox)Member( form, "TextBox_Xmin" ) ).Text = "0";
+        ( (TextBox)Member( form, "TextBox_Xmax" ) ).Text = "5";
+        ( (TextBox)Member( form, "TextBox_CHB_FILTER" ) ).Text = "10";
+        Handler( form, "Button_PLOT_Click" );
+        Assert.Equal( 1.0, Convert.ToDouble( ( (DataTable)Member( form, "dt_chb_temp" ) ).Rows[ 2 ][ 1 ] ), 6 );
       } );
     }
 
