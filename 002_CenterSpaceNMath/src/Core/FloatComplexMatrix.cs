@@ -752,7 +752,7 @@ namespace CenterSpace.NMath.Core
     public FloatComplexMatrix Clear( int row, Slice colSlice )
     {
       // A full column slice delegates to Row, which shares memory, so this clears the row in
-      // place. A row's elements are one contiguous run only when they lie next to each other.
+      // place. A row's elements form one contiguous run only when the column stride is 1.
       if( colSlice == CenterSpace.NMath.Core.Slice.All )
         Row( row ).Clear();
       else if( colSlice.Stride == 1 && colStride_ == 1 )
